@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Simple class to disable obstacle collision and rigidbody when no car is close enough.
+/// </summary>
+public class ObstacleBoundingBox : MonoBehaviour {
+    private List<Collider> _childColliders;
+    private List<GameObject> _childrenWithRigidBodies;
+
+    void Awake() {
+        // GetComponentsInChildren includes this object. Its own collider and rigidbody are removed
+        // so the trigger that switches the rest stays on.
+        _childColliders = new List<Collider>(GetComponentsInChildren<Collider>());
+
+        var childrenWithRigidBodies = new List<Rigidbody>(GetComponentsInChildren<Rigidbody>());
+
+        if (GetComponent<Collider>() != null) {
+            _childColliders.Remove(GetComponent<Collider>());
+        }
+        if (GetComponent<Rigidbody>() != null) childrenWithRigidBodies.Remove(GetComponent<Rigidbody>());
+
+        _childrenWithRigidBodies = new List<GameObject>(childrenWithRigidBodies.Count);
+        for (int i = 0, n = childrenWithRigidBodies.Count; i < n; i++) {
+            _childrenWithRigidBodies.Add(childrenWithRigidBodies[i].gameObject);
+        }
+            
+        // Children start with collisions off until something enters the trigger.
+        SetCollisionsEnabled(false);
+    }
+
+    private void SetCollisionsEnabled(bool enable) {
+        int i = 0;
+        int l = _childColliders.Count;
+        for (; i < l; i++) {
+            _childColliders[i].enabled = enable;
+        }
+
+        i = 0;
+        l = _childrenWithRigidBodies.Count;
+        for (; i < l; i++) {
+            // Rigidbody owners are deactivated as whole objects rather than just their colliders.
+            _childrenWithRigidBodies[i].SetActive(enable);
+        }
+    }
+
+    private void OnTriggerEnter(Collider other) {
+        SetCollisionsEnabled(true);
+    }
+
+    private void OnTriggerExit(Collider other) {
+        SetCollisionsEnabled(false);
+    }
+}
