@@ -24,6 +24,7 @@ public static class Program
 		Commands.RegisterScenes();
 		Host.LogSink = (type, message) => Console.WriteLine(type == LogType.Log ? message : string.Format("[{0}] {1}{2}", type, message, Commands.CurrentLine));
 		Host.LoadScene(args[0]);
+		Host.Frame();
 		TextReader input = args.Length > 1 ? new StreamReader(args[1]) : Console.In;
 		string line;
 		int number = 0;
@@ -148,9 +149,27 @@ public static class Commands
 		return float.Parse(text, CultureInfo.InvariantCulture);
 	}
 
+	/// <summary>An object by path; a name ending in [N] is the N-th child of that name (0-based).</summary>
 	public static GameObject Get(string path)
 	{
-		GameObject found = Host.Find(path);
+		GameObject found = path.Contains("[") ? null : Host.Find(path);
+		if (path.Contains("["))
+		{
+			IEnumerable<Transform> level = Host.Roots.Select(root => root.transform);
+			foreach (string part in path.Split('/'))
+			{
+				int bracket = part.IndexOf('[');
+				string name = bracket >= 0 ? part.Substring(0, bracket) : part;
+				int index = bracket >= 0 ? int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2)) : 0;
+				Transform next = level.Where(t => t.name == name).Skip(index).FirstOrDefault();
+				found = next != null ? next.gameObject : null;
+				if (next == null)
+				{
+					break;
+				}
+				level = next.Cast<Transform>();
+			}
+		}
 		if (found == null)
 		{
 			throw new ArgumentException("no object " + path);

@@ -138,6 +138,7 @@ public class LinkPuzzleManager : MonoBehaviour {
 			foreach (LinkPuzzleLink curLink in Links) {
 				// A movable piece left with no neighbours stops following the pointer.
 				if (!curLink.LockedPosition && (curLink.LeftLink == null && curLink.RightLink == null)) {
+					if (curLink.CurrentlyDragged) curLink.ResetPosition ();
 					curLink.CurrentlyDragged = false;
 				}
 

@@ -58,7 +58,7 @@ public class MinigameEditing : MonoBehaviour
                 GenerateAssetPanel();
                 GenerateTilePanel();
             }
-            else if (data.type == MinigameType.SlidingPrefab)
+            else if (data.type == MinigameType.PuzzlePieces)
             {
                 GeneratePuzzleGrid();
             }
@@ -299,7 +299,7 @@ public class MinigameEditing : MonoBehaviour
             // tile grid.
             _activeGrid = GridType.Starting;
         }
-        else if (_minigameData.type == MinigameType.SlidingPrefab)
+        else if (_minigameData.type == MinigameType.PuzzlePieces)
         {
             GeneratePuzzleGrid();
         }
@@ -307,7 +307,7 @@ public class MinigameEditing : MonoBehaviour
         GenerateMessagePanel();
 
         //Reposition the puzzle pieces if need be.
-        if(_minigameData.type == MinigameType.SlidingPrefab || _minigameData.type == MinigameType.SlidingPuzzle)
+        if(_minigameData.type == MinigameType.PuzzlePieces || _minigameData.type == MinigameType.SlidingPuzzle)
         {
             Piece[] pieces = FindObjectsOfType<Piece>();
             for (int i = 0; i < pieces.Length; i++)
@@ -447,7 +447,7 @@ public class MinigameEditing : MonoBehaviour
             _minigameData.PiecesSolution = null;
         }
 
-        if (_minigameData.type == MinigameType.SlidingPrefab)
+        if (_minigameData.type == MinigameType.PuzzlePieces)
         {
             _minigameData.allTileData = null;
         }
@@ -525,7 +525,7 @@ public class MinigameEditing : MonoBehaviour
     private bool ValidateExport(MinigameData data)
     {
         //The puzzle data must be properly set
-        if (data.type == MinigameType.SlidingPrefab)
+        if (data.type == MinigameType.PuzzlePieces)
         {
             // The solution is checked before the start, so when both are missing only the solution
             // message appears.

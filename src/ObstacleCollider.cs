@@ -30,5 +30,6 @@ public class ObstacleCollider : MonoBehaviour {
         } else {
             _collisionController.Collide(collider.Car.CurrentAccelerationProgress, forceNormalized.x);
         }
+        collider.Car.Collide();
     }
 }

@@ -35,6 +35,8 @@ public class ParticleCollision : MonoBehaviour
     public void Collide(float forwardForce, float lateralForce)
     {
         _baseObstacle.SetActive(false);
+        _particleSystemGO.SetActive(true);
+        _particleSystem.Emit(forwardForce, lateralForce);
     }
 
     public void Reset()

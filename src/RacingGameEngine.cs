@@ -75,6 +75,7 @@ public class RacingGameEngine : MiniGameEngine {
         PlaceNPCCars();
          
         if (_dispatcher.OnEngineReady != null) _dispatcher.OnEngineReady();
+        _model.StartMonitoringGameplayTime();
     }
 
     private void PlaceNPCCars()
@@ -222,6 +223,8 @@ public class RacingGameEngine : MiniGameEngine {
 		// No segment left to enter, so play pauses.
 		if (_currentSegmentIndex >= _activeTrackSegments.Count) {
 			Paused = true;
+			if (_dispatcher.UpdateScore != null) _dispatcher.UpdateScore(_model.Score);
+			if (_dispatcher.OnEndGame != null) _dispatcher.OnEndGame();
 		} else {
 			_model.RecordSegment(_activeTrackSegments[_currentSegmentIndex].OriginalSegmentData);
 		}

@@ -69,6 +69,7 @@ public class RotatingJigsawPiece : MonoBehaviour {
 		gameObject.transform.rotation = _originalRotation;
 		CellsCoor = (Vector2[])_originalCellsCoor.Clone();
 		ConnectedToExit = false;
+		SourceGridTile = null;
 		Unselect();
 	}
 

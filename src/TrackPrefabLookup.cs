@@ -95,6 +95,8 @@ public class TrackPrefabLookup : MonoBehaviour
                 return DoubleLaneType2Prefab;
             case ObstacleType.TripleLaneType1:
                 return TripleLaneType1Prefab;
+            case ObstacleType.Spill:
+                return ObstacleOilSpillPrefab;
             default:
                 return null;
         }

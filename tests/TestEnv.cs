@@ -16,11 +16,12 @@ public static class TestEnv
 
 	public static void Start()
 	{
-		string root = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(root, "Game.sln")))
+		string root = Directory.GetCurrentDirectory();
+		while (root != null && !File.Exists(Path.Combine(root, "Game.sln")))
 		{
 			root = Path.GetDirectoryName(root);
 		}
+		root = root ?? Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Source()), ".."));
 		Directory.SetCurrentDirectory(root);
 		string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
@@ -29,6 +30,11 @@ public static class TestEnv
 		Logs.Clear();
 		Host.LogSink = (type, message) => Logs.Add(type + ": " + message);
 		Commands.RegisterScenes();
+	}
+
+	static string Source([System.Runtime.CompilerServices.CallerFilePath] string path = "")
+	{
+		return path;
 	}
 
 	/// <summary>Loads a scene and runs a few frames, as the example does at start.</summary>

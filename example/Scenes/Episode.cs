@@ -1,0 +1,141 @@
+// The episode scene (issue 20): the HUD (inventory, phone, quest banner, pause menu, bubbles), the Player's FSM,
+// a drop zone on the ground and the interaction marker pool. Conversations, cutscenes and FSM graphs are played
+// from the example with `call Messenger Broadcast ...` and `fsm`.
+using Lorrorio.EoH;
+using PathologicalGames;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	public static void Episode()
+	{
+		Camera camera = Pz.Camera();
+		camera.name = "Main Camera";
+		camera.tag = "MainCamera";
+		Camera zoom = Pz.Obj("ZoomCamera", null, 900, 300, -10).AddComponent<Camera>();
+		zoom.orthographic = true;
+		zoom.depth = -1;
+		zoom.gameObject.AddComponent<ManagedCamera>();
+
+		GameObject player = Pz.Sprite("Player", null, "player", 300, 250);
+		player.tag = "Player";
+		PlayMakerFSM fsm = player.AddComponent<PlayMakerFSM>();
+		fsm.FsmName = "PlayerFSM";
+		fsm.FsmVariables.GetFsmString("DroppedItemId");
+		fsm.FsmVariables.GetFsmGameObject("DropTarget");
+		fsm.Fsm.GetFsmVector3("PickedPoint").Value = new Vector3(1000, 250, 0);
+		EpisodeCollider("Ground", "Ground", 640, 150, 0, 1280, 300);
+		EpisodeCollider("Stump", "DropZone", 1000, 250, -1, 150, 150);
+
+		GameObject hud = Pz.UI("HUD", null, 640, 360);
+		hud.AddComponent<Canvas>();
+		UIHud uiHud = hud.AddComponent<UIHud>();
+
+		GameObject inventoryGo = Pz.UI("Inventory", hud, 640, 60);
+		EpisodePanelAnimator(inventoryGo);
+		UIInventory inventory = inventoryGo.AddComponent<UIInventory>();
+		Pz.Button("Button", inventoryGo, inventory, "OnInventoryButtonClicked");
+		inventory.itemList = (RectTransform)Pz.UI("List", inventoryGo, 640, 60).transform;
+		inventory.dragParent = (RectTransform)Pz.UI("DragLayer", hud, 640, 360).transform;
+		inventory.notificationText = Pz.UI("Badge", inventoryGo, 700, 100).AddComponent<Text>();
+		inventory.inventoryItemPrefab = EpisodeItemPrefab();
+
+		GameObject phoneGo = Pz.UI("Phone", hud, 1200, 360);
+		EpisodePanelAnimator(phoneGo);
+		UIPhone phone = phoneGo.AddComponent<UIPhone>();
+		Pz.Button("PhoneButton", phoneGo, phone, "TogglePhone");
+		phone.backPanel = Pz.Button("BackPanel", phoneGo, phone, "ClosePhone").gameObject;
+		phone.backPanel.SetActive(false);
+		EoHQuestLogWindow questLog = Pz.UI("QuestLog", phoneGo, 1200, 360).AddComponent<EoHQuestLogWindow>();
+		questLog.panel = Pz.UI("Panel", questLog.gameObject, 1200, 360);
+		questLog.panel.SetActive(false);
+		Pz.Set(phone, "_questLog", questLog);
+		phone.muteMusicToggle = EpisodeToggle("MusicToggle", phoneGo, phone, "OnMuteMusicValueChanged", out phone.musicOn, out phone.musicOff);
+		phone.muteVoiceToggle = EpisodeToggle("VoiceToggle", phoneGo, phone, "OnMuteVoiceValueChanged", out phone.voiceOn, out phone.voiceOff);
+		Pz.Button("HomeButton", phoneGo, phone, "OnHomeButtonClicked");
+
+		UIMainQuest banner = Pz.UI("QuestBanner", hud, 640, 650).AddComponent<UIMainQuest>();
+		Animator bannerPanel = Pz.UI("Panel", banner.gameObject, 640, 650).AddComponent<Animator>();
+		bannerPanel.AddState("Hidden");
+		bannerPanel.AddState("Shown");
+		bannerPanel.AddTransition("Hidden", "Show", "Shown");
+		bannerPanel.AddTransition("Shown", "Hide", "Hidden");
+		Pz.Set(banner, "_panel", bannerPanel);
+		Pz.Set(banner, "_text", Pz.Label("Title", bannerPanel.gameObject, null));
+		Pz.Set(phone, "_mainQuestUpdate", banner);
+
+		GameObject pauseGo = Pz.UI("PauseMenu", hud, 40, 680);
+		UIPauseMenu pause = pauseGo.AddComponent<UIPauseMenu>();
+		Pz.Button("PauseButton", pauseGo, pause, "ToggleMenu");
+		Pz.Set(pause, "_musicButton", Pz.UI("MusicButton", pauseGo, 40, 620));
+		Pz.Set(pause, "_soundButton", Pz.UI("SoundButton", pauseGo, 40, 560));
+		Pz.Set(pause, "_homeButton", Pz.Button("HomeButton", pauseGo, pause, "OnHomeButtonClicked").gameObject);
+		Pz.Set(pause, "_clickBehindField", Pz.Button("ClickBehind", pauseGo, pause, "Close").gameObject);
+
+		Pz.Set(uiHud, "components", new[] { inventoryGo.AddComponent<CanvasGroup>(), phoneGo.AddComponent<CanvasGroup>(), pauseGo.AddComponent<CanvasGroup>() });
+		Pz.Set(uiHud, "_inventory", inventory);
+		Pz.Set(uiHud, "_phone", phone);
+
+		GameObject bubbles = Pz.UI("ResponseBubbles", hud, 640, 400);
+		((RectTransform)bubbles.transform).sizeDelta = new Vector2(400, 100);
+		UIResponseBubbleGroup group = bubbles.AddComponent<UIResponseBubbleGroup>();
+		group.rightTip = Pz.UI("RightTip", bubbles);
+		group.leftTip = Pz.UI("LeftTip", bubbles);
+		Pz.UI("Dorothy", hud, 640, 20).AddComponent<UIDorothy>();
+
+		GameObject marker = Host.CreatePrefab("InteractionMarkerCanvas");
+		marker.AddComponent<Canvas>();
+		Pz.UI("Marker", marker).AddComponent<Image>();
+		GameObject pool = Host.CreatePrefab("InteractionMarkerPool");
+		SpawnPool spawnPool = pool.AddComponent<SpawnPool>();
+		spawnPool.poolName = "InteractionMarkerPool";
+		spawnPool.prefabList.Add(marker.transform);
+		Host.RegisterPrefab("InteractionMarkerPool", pool);
+	}
+
+	static void EpisodeCollider(string name, string layer, float x, float y, float z, float width, float height)
+	{
+		GameObject go = Pz.Obj(name, null, x, y, z);
+		go.layer = LayerMask.NameToLayer(layer);
+		go.AddComponent<BoxCollider>().size = new Vector3(width, height, 1);
+	}
+
+	/// <summary>Layer 0 closed/opened by the Open and Close triggers (a stray trigger is used up); layer 1 Hidden, Notify.</summary>
+	static void EpisodePanelAnimator(GameObject go)
+	{
+		Animator animator = go.AddComponent<Animator>();
+		animator.AddState("Closed", "closed");
+		animator.AddState("Opened", "opened");
+		animator.AddState("Hidden", null, 1);
+		animator.AddState("Notify", null, 1);
+		animator.AddTransition("Closed", "Open", "Opened");
+		animator.AddTransition("Opened", "Close", "Closed");
+		animator.AddTransition("Closed", "Close", "Closed");
+		animator.AddTransition("Opened", "Open", "Opened");
+		animator.AddTransition("Hidden", "Notify", "Notify");
+	}
+
+	static Toggle EpisodeToggle(string name, GameObject parent, Object target, string method, out GameObject on, out GameObject off)
+	{
+		GameObject go = Pz.UI(name, parent, parent.transform.position.x, parent.transform.position.y);
+		Toggle toggle = go.AddComponent<Toggle>();
+		toggle.onValueChanged.AddPersistentListener(target, method);
+		on = Pz.UI("On", go);
+		off = Pz.UI("Off", go);
+		return toggle;
+	}
+
+	/// <summary>A row of the inventory list: name label, icon, quantity, and the Animation played when acquired.</summary>
+	static GameObject EpisodeItemPrefab()
+	{
+		GameObject item = Host.CreatePrefab("InventoryItem");
+		UIInventoryItem row = item.AddComponent<UIInventoryItem>();
+		item.AddComponent<Animation>().clip = new AnimationClip();
+		row.nameDisplay = Pz.Label("Name", item, null);
+		row.icon = Pz.UI("Icon", item).AddComponent<Image>();
+		row.quantityDisplay = Pz.UI("Quantity", item);
+		row.quantityText = Pz.UI("Count", row.quantityDisplay).AddComponent<Text>();
+		return item;
+	}
+}

@@ -1,0 +1,9 @@
+namespace Lorrorio.GST
+{
+	public enum ResultStatus
+	{
+		Success,
+		Failure,
+		UserCancelled
+	}
+}
