@@ -149,32 +149,37 @@ public static class Commands
 		return float.Parse(text, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>An object by path; a name ending in [N] is the N-th child of that name (0-based).</summary>
+	/// <summary>An object by path from a root; among children of one name the first whose path goes on
+	/// (active ones first); a name ending in [N] is the N-th child of that name (0-based).</summary>
 	public static GameObject Get(string path)
 	{
-		GameObject found = path.Contains("[") ? null : Host.Find(path);
-		if (path.Contains("["))
-		{
-			IEnumerable<Transform> level = Host.Roots.Select(root => root.transform);
-			foreach (string part in path.Split('/'))
-			{
-				int bracket = part.IndexOf('[');
-				string name = bracket >= 0 ? part.Substring(0, bracket) : part;
-				int index = bracket >= 0 ? int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2)) : 0;
-				Transform next = level.Where(t => t.name == name).Skip(index).FirstOrDefault();
-				found = next != null ? next.gameObject : null;
-				if (next == null)
-				{
-					break;
-				}
-				level = next.Cast<Transform>();
-			}
-		}
+		GameObject found = Find(Host.Roots.Select(root => root.transform), path.Split('/'), 0);
 		if (found == null)
 		{
 			throw new ArgumentException("no object " + path);
 		}
 		return found;
+	}
+
+	static GameObject Find(IEnumerable<Transform> level, string[] parts, int depth)
+	{
+		string part = parts[depth];
+		int bracket = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+		string name = bracket >= 0 ? part.Substring(0, bracket) : part;
+		IEnumerable<Transform> named = level.Where(t => t.name == name);
+		if (bracket >= 0)
+		{
+			named = named.Skip(int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2))).Take(1);
+		}
+		foreach (Transform candidate in named.OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1))
+		{
+			GameObject found = depth == parts.Length - 1 ? candidate.gameObject : Find(candidate.Cast<Transform>(), parts, depth + 1);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
 	}
 
 	public static void Click(GameObject target)
@@ -510,7 +515,8 @@ public static class Commands
 			return;
 		}
 		Vector3 position = target.transform.position;
-		output.Append(' ', depth * 2).Append(target.name).AppendFormat(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", position.x, position.y);
+		output.Append(' ', depth * 2).Append(target.name).AppendFormat(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}{2})", position.x, position.y,
+			Mathf.Abs(position.z) > 0.001f ? string.Format(CultureInfo.InvariantCulture, ", {0:0.##}", position.z) : "");
 		float angle = target.transform.eulerAngles.z;
 		if (Mathf.Abs(angle) > 0.01f && Mathf.Abs(angle - 360f) > 0.01f)
 		{

@@ -97,7 +97,7 @@ public class LevelDecodePuzzleManager : DecodePuzzleManager {
     public override void Reset()
     {
         base.Reset();
-        _currentNode = StartNode;
+        _currentNode = _nextNode = StartNode;
         // The player snaps back to the start node.
         PlayerObject.transform.position = _currentNode.transform.position;
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using Lorrorio.Core;
@@ -64,7 +65,7 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
 		yield return null;
 		foreach (GameObject root in GetRootObjects())
 		{
-			if (!before.Contains(root))
+			if (!before.Contains(root) && !IsIndestructible(root))
 			{
 				_puzzleSceneObjects.Add(root);
 			}
@@ -85,6 +86,24 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
 			yield return null;
 		}
 		Application.LoadLevel(level);
+	}
+
+	/// <summary>
+	/// Managers the puzzle's objects woke on demand survive scene loads and are not the puzzle's.
+	/// </summary>
+	private static bool IsIndestructible(GameObject root)
+	{
+		foreach (MonoBehaviour behaviour in root.GetComponents<MonoBehaviour>())
+		{
+			for (Type type = behaviour.GetType(); type != null; type = type.BaseType)
+			{
+				if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IndestructibleSingletonBehaviour<>))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
 	}
 
 	private static List<GameObject> GetRootObjects()

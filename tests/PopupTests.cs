@@ -42,6 +42,8 @@ public class PopupTests
 		Assert.False(Host.Find(Options + "/MusicToggle/On").activeSelf);
 		Commands.Run("click " + Options + "/LanguageButton");
 		Assert.Equal("Épisodes", Menu.Text("Canvas/MainMenu/Title"));
+		Commands.Run("click " + Options + "/CloseButton");
+		Assert.True(TestEnv.Logged("Settings {Music=False, Voice=True, Language=fr-FR}"));
 
 		Restart();
 		Commands.Run("click Canvas/MainMenu/OptionsButton");

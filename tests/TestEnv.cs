@@ -27,6 +27,7 @@ public static class TestEnv
 		Directory.CreateDirectory(data);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA", data);
 		Host.Reset();
+		Messenger.Cleanup();
 		Logs.Clear();
 		Host.LogSink = (type, message) => Logs.Add(type + ": " + message);
 		Commands.RegisterScenes();

@@ -44,12 +44,12 @@ public class UtilitiesTests
 		Host.Frame();
 		Assert.True(ran);
 
-		Debug.LogWarning("careful");
-		Debug.LogDebug("detail");
-		System.Console.Error.WriteLine("CB: " + string.Join(" | ", callback));
+		// Calls compiled here would be dropped (the LOGGING_* symbols are the game's): call them as the game does.
+		typeof(Debug).GetMethod("LogWarning").Invoke(null, new object[] { "careful", null });
+		typeof(Debug).GetMethod("LogDebug").Invoke(null, new object[] { "zq-trace", null });
 		Assert.Contains("Warning careful", callback);
-		Assert.Contains("Log detail", callback);
-		Assert.DoesNotContain(TestEnv.Logs, line => line.Contains("detail"));
+		Assert.Contains("Log zq-trace", callback);
+		Assert.DoesNotContain(TestEnv.Logs, line => line.Contains("zq-trace"));
 
 		Commands.Run("click GoToMenu", "frames 1");
 		Assert.NotNull(Host.Find("Indestructible"));

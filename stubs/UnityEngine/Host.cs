@@ -34,6 +34,7 @@ namespace UnityEngine
 			loads.Clear();
 			scenes.Clear();
 			prefabs.Clear();
+			Shader.ResetGlobals();
 			building = 0;
 			mouseTarget = null;
 			QuitRequested = false;

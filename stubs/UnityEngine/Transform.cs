@@ -15,8 +15,15 @@ namespace UnityEngine
 
 		internal Transform() { }
 
+		// Unity normalizes a rotation it is given; a zero quaternion becomes identity.
+		static Quaternion Normalized(Quaternion q)
+		{
+			float n = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return n < 1e-6f ? Quaternion.identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+		}
+
 		public Vector3 localPosition { get => lp; set => lp = value; }
-		public Quaternion localRotation { get => lr; set => lr = value; }
+		public Quaternion localRotation { get => lr; set => lr = Normalized(value); }
 		public Vector3 localScale { get => ls; set => ls = value; }
 		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
@@ -29,7 +36,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get => m_Parent == null ? lr : m_Parent.rotation * lr;
-			set => lr = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
+			set => lr = Normalized(m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value);
 		}
 
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }

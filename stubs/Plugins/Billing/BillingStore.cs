@@ -92,7 +92,7 @@ internal class BillingStore : MonoBehaviour
 			{
 				onCancelled("cancelled by the user");
 			}
-			else if (false)
+			else if (answer != Answer.Paid)
 			{
 				onFailed("payment declined");
 			}
