@@ -62,6 +62,9 @@ public static class SpriteSlicer2D
 			slicedObjectInfo.Add(info);
 			if (destroySliced)
 			{
+				// The pieces replace it at once: it leaves its parent now, though Destroy waits for the frame's end.
+				collider.gameObject.SetActive(false);
+				collider.transform.SetParent(null, false);
 				Object.Destroy(collider.gameObject);
 			}
 		}
