@@ -459,6 +459,14 @@ public static class Commands
 		{
 			return Get(text);
 		}
+		if (type == typeof(Color) || type == typeof(Vector3) || type == typeof(Vector2))
+		{
+			PropertyInfo named = type.GetProperty(text, BindingFlags.Public | BindingFlags.Static);
+			float[] parts = named != null ? null : text.Split(',').Select(ParseFloat).ToArray();
+			return named != null ? named.GetValue(null)
+				: type == typeof(Color) ? new Color(parts[0], parts[1], parts[2], parts.Length > 3 ? parts[3] : 1f)
+				: type == typeof(Vector3) ? (object)new Vector3(parts[0], parts[1], parts.Length > 2 ? parts[2] : 0f) : new Vector2(parts[0], parts[1]);
+		}
 		if (typeof(Component).IsAssignableFrom(type))
 		{
 			return Get(text).GetComponent(type);
@@ -472,6 +480,7 @@ public static class Commands
 		PlayMakerFSM fsm = owner.GetComponent<PlayMakerFSM>();
 		System.Type type = FindType(actionName);
 		FsmStateAction action = (FsmStateAction)Activator.CreateInstance(type);
+		action.Reset();
 		foreach (string assignment in fields)
 		{
 			int equals = assignment.IndexOf('=');

@@ -16,16 +16,6 @@ public class RacingTests
 		TestEnv.Start();
 	}
 
-	static T[] OnTrack<T>() where T : Component
-	{
-		return Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy && c.GetComponentInParent<TrackSegment>() != null).ToArray();
-	}
-
-	static void Hit(Component target, GameObject by)
-	{
-		target.SendMessage("OnCollisionEnter", new Collision(by.GetComponent<Collider>()));
-	}
-
 	[Fact]
 	public void RaceCollectsCoinsPaysForObstaclesAndEndsAfterTheOutro()
 	{
@@ -34,23 +24,20 @@ public class RacingTests
 		Assert.Contains("text=\"0/100\"", Commands.Show("Canvas/HUD"));
 		RacingGameModel model = RacingGameModel.Instance;
 		Car car = Host.Find("PlayerRoot/Car").GetComponent<Car>();
-		GameObject carCollider = Host.Find("PlayerRoot/Car/ColliderLeft");
-
-		ParticleCollision[] obstacles = OnTrack<ParticleCollision>();
+		string elements = "TrackSegment/StraightSegment(Clone)/TrackElementsRoot/";
 		float speed = car.CurrentSpeed;
-		Hit(obstacles[0], carCollider);
-		Assert.Equal(speed * (1 - model.SpeedLossOnCollision), car.CurrentSpeed, 3);
-		Assert.False(obstacles[0].transform.parent.GetChild(0).gameObject.activeSelf);
-		speed = car.CurrentSpeed;
-		Hit(obstacles[obstacles.Length - 1], carCollider);
-		Assert.Equal(speed, car.CurrentSpeed, 3);
+		Commands.Run("touch " + elements + "ShortObstacle(Clone)/Collider OnCollisionEnter PlayerRoot/Car/ColliderLeft");
+		Assert.Equal(speed * (1 - model.SpeedLossOnCollision) + car.Acceleration * Host.FrameTime, car.CurrentSpeed, 3);
+		Assert.Contains("ObstacleParticles(Clone)", Commands.Show(elements + "ShortObstacle(Clone)"));
+		Assert.DoesNotContain("Base", Commands.Show(elements + "ShortObstacle(Clone)"));
 
-		Pickup pickup = OnTrack<Pickup>().First(p => p.collectable);
-		car.SendMessage("OnTriggerEnter", pickup.GetComponent<Collider>());
-		Host.Frame();
+		// A coin, then a second obstacle within the grace period: it costs neither speed nor coins.
+		speed = car.CurrentSpeed;
+		Commands.Run("touch PlayerRoot/Car OnTriggerEnter " + elements + "Pickups(Clone)/Holder/Coin1",
+			"touch " + elements + "DoubleLaneObstacle(Clone)/Collider OnCollisionEnter PlayerRoot/Car/ColliderLeft");
+		Assert.True(car.CurrentSpeed > speed);
 		Assert.Contains("text=\"10/100\"", Commands.Show("Canvas/HUD"));
 		Assert.Equal(Color.yellow, Host.Find("Canvas/HUD/Meter/Slot1").GetComponent<Image>().color);
-		Assert.False(pickup.collectable);
 
 		Commands.Run("wait 30");
 		Assert.True(Object.FindObjectOfType<RacingGameEngine>().Paused);

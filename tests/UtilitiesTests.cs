@@ -87,5 +87,7 @@ public class UtilitiesTests
 		FlagsHelper.Set(ref bits, 4);
 		Assert.Equal(6, bits);
 		Assert.True(FlagsHelper.IsSet(bits, 4));
+		FlagsHelper.Unset(ref bits, 2);
+		Assert.Equal(4, bits);
 	}
 }

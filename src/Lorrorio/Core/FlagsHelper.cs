@@ -38,7 +38,7 @@ namespace Lorrorio.Core
 			flags |= flag;
 		}
 
-		public static void Unset(int flags, int flag)
+		public static void Unset(ref int flags, int flag)
 		{
 			flags &= ~flag;
 		}

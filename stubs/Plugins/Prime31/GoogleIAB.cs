@@ -117,7 +117,7 @@ public static class GoogleIAB
 		return new GooglePurchase()
 		{
 			orderId = "GPA." + sku,
-			packageName = "com.lorrorio.eoh",
+			packageName = "com.lorrorio.game",
 			productId = sku,
 			purchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
 			purchaseState = 0,
