@@ -347,7 +347,7 @@ public static class Commands
 				throw new ArgumentException("no " + type.Name + " on " + target.Substring(0, slash));
 			}
 		}
-		foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy)
+		foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy)
 			.Where(m => m.Name == methodName && m.GetParameters().Length == args.Length).OrderBy(m => m.IsGenericMethodDefinition))
 		{
 			MethodInfo method = candidate;

@@ -90,7 +90,7 @@ public class StoreTests
 
 		GoogleIAB.ApproveNextPurchaseForTest();
 		store.Purchase("bundle1");
-		Host.Frame();
+		Host.Frames(2);
 
 		Assert.Equal(1, store.GetOwnedSkuCount());
 		Assert.True(store.IsContentOwned("ep2"));
@@ -115,15 +115,15 @@ public class StoreTests
 		service.Initialize(status => ready = status);
 		service.AddPurchaseCallback((status, info) => got.Add(status));
 		service.Purchase("eoh.episode3");
-		Host.Frame();
+		Host.Frames(2);
 		approve();
 		service.Purchase("eoh.episode3");
-		Host.Frame();
+		Host.Frames(2);
 		if (cancel != null)
 		{
 			cancel();
 			service.Purchase("eoh.episode2");
-			Host.Frame();
+			Host.Frames(2);
 		}
 		Assert.Equal(ResultStatus.Success, ready);
 		return got.ToArray();

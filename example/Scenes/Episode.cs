@@ -101,7 +101,7 @@ public static partial class Scenes
 		go.AddComponent<BoxCollider>().size = new Vector3(width, height, 1);
 	}
 
-	/// <summary>Layer 0 closed/opened by the Open and Close triggers (a stray trigger is used up); layer 1 Hidden, Notify.</summary>
+	/// <summary>Layer 0 closed/opened by the Open and Close triggers, layer 1 Hidden, Notify (a stray trigger is used up).</summary>
 	static void EpisodePanelAnimator(GameObject go)
 	{
 		Animator animator = go.AddComponent<Animator>();
@@ -114,6 +114,7 @@ public static partial class Scenes
 		animator.AddTransition("Closed", "Close", "Closed");
 		animator.AddTransition("Opened", "Open", "Opened");
 		animator.AddTransition("Hidden", "Notify", "Notify");
+		animator.AddTransition("Notify", "Notify", "Notify");
 	}
 
 	static Toggle EpisodeToggle(string name, GameObject parent, Object target, string method, out GameObject on, out GameObject off)

@@ -10,7 +10,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float depth;
-		public Rect rect = new Rect(0, 0, 1, 1);
+		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 		public bool orthographic = true;
 		public float orthographicSize = 5;
 

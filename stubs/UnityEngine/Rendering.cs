@@ -124,8 +124,8 @@ namespace UnityEngine
 
 	public class CanvasGroup : Behaviour
 	{
-		public float alpha = 1;
-		public bool interactable = true;
+		public float alpha { get; set; } = 1;
+		public bool interactable { get; set; } = true;
 		public bool blocksRaycasts = true;
 	}
 }

@@ -66,6 +66,12 @@ internal class BillingStore : MonoBehaviour
 	/// </summary>
 	internal static void SetNextAnswerForTest(string store, Answer answer)
 	{
+		// A command file's `call` reaches this too: only a caller in the test assembly counts.
+		if (!Array.Exists(new System.Diagnostics.StackTrace().GetFrames(), f => f.GetMethod()?.Module.Assembly.GetName().Name == "Tests"))
+		{
+			Debug.LogError("Only a test can set the store's answer");
+			return;
+		}
 		Held(store);
 		_next[store] = answer;
 	}
@@ -80,12 +86,12 @@ internal class BillingStore : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs the purchase on the next frame: paid adds the sku to the held ones and calls onPaid.
+	/// Answers two frames later, as the store's own dialog takes a while (the transaction shows meanwhile): paid adds the sku to the held ones and calls onPaid.
 	/// </summary>
 	internal static void Purchase(string store, string sku, Action<Product> onPaid, Action<string> onFailed, Action<string> onCancelled)
 	{
 		Answer answer = TakeAnswer(store);
-		Later(() =>
+		Later(() => Later(() =>
 		{
 			List<Product> found = Query(new string[] { sku });
 			if (answer == Answer.Cancelled)
@@ -105,7 +111,7 @@ internal class BillingStore : MonoBehaviour
 				Held(store).Add(sku);
 				onPaid(found[0]);
 			}
-		});
+		}));
 	}
 
 	internal static void Later(Action action)
