@@ -41,7 +41,7 @@ public static class AmazonIap
 	/// <summary>
 	/// Test-only: the next purchase is paid. Nothing else makes a purchase succeed.
 	/// </summary>
-	public static void ApproveNextPurchaseForTest()
+	internal static void ApproveNextPurchaseForTest()
 	{
 		BillingStore.SetNextAnswerForTest(kStore, BillingStore.Answer.Paid);
 	}
@@ -49,7 +49,7 @@ public static class AmazonIap
 	/// <summary>
 	/// Test-only: the user cancels the next purchase.
 	/// </summary>
-	public static void CancelNextPurchaseForTest()
+	internal static void CancelNextPurchaseForTest()
 	{
 		BillingStore.SetNextAnswerForTest(kStore, BillingStore.Answer.Cancelled);
 	}

@@ -47,7 +47,7 @@ public static class GoogleIAB
 	/// <summary>
 	/// Test-only: the next purchase is paid. Nothing else makes a purchase succeed.
 	/// </summary>
-	public static void ApproveNextPurchaseForTest()
+	internal static void ApproveNextPurchaseForTest()
 	{
 		BillingStore.SetNextAnswerForTest(kStore, BillingStore.Answer.Paid);
 	}

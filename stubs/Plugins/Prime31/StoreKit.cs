@@ -43,7 +43,7 @@ public static class StoreKitBinding
 	/// <summary>
 	/// Test-only: the next purchase or restore is paid. Nothing else makes one succeed.
 	/// </summary>
-	public static void ApproveNextPurchaseForTest()
+	internal static void ApproveNextPurchaseForTest()
 	{
 		BillingStore.SetNextAnswerForTest(kStore, BillingStore.Answer.Paid);
 	}
@@ -51,7 +51,7 @@ public static class StoreKitBinding
 	/// <summary>
 	/// Test-only: the user cancels the next purchase.
 	/// </summary>
-	public static void CancelNextPurchaseForTest()
+	internal static void CancelNextPurchaseForTest()
 	{
 		BillingStore.SetNextAnswerForTest(kStore, BillingStore.Answer.Cancelled);
 	}
