@@ -20,7 +20,7 @@ namespace Lorrorio.Core
 
 		public object Current { get { return _current; } }
 
-		public virtual bool MoveNext()
+		public bool MoveNext()
 		{
 			while (_tasks.Count > 0)
 			{
@@ -60,24 +60,12 @@ namespace Lorrorio.Core
 namespace Lorrorio.Core.Generic
 {
 	/// <summary>
-	/// A task that produces a T: Result is the last T the task yielded.
+	/// A task that produces a T (what ILoader.Load returns; nothing implements ILoader).
 	/// </summary>
 	public class TaskEnumerator<T> : Lorrorio.Core.TaskEnumerator
 	{
 		public TaskEnumerator(IEnumerator task) : base(task)
 		{
-		}
-
-		public T Result { get; private set; }
-
-		public override bool MoveNext()
-		{
-			bool running = base.MoveNext();
-			if (running && Current is T)
-			{
-				Result = (T)Current;
-			}
-			return running;
 		}
 	}
 }

@@ -38,7 +38,7 @@ internal class BillingStore : MonoBehaviour
 	{
 		if (_products == null)
 		{
-			_products = JsonSerializer.Deserialize<List<Product>>(File.ReadAllText(kCataloguePath), new JsonSerializerOptions { IncludeFields = true });
+			_products = JsonSerializer.Deserialize<List<Product>>(File.ReadAllText(kCataloguePath), new JsonSerializerOptions { IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip });
 		}
 		return _products.FindAll(p => Array.IndexOf(skus, p.sku) >= 0);
 	}
