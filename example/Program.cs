@@ -348,7 +348,8 @@ public static class Commands
 			}
 		}
 		foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy)
-			.Where(m => m.Name == methodName && m.GetParameters().Length == args.Length).OrderBy(m => m.IsGenericMethodDefinition))
+			.Where(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
+			.OrderBy(m => m.IsGenericMethodDefinition).ThenBy(m => m.GetParameters().Length))
 		{
 			MethodInfo method = candidate;
 			object[] values;
@@ -357,11 +358,12 @@ public static class Commands
 				ParameterInfo[] parameters = method.GetParameters();
 				System.Type[] generic = method.GetGenericArguments();
 				System.Type[] chosen = new System.Type[generic.Length];
-				for (int i = 0; i < parameters.Length; i++)
+				for (int i = 0; i < args.Length; i++)
 				{
-					if (parameters[i].ParameterType.IsGenericParameter)
+					System.Type parameter = parameters[i].ParameterType.IsByRef ? parameters[i].ParameterType.GetElementType() : parameters[i].ParameterType;
+					if (parameter.IsGenericParameter)
 					{
-						chosen[parameters[i].ParameterType.GenericParameterPosition] = Guess(args[i]).GetType();
+						chosen[parameter.GenericParameterPosition] = Guess(args[i]).GetType();
 					}
 				}
 				method = method.MakeGenericMethod(chosen);
@@ -379,6 +381,10 @@ public static class Commands
 			else if (method.ReturnType != typeof(void))
 			{
 				Console.WriteLine("=> {0}", result ?? "null");
+			}
+			foreach (ParameterInfo parameter in method.GetParameters().Where(p => p.ParameterType.IsByRef))
+			{
+				Console.WriteLine("{0} = {1}", parameter.Name, values[parameter.Position] ?? "null");
 			}
 			return;
 		}
@@ -429,12 +435,12 @@ public static class Commands
 
 	static bool TryConvert(ParameterInfo[] parameters, string[] args, out object[] values)
 	{
-		values = new object[args.Length];
+		values = new object[parameters.Length];
 		try
 		{
-			for (int i = 0; i < args.Length; i++)
+			for (int i = 0; i < parameters.Length; i++)
 			{
-				values[i] = Convert(parameters[i].ParameterType, args[i]);
+				values[i] = i < args.Length ? Convert(parameters[i].ParameterType, args[i]) : System.Type.Missing;
 			}
 			return true;
 		}
@@ -446,6 +452,10 @@ public static class Commands
 
 	static object Convert(System.Type type, string text)
 	{
+		if (type.IsByRef)
+		{
+			return Convert(type.GetElementType(), text);
+		}
 		if (type == typeof(string) || type == typeof(object))
 		{
 			return type == typeof(object) ? Guess(text) : text;

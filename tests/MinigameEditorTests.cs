@@ -39,7 +39,7 @@ public class MinigameEditorTests : IDisposable
 			"type " + Ed + "ControlPanel/Columns 2", "type " + Ed + "ControlPanel/Solutions " + solutions);
 		if (kind != "TurningTiles")
 		{
-			Commands.Run("click " + Ed + "ControlPanel/" + kind);
+			Commands.Run(kind.Split(' ').Select(k => "click " + Ed + "ControlPanel/" + k).ToArray());
 		}
 		Commands.Run("click " + Ed + "ControlPanel/Start");
 	}
@@ -76,12 +76,14 @@ public class MinigameEditorTests : IDisposable
 		Commands.Click(tiles[3].gameObject);
 		Run("AssetPanel/Previous", "AssetPanel/Previous", "AssetPanel/Assign", "TileInfoPanel/CanRotate", "GridPanel/Solution1");
 		Commands.Click(tiles[0].gameObject);
-		Run("TileInfoPanel/Rotate", "TileInfoPanel/PartOfSolution", "ControlPanel/Export");
+		Run("TileInfoPanel/Rotate", "TileInfoPanel/PartOfSolution", "GridPanel/Starting");
+		Commands.Click(tiles[3].gameObject);
+		Run("TileInfoPanel/Rotate", "ControlPanel/Export");
 
 		Dictionary<string, object> json = ExportedJson();
 		Assert.Equal(new[] { "Starting", "Solution1", "Solution2" }, ((Dictionary<string, object>)json["allTileData"]).Keys);
 		Assert.Equal(new object[] { "gear0", 180L, true, true }, new[] { "textureName", "rotateAngle", "canRotate", "isPartOfSolution" }.Select(k => Tile(json, "Starting", 0)[k]));
-		Assert.Equal(new object[] { "gear3", false }, new[] { "textureName", "canRotate" }.Select(k => Tile(json, "Starting", 3)[k]));
+		Assert.Equal(new object[] { "gear3", 90L, false }, new[] { "textureName", "rotateAngle", "canRotate" }.Select(k => Tile(json, "Starting", 3)[k]));
 		Assert.Equal(new object[] { "gear0", 90L, false }, new[] { "textureName", "rotateAngle", "isPartOfSolution" }.Select(k => Tile(json, "Solution1", 0)[k]));
 		Assert.Equal("gear3", Tile(json, "Solution2", 3)["textureName"]);
 
@@ -140,9 +142,10 @@ public class MinigameEditorTests : IDisposable
 	[Fact]
 	public void ExportKeepsOnlyTheGridsTheSolutionsNeed()
 	{
-		StartEdit("SlidingPuzzle", Id, 2, 1);
+		StartEdit("PuzzlePieces TurningTiles", Id, 2, 1);
 		Run("ControlPanel/Export");
 		Dictionary<string, object> json = ExportedJson();
+		Assert.Equal((long)MinigameType.TurningTiles, json["type"]);
 		Assert.Equal(new[] { "Starting", "Solution1" }, ((Dictionary<string, object>)json["allTileData"]).Keys);
 		Assert.Null(json["PiecesStart"]);
 		Assert.Null(json["PiecesSolution"]);

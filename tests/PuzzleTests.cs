@@ -199,8 +199,11 @@ public class PuzzleTests
 	[Fact]
 	public void PachinkoBallsScoreUpToTheThreshold()
 	{
-		TestEnv.Load("E1_P2_B2_Puzzle_Pachinko_ChargeCapsule");
+		TestEnv.Load("E1_P2_B2_Puzzle_Pachinko_ChargeCapsule", 1);
 		const string K = "PuzzleRoot/Puzzle/Pachinko/";
+		Commands.Run("mouse 640 120 down", "mouse 900 120 hold", "mouse 900 120 up");
+		Assert.False(TestEnv.Logged("Exception"));
+		AssertAt(640, 120, G(K + "PachinkoBall(Clone)"));
 		Commands.Run("click PuzzleRoot/Canvas/Popup/CloseButton", "mouse 640 120 down", "mouse 900 120 hold");
 		AssertAt(640, 120, G(K + "PachinkoBall(Clone)"));
 		Commands.Run("mouse 700 120 hold", "mouse 700 120 up");

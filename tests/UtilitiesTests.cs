@@ -28,6 +28,13 @@ public class UtilitiesTests
 		Assert.True(TestEnv.Logged("OpenURL: http://twitter.com/intent/tweet?text=a+b%26c&lang=en&url=http%3A%2F%2Fx&related=y"));
 		Assert.True(TestEnv.Logged("PlayFullScreenMovie: Splash.mp4"));
 		Assert.Contains("text=\"76%\"", Commands.Show("SliderLabel"));
+		System.IO.TextWriter stdout = System.Console.Out;
+		System.IO.StringWriter output = new System.IO.StringWriter();
+		System.Console.SetOut(output);
+		Commands.Run("call Debug LogWarning hello", "call FlagsHelper Unset 6 2");
+		System.Console.SetOut(stdout);
+		Assert.True(TestEnv.Logged("Warning: hello"));
+		Assert.Contains("flags = 4", output.ToString());
 
 		Assert.Equal(new Rect(0.5f, 0.5f, 0.5f, 0.5f), Commands.Get("Cameras/Camera2").GetComponent<Camera>().rect);
 		Assert.Equal(new Rect(0, 0, 0.5f, 0.5f), Commands.Get("Cameras/Camera3").GetComponent<Camera>().rect);

@@ -10,6 +10,7 @@ public static partial class Scenes
 {
 	public static void Episode()
 	{
+		new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
 		Camera camera = Pz.Camera();
 		camera.name = "Main Camera";
 		camera.tag = "MainCamera";

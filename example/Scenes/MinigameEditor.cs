@@ -21,9 +21,10 @@ public static partial class Scenes
 		control.columns = EditorText("Columns", controlGo, 560, "");
 		control.solution = EditorText("Solutions", controlGo, 530, "");
 		control.solutionsGo = control.solution.gameObject;
-		control.toggleTurningTiles = EditorToggle("TurningTiles", controlGo, 500, true, control, "OnMinigameTypeChange");
-		control.togglePuzzlePieces = EditorToggle("PuzzlePieces", controlGo, 470, false, control, "OnMinigameTypeChange");
-		control.toggleSlidingPuzzle = EditorToggle("SlidingPuzzle", controlGo, 440, false, control, "OnMinigameTypeChange");
+		ToggleGroup kinds = controlGo.AddComponent<ToggleGroup>();
+		control.toggleTurningTiles = EditorToggle("TurningTiles", controlGo, 500, true, control, "OnMinigameTypeChange", kinds);
+		control.togglePuzzlePieces = EditorToggle("PuzzlePieces", controlGo, 470, false, control, "OnMinigameTypeChange", kinds);
+		control.toggleSlidingPuzzle = EditorToggle("SlidingPuzzle", controlGo, 440, false, control, "OnMinigameTypeChange", kinds);
 		control.startBtn = EditorButton("Start", controlGo, 400, control, "OnStartClick");
 		EditorButton("Load", controlGo, 370, editing, "LoadData", control.minigameID);
 		EditorButton("SaveStart", controlGo, 340, control, "OnSaveStartingClick");
@@ -39,10 +40,11 @@ public static partial class Scenes
 		grid.background.AddComponent<Image>();
 		grid.gridContainer = Pz.UI("Grid", gridGo, 640, 400);
 		grid.gridContainer.AddComponent<GridLayoutGroup>();
-		grid.starting = EditorToggle("Starting", gridGo, 140, true, grid, "OnSolutionChange").gameObject;
+		ToggleGroup grids = gridGo.AddComponent<ToggleGroup>();
+		grid.starting = EditorToggle("Starting", gridGo, 140, true, grid, "OnSolutionChange", grids).gameObject;
 		for (int i = 1; i <= 5; i++)
 		{
-			grid.solutions.Add(EditorToggle("Solution" + i, gridGo, 140 - 30 * i, false, grid, "OnSolutionChange").gameObject);
+			grid.solutions.Add(EditorToggle("Solution" + i, gridGo, 140 - 30 * i, false, grid, "OnSolutionChange", grids).gameObject);
 		}
 		grid.scaleSlider = Pz.UI("ScaleSlider", gridGo, 640, 660).AddComponent<Scrollbar>();
 		grid.scaleSlider.onValueChanged.AddPersistentListener(grid, "UpdateScaling");
@@ -99,13 +101,14 @@ public static partial class Scenes
 		return button;
 	}
 
-	/// <summary>A toggle that reports itself to target.method when it changes.</summary>
-	static Toggle EditorToggle(string name, GameObject parent, float y, bool on, Object target, string method)
+	/// <summary>A toggle that reports itself to target.method when it changes, in group when one is given.</summary>
+	static Toggle EditorToggle(string name, GameObject parent, float y, bool on, Object target, string method, ToggleGroup group = null)
 	{
 		GameObject go = Pz.UI(name, parent, parent.transform.position.x, y);
 		go.AddComponent<Image>();
 		Toggle toggle = go.AddComponent<Toggle>();
 		toggle.isOn = on;
+		toggle.group = group;
 		toggle.onValueChanged.AddPersistentListener(target, method, toggle);
 		return toggle;
 	}

@@ -70,8 +70,12 @@ namespace UnityEngine
 			Time.time += FrameTime;
 			Time.deltaTime = FrameTime;
 			Input.Begin();
+			for (bool more = true; more; )
+			{
+				more = false;
+				ForEachBehaviour(b => { if (!b.started) { b.started = more = true; Send(b, "Start"); } });
+			}
 			MouseMessages();
-			ForEachBehaviour(b => { if (!b.started) { b.started = true; Send(b, "Start"); } });
 			ForEachBehaviour(b => { if (b.started) Send(b, "Update"); });
 			Coroutine.Resume(false);
 			ForEachBehaviour(b => { if (b.started) Send(b, "LateUpdate"); });

@@ -49,12 +49,26 @@ namespace UnityEngine.UI
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		[SerializeField] protected bool m_IsOn = true;
-		/// <summary>Setting a different value raises onValueChanged.</summary>
+		public ToggleGroup group;
+		/// <summary>Setting a different value raises onValueChanged; in a group, turning on turns the others off, and the last one on stays on unless the group allows switching off.</summary>
 		public bool isOn
 		{
 			get { return m_IsOn; }
-			set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+			set
+			{
+				if (m_IsOn == value || !value && group != null && !group.allowSwitchOff && !Array.Exists(group.Members(), t => t != this && t.m_IsOn)) return;
+				m_IsOn = value;
+				if (value && group != null) foreach (var t in group.Members()) if (t != this) t.isOn = false;
+				onValueChanged.Invoke(value);
+			}
 		}
+	}
+
+	/// <summary>The active toggles whose group it is.</summary>
+	public class ToggleGroup : MonoBehaviour
+	{
+		public bool allowSwitchOff;
+		internal Toggle[] Members() => Array.FindAll(FindObjectsOfType<Toggle>(), t => t.group == this);
 	}
 
 	public class Scrollbar : Selectable
