@@ -7,11 +7,17 @@ using Lorrorio.Unity.BuildTools;
 using UnityEngine;
 
 /// <summary>
-/// Holds the manifest of the asset bundles on the content server, as last downloaded.
+/// Holds the manifest of the asset bundles on the content server, as last downloaded, from the
+/// time it wakes.
 /// </summary>
 public class AssetManager : SingletonBehaviour<AssetManager>
 {
 	public AssetBundleManifest manifest { get; private set; }
+
+	protected override void OnSingletonAwake()
+	{
+		StartCoroutine(LoadManifest());
+	}
 
 	public IEnumerator LoadManifest()
 	{

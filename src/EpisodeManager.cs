@@ -7,7 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// The episode list: the one downloaded with the content server's data, else the one shipped in
-/// Resources. An episode is downloaded when it is built in or its bundle folder exists.
+/// Resources. An episode is downloaded when it is built in or its bundle folder holds every bundle
+/// of it that the manifest names.
 /// </summary>
 public class EpisodeManager : SingletonBehaviour<EpisodeManager>
 {
@@ -66,7 +67,8 @@ public class EpisodeManager : SingletonBehaviour<EpisodeManager>
 
 	public bool IsEpisodeDowloaded(string id)
 	{
-		return IsEpisodeBuiltIn(id) || Directory.Exists(ContentManager.GetPersistentDataPath(id, ConfiguredItem.bundle, false));
+		return IsEpisodeBuiltIn(id) || (Directory.Exists(ContentManager.GetPersistentDataPath(id, ConfiguredItem.bundle, false))
+			&& System.Array.TrueForAll(SingletonBehaviour<AssetManager>.Instance.manifest.GetAllAssetBundles(), b => !b.StartsWith(id + "/") || File.Exists(ContentManager.GetPersistentDataPath(b, ConfiguredItem.bundle, false))));
 	}
 
 	public void LoadEpisode(string id)

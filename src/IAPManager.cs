@@ -9,23 +9,17 @@ using UnityEngine;
 
 /// <summary>
 /// The store as the menu sees it. Content ids map to skus through the store list downloaded with
-/// the content server's data; a content id is owned when its sku or the bundle's is. Owned skus
-/// are kept in a file so they hold across runs.
+/// the content server's data; a content id is owned when its sku or the bundle's is, as the store
+/// answers (its inventory, a purchase, a restore).
 /// </summary>
 public class IAPManager : SingletonBehaviour<IAPManager>
 {
 	private const string kBundleId = "bundle1";
 	private const string kStoreList = "store.json";
-	private const string kOwnedSkusFile = "OwnedSkus.txt";
 
 	private Dictionary<string, SkuInfo> _skus = new Dictionary<string, SkuInfo>();
 	private List<string> _ownedSkus = new List<string>();
 	private Dictionary<string, StoreData> _storeList;
-
-	private string OwnedSkusPath
-	{
-		get { return Path.Combine(Application.persistentDataPath, kOwnedSkusFile); }
-	}
 
 	private Dictionary<string, StoreData> StoreList
 	{
@@ -49,10 +43,6 @@ public class IAPManager : SingletonBehaviour<IAPManager>
 
 	protected override void OnSingletonAwake()
 	{
-		if (File.Exists(OwnedSkusPath))
-		{
-			_ownedSkus.AddRange(File.ReadAllLines(OwnedSkusPath));
-		}
 		PurchaseService.Instance.Initialize(OnServiceInitialized);
 		PurchaseService.Instance.AddPurchaseCallback(OnPurchaseFinished);
 	}
@@ -167,8 +157,6 @@ public class IAPManager : SingletonBehaviour<IAPManager>
 		if (!_ownedSkus.Contains(sku))
 		{
 			_ownedSkus.Add(sku);
-			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllLines(OwnedSkusPath, _ownedSkus);
 		}
 	}
 }

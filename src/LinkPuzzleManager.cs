@@ -137,8 +137,11 @@ public class LinkPuzzleManager : MonoBehaviour {
 
 			foreach (LinkPuzzleLink curLink in Links) {
 				// A movable piece left with no neighbours stops following the pointer.
+				// One being dragged goes back to its start.
 				if (!curLink.LockedPosition && (curLink.LeftLink == null && curLink.RightLink == null)) {
-					if (curLink.CurrentlyDragged) curLink.ResetPosition ();
+					if (curLink.CurrentlyDragged) {
+						curLink.ResetPosition ();
+					}
 					curLink.CurrentlyDragged = false;
 				}
 

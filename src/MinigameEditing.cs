@@ -295,7 +295,7 @@ public class MinigameEditing : MonoBehaviour
             GenerateGridPanel();
             GenerateAssetPanel();
             GenerateTilePanel();
-            // The active grid is reset only for grid-based types, because SlidingPrefab has no
+            // The active grid is reset only for grid-based types, because PuzzlePieces has no
             // tile grid.
             _activeGrid = GridType.Starting;
         }
@@ -441,7 +441,7 @@ public class MinigameEditing : MonoBehaviour
                     break;
             }
 
-            // Grid-based types never use piece positions, and SlidingPrefab never uses the tile
+            // Grid-based types never use piece positions, and PuzzlePieces never uses the tile
             // grid, so the unused half is left out of the file.
             _minigameData.PiecesStart = null;
             _minigameData.PiecesSolution = null;

@@ -12,6 +12,7 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
 {
 	private readonly List<GameObject> _puzzleSceneObjects = new List<GameObject>();
 	private bool _activateLevel;
+	private HashSet<GameObject> _rootsBeforePuzzleScene;
 
 	/// <summary>
 	/// The level left last through LoadLevelWithLoadScreen.
@@ -20,7 +21,8 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
 
 	/// <summary>
 	/// Adds the puzzle scene to the current one (at the end of the frame, as Unity does) and
-	/// remembers the root objects it added, for CleanupScene.
+	/// remembers the root objects it added, for CleanupScene, which may come first: then the scene
+	/// is not added, or its roots are taken as they are.
 	/// </summary>
 	public void LoadPuzzleScene(string sceneName)
 	{
@@ -29,10 +31,13 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
 
 	public void CleanupScene()
 	{
+		RecordPuzzleSceneObjects();
 		foreach (GameObject root in _puzzleSceneObjects)
 		{
 			if (root != null)
 			{
+				// Inactive at once, so that objects not started yet never start.
+				root.SetActive(false);
 				Destroy(root);
 			}
 		}
@@ -58,18 +63,33 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
 
 	private IEnumerator AddPuzzleScene(string sceneName)
 	{
-		HashSet<GameObject> before = new HashSet<GameObject>(GetRootObjects());
-		Application.LoadLevelAdditive(sceneName);
-		// The scene is added at the end of a frame; its objects are there the frame after.
+		_rootsBeforePuzzleScene = new HashSet<GameObject>(GetRootObjects());
+		// Asked for at the end of the frame, unless CleanupScene came first; the scene is added
+		// then, and its objects are there the frame after.
 		yield return new WaitForEndOfFrame();
+		if (_rootsBeforePuzzleScene == null)
+		{
+			yield break;
+		}
+		Application.LoadLevelAdditive(sceneName);
 		yield return null;
+		RecordPuzzleSceneObjects();
+	}
+
+	private void RecordPuzzleSceneObjects()
+	{
+		if (_rootsBeforePuzzleScene == null)
+		{
+			return;
+		}
 		foreach (GameObject root in GetRootObjects())
 		{
-			if (!before.Contains(root) && !IsIndestructible(root))
+			if (!_rootsBeforePuzzleScene.Contains(root) && !IsIndestructible(root))
 			{
 				_puzzleSceneObjects.Add(root);
 			}
 		}
+		_rootsBeforePuzzleScene = null;
 	}
 
 	/// <summary>

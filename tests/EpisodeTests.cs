@@ -95,5 +95,9 @@ public class EpisodeTests
 		Messenger.Broadcast("PuzzleFailed");
 		Assert.Single(TestEnv.Logs, line => line.Contains("FSM Player: event"));
 		Assert.True(TestEnv.Logged("FSM Player: event LOST"));
+		Host.Frames(3);
+		Assert.Null(Host.Find("PuzzleRoot"));
+		Assert.Null(Host.Find("Camera"));
+		Assert.Equal(1, Alpha("HUD/Phone"));
 	}
 }

@@ -91,8 +91,17 @@ public class MenuTests
 		Assert.Equal(new[] { "Download" }, Menu.Buttons(1));
 
 		Commands.Click(Menu.Row(1).transform.Find("Download").gameObject);
+		Host.Frames(2);
+		Commands.Run("offline", "frames 2");
+		Assert.Equal("Episode download failed", Menu.Text(Menu.Indicator + "/Text"));
+		Assert.True(File.Exists(Menu.Persistent("bundle/ep2/part1")));
+		Assert.False(SingletonBehaviour<EpisodeManager>.Instance.IsEpisodeDowloaded("ep2"));
+		Commands.Run("online", "click " + Menu.Indicator + "/Dismiss");
+
+		Commands.Click(Menu.Row(1).transform.Find("Download").gameObject);
 		Host.Frames(6);
 		Assert.True(File.Exists(Menu.Persistent("bundle/ep2/part2")));
+		Assert.True(SingletonBehaviour<EpisodeManager>.Instance.IsEpisodeDowloaded("ep2"));
 		Assert.Equal(new[] { "Play" }, Menu.Buttons(1));
 
 		Commands.Click(Menu.Row(1).transform.Find("Play").gameObject);
@@ -112,6 +121,13 @@ public class MenuTests
 		Host.Frame();
 		Assert.False(Directory.Exists(Menu.Persistent("bundle/ep2")));
 		Assert.Equal(new[] { "Download" }, Menu.Buttons(1));
+
+		Host.Reset();
+		Commands.RegisterScenes();
+		Host.SetReachability(NetworkReachability.NotReachable);
+		TestEnv.Load("Scene_Menu", 3);
+		Commands.Run("online", "call Updater DownloadEpisode ep2", "frames 6");
+		Assert.True(File.Exists(Menu.Persistent("bundle/ep2/part2")));
 	}
 
 	[Fact]

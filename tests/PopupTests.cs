@@ -54,6 +54,8 @@ public class PopupTests
 		Assert.Equal("Scene_LoadScreen", Application.loadedLevelName);
 		Commands.Run("frames 20");
 		Assert.Equal("Episodios", Menu.Text("Canvas/MainMenu/Title"));
+		Restart();
+		Assert.Equal("Episodios", Menu.Text("Canvas/MainMenu/Title"));
 
 		Commands.Click(Slot(2));
 		Commands.Click(Slot(3));

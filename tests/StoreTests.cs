@@ -18,6 +18,7 @@ public class StoreTests
 	[Fact]
 	public void BuyingGoesThroughTheGateAndOnlyAnApprovedPurchaseOwnsTheEpisodeForGood()
 	{
+		System.IO.File.WriteAllText(Menu.Persistent("OwnedSkus.txt"), "eoh.bundle1\neoh.episode2\n");
 		TestEnv.Load("Scene_Menu", 20);
 		List<string> updates = Menu.RecordConnectionUpdates();
 		GameObject buy = Menu.Row(1).transform.Find("Buy").gameObject;

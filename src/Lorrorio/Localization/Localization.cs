@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 
 namespace Lorrorio.Localization
 {
@@ -17,6 +18,11 @@ namespace Lorrorio.Localization
 			/// </summary>
 			public Dictionary<string, Dictionary<string, string>> LocaleMap = new Dictionary<string, Dictionary<string, string>>();
 		}
+
+		/// <summary>
+		/// The PlayerPrefs key that keeps the locale chosen last.
+		/// </summary>
+		public const string kLanguageKey = "Language";
 
 		private static string _locale;
 
@@ -58,13 +64,15 @@ namespace Lorrorio.Localization
 		}
 
 		/// <summary>
-		/// A locale the table does not hold is ignored.
+		/// A locale the table does not hold is ignored; one it holds is kept in PlayerPrefs.
 		/// </summary>
 		public static void SetLocale(string locale)
 		{
 			if (Data != null && Data.LocaleMap.ContainsKey(locale))
 			{
 				_locale = locale;
+				PlayerPrefs.SetString(kLanguageKey, locale);
+				PlayerPrefs.Save();
 			}
 		}
 
