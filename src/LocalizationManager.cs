@@ -9,6 +9,7 @@ using UnityEngine;
 public class LocalizationManager : IndestructibleSingletonBehaviour<LocalizationManager>
 {
 	private const string kTableFile = "Localization.bytes";
+
 	protected override void OnSingletonAwake()
 	{
 		Localization.Load(Path.Combine(Application.streamingAssetsPath, kTableFile));
