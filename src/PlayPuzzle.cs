@@ -38,6 +38,15 @@ public class PlayPuzzle : FsmStateAction
     }
 
     /// <summary>
+    /// Leaving the state by another transition also removes the listeners.
+    /// </summary>
+    public override void OnExit()
+    {
+        Messenger.RemoveListener("PuzzleSucceeded", OnPuzzleSucceeded);
+        Messenger.RemoveListener("PuzzleFailed", OnPuzzleFailed);
+    }
+
+    /// <summary>
     /// Both listeners are removed whatever the outcome, so a later puzzle result cannot fire this
     /// action again. The puzzle scene is cleaned up before the action finishes.
     /// </summary>

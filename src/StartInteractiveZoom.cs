@@ -26,7 +26,7 @@ public class StartInteractiveZoom : FsmStateAction
 
     public override void OnEnter()
     {
-        if (managedCamera == null)
+        if (managedCamera == null || managedCamera.Value == null)
         {
             LogError("PlayMaker Action StartInteractiveZoom - managed Camera is null");
             return;

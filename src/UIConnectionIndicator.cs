@@ -164,7 +164,7 @@ public class UIConnectionIndicator : MonoBehaviour
                     case ConnectionStatus.Success:
                         // Success text is set even though the indicator hides right away, so it is
                         // only seen if a later update shows the root again.
-                        _connectionText.SetTextKey(kFileDownloadSuccess);
+                        _connectionText.SetTextKey(kStoreSuccess);
                         displayIndicator = false;
                         break;
                     case ConnectionStatus.Failure:

@@ -164,11 +164,12 @@ public class Updater : IndestructibleSingletonBehaviour<Updater>
             ConnectionType.FileDownload,
             ConnectionStatus.Ongoing,
             0f);
+        // Set before the yield, so a second request in the meantime is rejected as busy.
+        downloading = true;
         yield return null;
 
         var request =  ContentDownloader.Instance.UpdateContent(episodeBundles, ConfiguredItem.bundle);
 
-        downloading = true;
         while (!request.IsDone)
         {
             progress = request.Progress;

@@ -126,8 +126,15 @@ public class MenuTests
 		Commands.RegisterScenes();
 		Host.SetReachability(NetworkReachability.NotReachable);
 		TestEnv.Load("Scene_Menu", 3);
-		Commands.Run("online", "call Updater DownloadEpisode ep2", "frames 6");
+		int downloads = 0;
+		Messenger.AddListener("EpisodeDownloaded", () => downloads++);
+		Commands.Run("online");
+		// A double tap: two requests in one frame.
+		Updater.Instance.DownloadEpisode("ep2");
+		Updater.Instance.DownloadEpisode("ep2");
+		Host.Frames(6);
 		Assert.True(File.Exists(Menu.Persistent("bundle/ep2/part2")));
+		Assert.Equal(1, downloads);
 	}
 
 	[Fact]

@@ -134,6 +134,7 @@ namespace HutongGames.PlayMaker
 		public virtual void Reset() { }
 		public virtual void OnEnter() { }
 		public virtual void OnUpdate() { }
+		public virtual void OnExit() { }
 
 		public void Finish()
 		{
@@ -174,9 +175,14 @@ public class PlayMakerFSM : MonoBehaviour
 		Fsm.Event(eventName);
 	}
 
-	/// <summary>Host side: enters a state holding this action; it runs OnUpdate each frame until it finishes.</summary>
+	/// <summary>Host side: leaves the state the FSM is in (its actions' OnExit), then enters a state holding this action; it runs OnUpdate each frame until it finishes.</summary>
 	public void EnterState(HutongGames.PlayMaker.FsmStateAction action)
 	{
+		foreach (var running in _running)
+		{
+			running.OnExit();
+		}
+		_running.Clear();
 		action.Fsm = Fsm;
 		action.OnEnter();
 		if (!action.Finished)
