@@ -104,7 +104,10 @@ public class Ball : MonoBehaviour
             if (_stuckCheck && _stuckTimer <= 0)
             {
                 //yep it's stuck, reset the game
-                Manager.ResetBall();
+                if (Vector3.Distance(gameObject.transform.position, _stuckPos) < StuckDistance)
+                {
+                    Manager.ResetBall();
+                }
                 _stuckCheck = false;
                 _stuckPos = Vector3.zero;
                 _stuckTimer = STUCK_TIME;

@@ -88,6 +88,8 @@ public class DecodePuzzleCodeSlot : GridTile
 			// A frozen tile cannot be moved into another slot.
 			if(tile.LockedPosition) return;
 
+			// A tile already here is pushed out, so it no longer points at this slot.
+			if(LinkedTile != null && LinkedTile != tile) LinkedTile.LinkedSlot = null;
 			LinkedTile = tile;
 			LinkedTile.LinkedSlot = this;
 		}

@@ -72,7 +72,7 @@ public class DrawingPuzzleManager : MonoBehaviour {
 			LineRenderer[] lineRends = LinesContainer.GetComponentsInChildren<LineRenderer>();
 			foreach(LineRenderer rend in lineRends)
 			{
-				Destroy(rend);
+				Destroy(rend.gameObject);
 			}
 
 			RemainingLines.Clear();
@@ -189,7 +189,8 @@ public class DrawingPuzzleManager : MonoBehaviour {
 						}
 					}
 
-					if(pair != null)
+					// A Connected point keeps its colour.
+					if(pair != null && point.State != DrawingPuzzlePointState.Connected)
 					{
 						point.State = DrawingPuzzlePointState.NextAvailable;
 					}
@@ -261,7 +262,7 @@ public class DrawingPuzzleManager : MonoBehaviour {
 									}
 								}
 
-								if(pair != null)
+								if(pair != null && checkPoint.State != DrawingPuzzlePointState.Connected)
 								{
 									checkPoint.State = DrawingPuzzlePointState.NextAvailable;
 								}

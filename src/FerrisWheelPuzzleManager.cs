@@ -42,9 +42,9 @@ public class FerrisWheelPuzzleManager : DecodePuzzleManager
         {
             if(WheelSpinner.Rotating == false )
             {
-                // eulerAngles.z is reported in 0 to 360. A target of 90 matches 89.95, but a
-                // target of -90 matches only 90, not 270.
-                if ( Mathf.Abs( Mathf.DeltaAngle( Mathf.Abs(ValidRotationAngle), WheelSpinner.WheelTransform.eulerAngles.z) ) < 0.1f )
+                // eulerAngles.z is reported in 0 to 360. A target of 90 matches 89.95, and a
+                // target of -90 matches 270.
+                if ( Mathf.Abs( Mathf.DeltaAngle( ValidRotationAngle, WheelSpinner.WheelTransform.eulerAngles.z) ) < 0.1f )
                 {
                     SendMessageUpwards("SucceedPuzzle");
                     _gameover = true;

@@ -37,6 +37,13 @@ public class FerrisWheelPuzzleSlot : DecodePuzzleCodeSlot
 			Clockwise = LinkedTile.Code == "CW";
 		}
 
+		FerrisWheelPuzzleSpinner spinner = gameObject.GetComponentInParent<FerrisWheelPuzzleSpinner>();
+		if(spinner != null)
+		{
+			// Steps this slot queued for an earlier drop are taken back first.
+			spinner.RemoveRotationEvent(events);
+		}
+
 		events = new List<FerrisWheelPuzzleRotationEvent>();
 		// For example, NbSteps 3 with RotationPerSteps 30 and CW queues three steps of -30 degrees
 		// each.
@@ -51,11 +58,9 @@ public class FerrisWheelPuzzleSlot : DecodePuzzleCodeSlot
 			events.Add(event_);
 		}
 
-		FerrisWheelPuzzleSpinner spinner = gameObject.GetComponentInParent<FerrisWheelPuzzleSpinner>();
 		if(spinner != null)
 		{
-			// Steps are appended to the spinner's queue, so every drop adds to the steps already
-			// queued.
+			// Steps are appended to the spinner's queue, after the other slots' steps.
 			spinner.AddRotationEvent(events);
 		}
     }

@@ -73,6 +73,11 @@ public class FerrisWheelPuzzleSpinner : MonoBehaviour {
 		currentEvents.AddRange(newEvents);
 	}
 
+	public void RemoveRotationEvent(List <FerrisWheelPuzzleRotationEvent> oldEvents)
+	{
+		currentEvents.RemoveAll(oldEvents.Contains);
+	}
+
     public void RotateWheel(float angleRotation)
     {
         WheelTransform.Rotate(0.0f, 0.0f, angleRotation);

@@ -117,7 +117,7 @@ public class LinkPuzzleLink : MonoBehaviour {
 			// (100,0), end (80,0) gives (20,0); with the other end at (50,10) the piece moves to
 			// (70,10), so the two ends meet.
 			Vector3 curPosDifference = new Vector3 (-1f * (source.transform.position.x - this.gameObject.transform.position.x),-1f * 
-				(source.transform.position.y - this.gameObject.transform.position.y), this.gameObject.transform.position.z);
+				(source.transform.position.y - this.gameObject.transform.position.y), 0f);
 		
 			this.gameObject.transform.position = col.gameObject.transform.position;
 			this.gameObject.transform.position += curPosDifference;
@@ -125,8 +125,9 @@ public class LinkPuzzleLink : MonoBehaviour {
 		CurrentlyDragged = false;
 
 		// If both ends hold the same piece, or neither end got linked, the piece goes back to its
-		// start.
+		// start, unlinked.
 		if (LeftLink == RightLink) {
+			LeftLink = RightLink = null;
 			ResetPosition ();
 		}
 

@@ -132,6 +132,11 @@ public class MinigameEditing : MonoBehaviour
     /// <param name="sp">The sprite for the clicked asset</param>
     public void OnAssignClicked(Sprite sp)
     {
+        if (!_selectedTile)
+        {
+            return;
+        }
+
         //Update the tile data
         _selectedTile.tileData.textureName = sp.name;
         tileInfoPanelController.OnTileClicked(_minigameData.allTileData[_activeGrid][_selectedTile.tileData.position]);
@@ -145,12 +150,15 @@ public class MinigameEditing : MonoBehaviour
         {
             //Update the minigame data
             GridType[] types = (GridType[])Enum.GetValues(typeof(GridType));
-            // In TurningTiles mode the image is written into every GridType, so all grids share
-            // one picture. Rotation, canRotate and isPartOfSolution are still stored only in the
-            // active grid.
+            // In TurningTiles mode the image is written into every grid the data holds (export
+            // trims the unused ones), so all grids share one picture. Rotation, canRotate and
+            // isPartOfSolution are still stored only in the active grid.
             for (int i = 0; i < types.Length; i++)
             {
-                _minigameData.allTileData[types[i]][_selectedTile.tileData.position].textureName = sp.name;
+                if (_minigameData.allTileData.ContainsKey(types[i]))
+                {
+                    _minigameData.allTileData[types[i]][_selectedTile.tileData.position].textureName = sp.name;
+                }
             }
         }
         else
@@ -167,6 +175,11 @@ public class MinigameEditing : MonoBehaviour
     /// </summary>
     public void RotateEditorTile()
     {
+        if (!_selectedTile)
+        {
+            return;
+        }
+
         //Rotate the tile
         _selectedTile.Rotate();
         // Adding 90 and wrapping at 360 keeps the angle in {0, 90, 180, 270}; for example, 270 +

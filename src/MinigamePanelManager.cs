@@ -7,7 +7,8 @@ public class MinigamePanelManager : MonoBehaviour {
 
 	void Awake () 
 	{
-		panels = new List<GameObject>();
+		// Panels assigned in the inspector are kept.
+		if(panels == null) panels = new List<GameObject>();
 	}
 
 	public void ShowPanel (GameObject panel)

@@ -7,6 +7,8 @@ using UnityEngine;
 public class ObstacleBoundingBox : MonoBehaviour {
     private List<Collider> _childColliders;
     private List<GameObject> _childrenWithRigidBodies;
+    // How many colliders are inside the trigger now.
+    private int _collidersInside;
 
     void Awake() {
         // GetComponentsInChildren includes this object. Its own collider and rigidbody are removed
@@ -45,10 +47,14 @@ public class ObstacleBoundingBox : MonoBehaviour {
     }
 
     private void OnTriggerEnter(Collider other) {
+        _collidersInside++;
         SetCollisionsEnabled(true);
     }
 
     private void OnTriggerExit(Collider other) {
-        SetCollisionsEnabled(false);
+        // Collisions stay on while another car is still inside.
+        if (--_collidersInside <= 0) {
+            SetCollisionsEnabled(false);
+        }
     }
 }

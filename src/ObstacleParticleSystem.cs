@@ -17,7 +17,7 @@ public class ObstacleParticleSystem : MonoBehaviour
     
     void Awake()
     {
-        // A single-element buffer lets each emit edit its particle without allocating.
+        // A single-element buffer lets the first emit edit its particle without allocating.
         _emittedParticlesCache = new ParticleSystem.Particle[1];
         _transform = transform;
     }
@@ -44,8 +44,14 @@ public class ObstacleParticleSystem : MonoBehaviour
         // emitter by 30 degrees.
         _transform.Rotate(Vector3.back, lateralForce * _maximumSkew);
         _particleSystem.Emit(1);
-        _particleSystem.GetParticles(_emittedParticlesCache);
-        _emittedParticlesCache[0].axisOfRotation = new Vector3(Random.Range(-0.25f, -1), Random.Range(0f, 1), Random.Range(0f, -0.5f)*lateralForce);
-        _particleSystem.SetParticles(_emittedParticlesCache, 1);
+        // The buffer grows to hold the particles still alive, so setting them back keeps them all.
+        if (_emittedParticlesCache.Length < _particleSystem.particleCount)
+        {
+            _emittedParticlesCache = new ParticleSystem.Particle[_particleSystem.particleCount];
+        }
+        int count = _particleSystem.GetParticles(_emittedParticlesCache);
+        // The new particle is the last one.
+        _emittedParticlesCache[count - 1].axisOfRotation = new Vector3(Random.Range(-0.25f, -1), Random.Range(0f, 1), Random.Range(0f, -0.5f)*lateralForce);
+        _particleSystem.SetParticles(_emittedParticlesCache, count);
     }
 }

@@ -144,6 +144,7 @@ public class PIeceMovingManager : MonoBehaviour {
             
             yield return new WaitForEndOfFrame();
         }
+        targetPiece.gameObject.GetComponent<RectTransform>().anchoredPosition = targetTile.gameObject.GetComponent<RectTransform>().anchoredPosition;
         // Sent to this object and its parents only after the animation. DontRequireReceiver avoids
         // an error if no handler exists.
         SendMessageUpwards("Validate",SendMessageOptions.DontRequireReceiver);

@@ -54,6 +54,11 @@ public class PachinkoManager : MonoBehaviour
     /// </summary>
     private List<GameObject> _bonusesToDestroy = new List<GameObject>();
 
+    /// <summary>
+    /// The points the bonuses in _bonusesToDestroy gave
+    /// </summary>
+    private int _bonusPoints;
+
     //A reference to the currently active ball
     private Ball _currentBall;
 
@@ -105,6 +110,7 @@ public class PachinkoManager : MonoBehaviour
             Destroy(bonus);
         }
         _bonusesToDestroy.Clear();
+        _bonusPoints = 0;
     }
 
     /// <summary>
@@ -124,6 +130,7 @@ public class PachinkoManager : MonoBehaviour
             _goalDoor.SetTrigger("Open");
         }
         _bonusesToDestroy.Add(bonusToDestroy);
+        _bonusPoints += pointsGained;
     }
 
     /// <summary>
@@ -157,9 +164,10 @@ public class PachinkoManager : MonoBehaviour
         }
 
         int pointBefore = _score;
-        _score -= _bonusesToDestroy.Count;
+        _score -= _bonusPoints;
         _scoreText.FormatText(_score, _scoreThreshold);
         _bonusesToDestroy.Clear();
+        _bonusPoints = 0;
         Destroy(_currentBall.gameObject);
         // This offsets the decrement in the next SpawnBall, so a stuck ball does not use up a
         // ball.

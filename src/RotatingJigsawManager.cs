@@ -22,6 +22,9 @@ public class RotatingJigsawManager : MonoBehaviour
     private bool _dragPointer;
     private Vector2 _dragStart;
     public RotatingJigsawPiece SelectedPiece;
+    // Whether the current press began on a piece. The selection outlives the press (the rotate
+    // button turns it), but only a press on the piece drags it.
+    private bool _pieceHeld;
     // Use this for initialization
     void Start()
     {
@@ -61,12 +64,14 @@ public class RotatingJigsawManager : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             Collider2D hit = Physics2D.OverlapPoint(objPos2D, LayerMask.GetMask(new string[] {"Puzzle"}));
+            _pieceHeld = false;
             if (hit != null)
             {
                 RotatingJigsawPiece piece = hit.gameObject.GetComponentInParent<RotatingJigsawPiece>();
                 if (piece != null)
                 {
                     piece.Select(objPos);
+                    _pieceHeld = true;
                 }
             }
             // The drag start is recorded on every press, even over empty space.
@@ -100,7 +105,7 @@ public class RotatingJigsawManager : MonoBehaviour
             {
                 _dragPointer = true;
             }
-            if (SelectedPiece != null)
+            if (SelectedPiece != null && _pieceHeld)
             {
                 #region removeTile
                 if (SelectedPiece.SourceGridTile != null)
@@ -141,9 +146,9 @@ public class RotatingJigsawManager : MonoBehaviour
         bool tileValid = true;
         foreach (Vector2 cellCoor in sourcePiece.CellsCoor)
         {
-            // Indexes the grid directly, so every cell coordinate must lie inside it; all cells
-            // must be free.
-            tileValid = tileValid & _arrangedTiles[(int)cellCoor.x, (int)cellCoor.y].Valid();
+            // Cells are offsets from the source tile. Every covered cell must lie inside the grid
+            // and be free.
+            tileValid = tileValid & _arrangedTiles[(int)(sourceTile.Position.x + cellCoor.x), (int)(sourceTile.Position.y + cellCoor.y)].Valid();
         }
 
         return tileValid;

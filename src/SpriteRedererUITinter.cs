@@ -28,6 +28,12 @@ public class SpriteRedererUITinter : MonoBehaviour
 	private float _timer;
 	private SpriteRenderer _renderer;
 	
+	// Until the first SetTransition the sprite shows the normal colour.
+	private void Awake ()
+	{
+		_currentColor = _targetColor = _normalColor;
+	}
+
 	// Use this for initialization
 	private void Start () 
 	{

@@ -60,7 +60,7 @@ public class GridMinigameTests
 		Commands.Click(map2);
 		Host.Wait(2);
 		Assert.Equal(2, map2.GetComponent<SlidingPuzzlePiece>().position);
-		Assert.InRange(map2.transform.position.x, 538f, 545f);
+		Assert.Equal(540, map2.transform.position.x, 1);
 		Assert.True(PuzzleTests.Shown("PuzzleRoot/Canvas/SuccessPopup"));
 		Assert.False(map1.GetComponent<Button>().interactable);
 	}
@@ -113,5 +113,19 @@ public class GridMinigameTests
 		Assert.True(game.VerifyMatching());
 		PuzzleTests.G("PuzzleRoot/Puzzle/Board/Pieces/map0").GetComponent<SlidingPuzzlePiece>().position = 3;
 		Assert.False(game.VerifyMatching());
+	}
+
+	[Fact]
+	public void ThePanelManagerShowsThePanelsItWasGiven()
+	{
+		GameObject go = new GameObject("Panels");
+		go.SetActive(false);
+		MinigamePanelManager manager = go.AddComponent<MinigamePanelManager>();
+		GameObject panel = new GameObject("Panel");
+		panel.SetActive(false);
+		manager.panels.Add(panel);
+		go.SetActive(true);
+		manager.ShowPanel(panel);
+		Assert.True(panel.activeSelf);
 	}
 }

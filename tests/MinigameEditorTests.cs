@@ -96,6 +96,9 @@ public class MinigameEditorTests : IDisposable
 		Assert.Equal(180f, Mathf.Round(tiles[0].image.transform.eulerAngles.z));
 		Assert.True(PuzzleTests.Shown(Ed + "GridPanel/Solution2"));
 		Assert.False(PuzzleTests.Shown(Ed + "GridPanel/Solution3"));
+		Commands.Click(tiles[1].gameObject);
+		Run("AssetPanel/Assign");
+		Assert.DoesNotContain(TestEnv.Logs, line => line.StartsWith("Exception"));
 
 		StartEdit("PuzzlePieces", Id, 2, 0);
 		tiles = Tiles("PuzzleGrid/Pieces/Grid");

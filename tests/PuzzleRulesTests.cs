@@ -101,15 +101,40 @@ public class PuzzleRulesTests
 	}
 
 	[Fact]
+	public void ANegativeWheelTargetRejectsItsMirror()
+	{
+		TestEnv.Load("Puzzle_FerrisWheel");
+		const string F = "PuzzleRoot/Puzzle/FerrisWheel/";
+		G(F).GetComponent<FerrisWheelPuzzleManager>().ValidRotationAngle = -300;
+		GameObject ccw1 = G(F + "Tiles/CCW1"), cw1 = G(F + "Tiles/CW1");
+		Drag(cw1, G(F + "Spinner/Slots/Slot1"));
+		Drag(ccw1, G(F + "Spinner/Slots/Slot2"));
+		Commands.Run("wait 3");
+		Assert.False(Shown("PuzzleRoot/Canvas/SuccessPopup"));
+		Drag(ccw1, G(F + "Spinner/Slots/Slot1"));
+		Drag(cw1, G(F + "Spinner/Slots/Slot2"));
+		Commands.Run("wait 3");
+		Assert.True(Shown("PuzzleRoot/Canvas/SuccessPopup"));
+	}
+
+	[Fact]
 	public void AMissingLinkKeepsThePlayerAndADropNodeFallsOn()
 	{
 		TestEnv.Load("E2_P3_B28_Puzzle_Jigsaw_NavigateRoom");
 		const string P = "PuzzleRoot/Puzzle/Room/";
-		GameObject player = G(P + "Player");
-		Drag(G(P + "Tiles/DOWN"), G(P + "Slots/Slot1"));
+		GameObject player = G(P + "Player"), down = G(P + "Tiles/DOWN");
+		Drag(down, G(P + "Slots/Slot1"));
 		Commands.Run("wait 1");
 		AssertAt(200, 400, player);
 		Assert.DoesNotContain(TestEnv.Logs, line => line.StartsWith("Exception"));
+		// After the spike's reset, a missing link keeps the player at the start.
+		Drag(G(P + "Tiles/RIGHT1"), G(P + "Slots/Slot1"));
+		Commands.Run("wait 1");
+		Drag(G(P + "Tiles/RIGHT2"), G(P + "Slots/Slot1"));
+		Commands.Run("wait 1");
+		Drag(down, G(P + "Slots/Slot1"));
+		Commands.Run("wait 0.5");
+		AssertAt(200, 400, player);
 		LevelDecodePuzzleManager manager = G(P).GetComponent<LevelDecodePuzzleManager>();
 		SetField(manager, "_currentNode", G(P + "Nodes/C").GetComponent<LevelDecodePuzzlePathNode>());
 		manager.MovePlayerObject(LevelDecodePuzzleTileType.JUMP);
@@ -141,20 +166,28 @@ public class PuzzleRulesTests
 		TestEnv.Load("E1_P2_B2_Puzzle_Pachinko_ChargeCapsule");
 		const string K = "PuzzleRoot/Puzzle/Pachinko/";
 		PachinkoManager manager = G(K).GetComponent<PachinkoManager>();
-		SetField(manager, "_scoreThreshold", 1);
+		SetField(manager, "_scoreThreshold", 2);
+		SetField(G(K + "Bonus1").GetComponent<Bonus>(), "_points", 2);
 		Commands.Run("click PuzzleRoot/Canvas/Popup/CloseButton", "mouse 640 120 down", "mouse 640 120 up");
 		Commands.Run("touch " + K + "Bonus1 OnTriggerEnter2D " + K + "PachinkoBall(Clone)");
 		Assert.Equal("Opened", G(K + "GoalDoor").GetComponent<Animator>().GetCurrentStateName());
 		Commands.Run("wait 3.5");
-		Assert.Contains("text=\"1/1\"", Commands.Show(K + "UI"));
+		Assert.Contains("text=\"2/2\"", Commands.Show(K + "UI"));
 		Commands.Run("wait 1");
-		Assert.Contains("text=\"0/1\"", Commands.Show(K + "UI"));
+		Assert.Contains("text=\"0/2\"", Commands.Show(K + "UI"));
 		Assert.True(Shown(K + "Bonus1"));
 		Assert.Equal("Closed", G(K + "GoalDoor").GetComponent<Animator>().GetCurrentStateName());
 		Assert.False(Shown("PuzzleRoot/Canvas/SuccessPopup"));
 		Commands.Run("wait 1.2");
 		Assert.True(Shown(K + "PachinkoBall(Clone)"));
 		Assert.Equal(2, (int)typeof(PachinkoManager).GetField("_nbrOfBalls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager));
+
+		// A ball that rests for one check, then rolls on, is not reset at the next.
+		Ball ball = G(K + "PachinkoBall(Clone)").GetComponent<Ball>();
+		Commands.Run("mouse 640 120 down", "mouse 640 120 up", "wait 2.1");
+		ball.transform.position += new Vector3(0, 100, 0);
+		Commands.Run("wait 2.1");
+		Assert.True(ball);
 	}
 
 	[Fact]
@@ -163,6 +196,9 @@ public class PuzzleRulesTests
 		TestEnv.Load("E1_P3_B11_Puzzle_Recipe_MakeBiscuits");
 		const string C = "PuzzleRoot/Puzzle/Recipe/Flour";
 		RecipePuzzleIngredient flour = G(C).GetComponent<RecipePuzzleIngredient>();
+		G(C + "/Add").AddComponent<SpriteRedererUITinter>();
+		Commands.Run("frames 1");
+		Assert.Equal(Color.white, G(C + "/Add").GetComponent<SpriteRenderer>().color);
 		flour.OnIngredientButtonClick(G(C + "/Level2"));
 		Assert.Equal(2, flour.CurrentLevel);
 		flour.OnIngredientButtonClick(G(C + "/Level2"));

@@ -107,6 +107,10 @@ public class PuzzleTests
 		AssertAt(840, 200, lion);
 		Assert.Null(slot1.LinkedTile);
 		Drag(water, G(D + "Slots/Slot4"));
+		Drag(lion, slot1.gameObject);
+		Drag(sun, slot1.gameObject);
+		Drag(lion, 640, 600);
+		Assert.Same(sun.GetComponent<DecodePuzzleCodeTile>(), slot1.LinkedTile);
 		Drag(sun, slot1.gameObject);
 		Drag(sun, 640, 600);
 		Assert.Null(slot1.LinkedTile);
@@ -131,7 +135,9 @@ public class PuzzleTests
 		Assert.Equal(0, wheel.eulerAngles.z, 1);
 		Assert.Null(slot1.GetComponent<FerrisWheelPuzzleSlot>().LinkedTile);
 		AssertAt(1000, 250, cw1);
-		Drag(G(F + "Tiles/CCW1"), slot1);
+		GameObject ccw1 = G(F + "Tiles/CCW1");
+		Drag(ccw1, slot1);
+		Drag(ccw1, slot1);
 		Drag(cw1, slot2);
 		Commands.Run("wait 2.2");
 		Assert.Equal(60, wheel.eulerAngles.z, 1);
@@ -257,6 +263,8 @@ public class PuzzleTests
 		const string J = "PuzzleRoot/Puzzle/Jigsaw/";
 		GameObject piece1 = G(J + "Piece1"), piece3 = G(J + "Piece3");
 		Commands.Run("mouse 150 600 down", "mouse 700 500 hold", "mouse 740 460 hold", "mouse 740 460 up");
+		AssertAt(740, 460, piece1);
+		Commands.Run("mouse 540 260 down", "mouse 640 360 hold", "mouse 640 360 up");
 		AssertAt(740, 460, piece1);
 		Commands.Run("click PuzzleRoot/Canvas/Header/ResetButton");
 		AssertAt(150, 600, piece1);

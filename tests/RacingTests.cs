@@ -30,6 +30,8 @@ public class RacingTests
 		Assert.Equal(speed * (1 - model.SpeedLossOnCollision) + car.Acceleration * Host.FrameTime, car.CurrentSpeed, 3);
 		Assert.Contains("ObstacleParticles(Clone)", Commands.Show(elements + "ShortObstacle(Clone)"));
 		Assert.DoesNotContain("Base", Commands.Show(elements + "ShortObstacle(Clone)"));
+		Commands.Run("touch " + elements + "ShortObstacle(Clone)/Collider OnCollisionEnter PlayerRoot/Car/ColliderLeft");
+		Assert.Equal(2, Commands.Get(elements + "ShortObstacle(Clone)/ObstacleParticles(Clone)").GetComponent<ParticleSystem>().particleCount);
 
 		// A coin, then a second obstacle within the grace period: it costs neither speed nor coins.
 		speed = car.CurrentSpeed;
@@ -116,5 +118,23 @@ public class RacingTests
 
 		string bad = "{\"segments\":{\"easy\":[{\"id\":\"a\",\"type\":\"zigzag\",\"obstacles\":[],\"pickups\":[],\"powerup\":{\"pos\":{\"x\":0,\"y\":0}},\"path\":[]}],\"medium\":[],\"hard\":[],\"transition\":[],\"special\":[]}}";
 		Assert.Contains("zigzag", Assert.Throws<ArgumentException>(() => new TrackDataParser(bad)).Message);
+	}
+
+	[Fact]
+	public void AnObstacleKeepsItsCollisionsWhileACarIsStillInside()
+	{
+		GameObject box = new GameObject("Box");
+		box.AddComponent<BoxCollider>();
+		GameObject part = new GameObject("Part");
+		part.transform.SetParent(box.transform);
+		BoxCollider partCollider = part.AddComponent<BoxCollider>();
+		box.AddComponent<ObstacleBoundingBox>();
+		new GameObject("Car1").AddComponent<BoxCollider>();
+		new GameObject("Car2").AddComponent<BoxCollider>();
+		Assert.False(partCollider.enabled);
+		Commands.Run("touch Box OnTriggerEnter Car1", "touch Box OnTriggerEnter Car2", "touch Box OnTriggerExit Car1");
+		Assert.True(partCollider.enabled);
+		Commands.Run("touch Box OnTriggerExit Car2");
+		Assert.False(partCollider.enabled);
 	}
 }
