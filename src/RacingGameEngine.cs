@@ -136,7 +136,7 @@ public class RacingGameEngine : MiniGameEngine {
     /// carried into the next segment and t is recomputed there.
     /// </summary>
     private float UpdatePlayerCar() {
-        float npcDistanceTravelled = _playerCar.CurrentSpeed * Time.deltaTime;
+        float distanceTravelled = _playerCar.CurrentSpeed * Time.deltaTime;
         float t;
 
         while (true) {
@@ -144,11 +144,11 @@ public class RacingGameEngine : MiniGameEngine {
                 return -1;
             }
             var segmentLength = _activeTrackSegments[_currentSegmentIndex].Length;
-            var npcTValueChange = npcDistanceTravelled / segmentLength;
-            t = _t + npcTValueChange;
+            var tValueChange = distanceTravelled / segmentLength;
+            t = _t + tValueChange;
             if (t > 1)
             {
-                EnterNextSegment(ref npcDistanceTravelled, npcTValueChange);
+                EnterNextSegment(ref distanceTravelled, tValueChange);
             }
 
             if (t <= 1) break;
@@ -206,7 +206,7 @@ public class RacingGameEngine : MiniGameEngine {
 		_activeTrackSegments.Add(_trackBuilder.BuildNextSegment().GetComponent<TrackSegment>());
 	}
 	
-	private void EnterNextSegment(ref float speed, float delta) {
+	private void EnterNextSegment(ref float distance, float delta) {
 		// Left segments are only queued here. Removal waits for LateUpdate, so list indices stay
 		// stable during Update.
 		_markedSegments.Enqueue(_activeTrackSegments[_currentSegmentIndex]);
@@ -214,7 +214,7 @@ public class RacingGameEngine : MiniGameEngine {
 
 		// Keeps only the distance not spent reaching t = 1. For example, _t 0.9 and delta 0.2 keep
 		// half of it.
-		speed = speed * (1 - (1 - _t)/delta);
+		distance = distance * (1 - (1 - _t)/delta);
 		_currentSegmentIndex++;
 
 		_t = 0;
