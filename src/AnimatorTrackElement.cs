@@ -10,7 +10,7 @@ public class AnimatorTrackElement : MonoBehaviour, ITrackElement {
     /// <summary>
     /// The hash is computed once for all instances.
     /// </summary>
-    private static readonly int _key = Animator.StringToHash("Lane");
+    private static readonly int _laneKey = Animator.StringToHash("Lane");
 
     void Awake() {
         _animator = GetComponent<Animator>();
@@ -20,6 +20,6 @@ public class AnimatorTrackElement : MonoBehaviour, ITrackElement {
 
     public virtual void SetLane(Lane lane) {
         // The lane's enum integer value drives the "Lane" parameter.
-        _animator.SetInteger(_key, (int)lane);
+        _animator.SetInteger(_laneKey, (int)lane);
     }
 }

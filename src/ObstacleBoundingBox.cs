@@ -15,16 +15,16 @@ public class ObstacleBoundingBox : MonoBehaviour {
         // so the trigger that switches the rest stays on.
         _childColliders = new List<Collider>(GetComponentsInChildren<Collider>());
 
-        var childrenWithRigidBodies = new List<Rigidbody>(GetComponentsInChildren<Rigidbody>());
+        var childRigidbodies = new List<Rigidbody>(GetComponentsInChildren<Rigidbody>());
 
         if (GetComponent<Collider>() != null) {
             _childColliders.Remove(GetComponent<Collider>());
         }
-        if (GetComponent<Rigidbody>() != null) childrenWithRigidBodies.Remove(GetComponent<Rigidbody>());
+        if (GetComponent<Rigidbody>() != null) childRigidbodies.Remove(GetComponent<Rigidbody>());
 
-        _childrenWithRigidBodies = new List<GameObject>(childrenWithRigidBodies.Count);
-        for (int i = 0, n = childrenWithRigidBodies.Count; i < n; i++) {
-            _childrenWithRigidBodies.Add(childrenWithRigidBodies[i].gameObject);
+        _childrenWithRigidBodies = new List<GameObject>(childRigidbodies.Count);
+        for (int i = 0, n = childRigidbodies.Count; i < n; i++) {
+            _childrenWithRigidBodies.Add(childRigidbodies[i].gameObject);
         }
             
         // Children start with collisions off until something enters the trigger.
