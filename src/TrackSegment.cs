@@ -71,8 +71,7 @@ public class TrackSegment : MonoBehaviour
 
         // Created once per instance in Awake, so the root survives despawn and respawn through the
         // pool.
-        GameObject tmp = new GameObject("TrackElementsRoot");
-        _elementsRoot = tmp.transform;
+        _elementsRoot = new GameObject("TrackElementsRoot").transform;
         _elementsRoot.parent = _transform;
         _elementsRoot.localPosition = Vector3.zero;
         _elementsRoot.localRotation = Quaternion.identity;
