@@ -83,7 +83,7 @@ public class DrawingPuzzleManager : MonoBehaviour {
 				// A link listed on both of its points is drawn twice.
 				foreach(DrawingPuzzlePoint closePoint in point.CloseLinkPoints)
 				{
-					GameObject newLineGo = (GameObject)Instantiate(LinePrefab);
+					GameObject newLineGo = Instantiate(LinePrefab);
 					_currentLine = newLineGo.GetComponent<LineRenderer>();
 					_currentLine.SetPosition(0, new Vector3(point.transform.position.x, point.transform.position.y, LinesContainer.transform.position.z));
 					_currentLine.SetPosition(1, new Vector3(closePoint.transform.position.x, closePoint.transform.position.y, LinesContainer.transform.position.z));
@@ -239,7 +239,7 @@ public class DrawingPuzzleManager : MonoBehaviour {
 
 						{
 
-							GameObject newLineGo = (GameObject)Instantiate(LinePrefab);
+							GameObject newLineGo = Instantiate(LinePrefab);
 							_currentLine = newLineGo.GetComponent<LineRenderer>();
 							_currentLine.SetPosition(0, new Vector3(_originPoint.transform.position.x, _originPoint.transform.position.y, LinesContainer.transform.position.z));
 							_currentLine.SetPosition(1, new Vector3(point.transform.position.x, point.transform.position.y, LinesContainer.transform.position.z));

@@ -138,7 +138,7 @@ public class PachinkoManager : MonoBehaviour
     /// </summary>
     private void SpawnBall()
     {
-        GameObject go = Instantiate(_pachinkoBallPrefab, _ballSpawningPoint.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(_pachinkoBallPrefab, _ballSpawningPoint.position, Quaternion.identity);
         _currentBall= go.GetComponent<Ball>();
         _currentBall.CurrentCam = PachinkoCamera;
         _currentBall.LowerBound = _lowerBallBound;
