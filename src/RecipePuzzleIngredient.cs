@@ -65,11 +65,11 @@ public class RecipePuzzleIngredient : MonoBehaviour
         return AmountRequired == CurrentLevel;
     }
 
-    public void OnIngredientButtonClick(GameObject obj)
+    public void OnIngredientButtonClick(GameObject clickedObject)
     {
-        bool _byPassPreview = false;
+        bool clickedLevelButton = false;
 
-        if (obj == _addIngredientButton)
+        if (clickedObject == _addIngredientButton)
         {
             // The add button steps up one and wraps past the top back to 0, e.g. with 4 buttons 4
             // goes to 0.
@@ -84,9 +84,9 @@ public class RecipePuzzleIngredient : MonoBehaviour
 
         for (int i = 0; i < _buttons.Length; i++)
         {
-            if (obj == _buttons[i])
+            if (clickedObject == _buttons[i])
             {
-                _byPassPreview = true;
+                clickedLevelButton = true;
                 // Clicking the button at the current level steps down one, so the top lit button
                 // toggles off; any other button sets the level to its position.
                 if (CurrentLevel == i + 1)
@@ -100,7 +100,7 @@ public class RecipePuzzleIngredient : MonoBehaviour
             }
         }
         // A click on neither the add button nor a level button empties the ingredient.
-        if (!_byPassPreview)
+        if (!clickedLevelButton)
         {
             CurrentLevel = 0;
 
@@ -114,14 +114,14 @@ public class RecipePuzzleIngredient : MonoBehaviour
         _uiTinter.SetTransition(SpriteRendererUITinterState.NORMAL, false);
         updateButtons = true;
     }
-    public void OnIngredientButtonDown(GameObject obj)
+    public void OnIngredientButtonDown(GameObject pressedObject)
     {
 
         // Level buttons with their own tinter highlight themselves; anything else presses the
         // ingredient's own tinter.
-        if (obj.GetComponent<SpriteRedererUITinter>() != null)
+        if (pressedObject.GetComponent<SpriteRedererUITinter>() != null)
         {
-            obj.GetComponent<SpriteRedererUITinter>().SetTransition(SpriteRendererUITinterState.HIGHLIGHTED, false);
+            pressedObject.GetComponent<SpriteRedererUITinter>().SetTransition(SpriteRendererUITinterState.HIGHLIGHTED, false);
             return;
         }
         _uiTinter.SetTransition(SpriteRendererUITinterState.PRESSED, false);

@@ -52,9 +52,9 @@ public class RecipePuzzleManager : MonoBehaviour
 				Collider2D hit = Physics2D.OverlapPoint(p2d, LayerMask.GetMask(new string[] {"Puzzle"}));
 				if(hit != null)
 				{
-				    GameObject obj = hit.gameObject;
+				    GameObject hitObject = hit.gameObject;
 
-				    if (obj == _mixButton)
+				    if (hitObject == _mixButton)
 				    {
 				        bool valid = true;
 				        // Every ingredient plays its valid or invalid animation, even after one
@@ -68,13 +68,13 @@ public class RecipePuzzleManager : MonoBehaviour
 				            SendMessageUpwards("SucceedPuzzle");
 				    }
 
-				    RecipePuzzleIngredient ingredientGO = obj.GetComponentInParent<RecipePuzzleIngredient>();
-				    if (ingredientGO != null)
+				    RecipePuzzleIngredient hitIngredient = hitObject.GetComponentInParent<RecipePuzzleIngredient>();
+				    if (hitIngredient != null)
 				    {
 				        // A click counts only when press and release land on the same ingredient.
-				        if (_currentIngredientClicked == ingredientGO)
+				        if (_currentIngredientClicked == hitIngredient)
 				        {
-				            ingredientGO.OnIngredientButtonClick(obj);
+				            hitIngredient.OnIngredientButtonClick(hitObject);
 				            _currentIngredientClicked = null;
 				        }
 				    }
@@ -98,12 +98,12 @@ public class RecipePuzzleManager : MonoBehaviour
 				Collider2D hit = Physics2D.OverlapPoint(p2d, LayerMask.GetMask(new string[] {"Puzzle"}));
 				if(hit != null)
 				{
-				    GameObject obj = hit.gameObject;
-				    RecipePuzzleIngredient ingredientGO = obj.GetComponentInParent<RecipePuzzleIngredient>();
-				    if (ingredientGO != null)
+				    GameObject hitObject = hit.gameObject;
+				    RecipePuzzleIngredient hitIngredient = hitObject.GetComponentInParent<RecipePuzzleIngredient>();
+				    if (hitIngredient != null)
 				    {
-				        ingredientGO.OnIngredientButtonDown(obj);
-				        _currentIngredientClicked = ingredientGO;
+				        hitIngredient.OnIngredientButtonDown(hitObject);
+				        _currentIngredientClicked = hitIngredient;
 				    }
 				}
 			}
