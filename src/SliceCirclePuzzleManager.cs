@@ -96,15 +96,15 @@ public class SliceCirclePuzzleManager : MonoBehaviour
 	
 			if (_currentNbrSlices < targetNbrOfSlices) {
 				if (_originSelected == null) {
-					SliceMarker col = cirCol.GetComponent<SliceMarker> ();
+					SliceMarker marker = cirCol.GetComponent<SliceMarker> ();
 
 					// A marker already used by a cut cannot start another.
-					if (col != null && col.IsPartOfACut) {
+					if (marker != null && marker.IsPartOfACut) {
 						return;
 					}
 
-					if (col != null && _originSelected == null) {
-						_originSelected = col;
+					if (marker != null && _originSelected == null) {
+						_originSelected = marker;
 						_originSelected.SetState (SliceMarkerState.ON);
 
 						GameObject newSlice = GameObject.Instantiate (SlicePrefab);
@@ -117,22 +117,22 @@ public class SliceCirclePuzzleManager : MonoBehaviour
 				}
 	
 				else { 
-					SliceMarker col = cirCol.GetComponent<SliceMarker> ();
+					SliceMarker marker = cirCol.GetComponent<SliceMarker> ();
 
 					// The target marker decides whether it accepts this origin.
-					if (col != null && col != _originSelected && col.CanConnectToMarker (_originSelected)) {
-						col.SetState (SliceMarkerState.ON);
+					if (marker != null && marker != _originSelected && marker.CanConnectToMarker (_originSelected)) {
+						marker.SetState (SliceMarkerState.ON);
 
-						Slice (_originSelected.transform.position, col.transform.position);
+						Slice (_originSelected.transform.position, marker.transform.position);
 
-						col.IsPartOfACut = true;
+						marker.IsPartOfACut = true;
 						_originSelected.IsPartOfACut = true;
 
 						_currentLine.SetPosition (0, _originSelected.transform.position);
-						_currentLine.SetPosition (1, col.transform.position);
+						_currentLine.SetPosition (1, marker.transform.position);
 						_currentLine.gameObject.transform.SetParent (linesContainer);
 						_currentMarkers.Add (_originSelected);
-						_currentMarkers.Add (col);
+						_currentMarkers.Add (marker);
 						_currentLines.Add (_currentLine);
 
 						_currentLine = null;
