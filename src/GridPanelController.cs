@@ -27,7 +27,7 @@ public class GridPanelController : MonoBehaviour {
         {
             for (int j = 0; j < columns; j++)
             {
-                GameObject tile = (GameObject)GameObject.Instantiate(tilePrefab);
+                GameObject tile = GameObject.Instantiate(tilePrefab);
 
                 GridTile gridTile = tile.GetComponent<GridTile>();
 

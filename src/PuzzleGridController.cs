@@ -33,7 +33,7 @@ public class PuzzleGridController : MonoBehaviour {
     {
         for (int i = 0; i < count; i++)
         {
-            GameObject newTile = (GameObject)GameObject.Instantiate(baseTile);
+            GameObject newTile = GameObject.Instantiate(baseTile);
             newTile.GetComponent<GridTile>().tileData.position = i;
             newTile.GetComponent<RectTransform>().SetParent(gridContainer.GetComponent<RectTransform>());
             newTile.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -52,7 +52,7 @@ public class PuzzleGridController : MonoBehaviour {
             // Sprites named "bg" or "BG" never become pieces. Only "bg" is used as the background.
             if (sprites[i].name != "bg" && sprites[i].name != "BG")
             {
-                GameObject newPiece = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("PuzzlePieceTile"));
+                GameObject newPiece = GameObject.Instantiate(Resources.Load<GameObject>("PuzzlePieceTile"));
 
                 newPiece.name = sprites[i].name;
                 Image newImage = newPiece.GetComponent<Image>();

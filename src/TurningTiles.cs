@@ -63,7 +63,7 @@ public class TurningTiles:Puzzle
 
                 
                 
-                GameObject go = Instantiate(tilePrefab) as GameObject;
+                GameObject go = Instantiate(tilePrefab);
                 go.transform.parent = tilePanel.transform;
 
 
