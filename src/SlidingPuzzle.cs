@@ -51,7 +51,7 @@ public class SlidingPuzzle:Puzzle
 		// rebinds their click handlers.
 		if (this.gridCreated)
 		{
-		    SlidingPuzzlePiece[] updatedArrayStart = GameObject.FindObjectsOfType<SlidingPuzzlePiece>();
+		    SlidingPuzzlePiece[] pieces = GameObject.FindObjectsOfType<SlidingPuzzlePiece>();
 
   
             GridTile[] gridTiles = GameObject.FindObjectsOfType<GridTile>();
@@ -66,18 +66,18 @@ public class SlidingPuzzle:Puzzle
 
 
 
-		    for (int j = 0; j < updatedArrayStart.Length; j++)
+		    for (int j = 0; j < pieces.Length; j++)
             {
 
-                Button b = updatedArrayStart[j].GetComponent<Button>();
+                Button b = pieces[j].GetComponent<Button>();
 
                 // Removing first stops listeners from stacking when Play runs more than once.
                 b.onClick.RemoveAllListeners();
                 // A local copy is needed so each lambda captures its own piece and not the shared
                 // loop index.
-                SlidingPuzzlePiece piece = updatedArrayStart[j];
+                SlidingPuzzlePiece piece = pieces[j];
                 b.onClick.AddListener(() => { pieceMovingManager.OnPieceClick(piece); });
-                pieceMovingManager.Occupation[updatedArrayStart[j].position] = true;
+                pieceMovingManager.Occupation[pieces[j].position] = true;
            }
 		}
     }
@@ -132,7 +132,7 @@ public override void DrawGrid()
 
                     GameObject go = new GameObject();
 
-                    Image i = go.AddComponent<Image>();
+                    Image image = go.AddComponent<Image>();
 
                     RectTransform rt = go.GetComponent<RectTransform>();
 
@@ -150,7 +150,7 @@ public override void DrawGrid()
                     // textureName in the solution layouts.
                     go.name = sprite.name; 
 
-                    i.sprite = sprite;
+                    image.sprite = sprite;
 
                     rt.localScale = new Vector3(1, 1, 1);
 
@@ -216,12 +216,12 @@ public override void DrawGrid()
     {
 
 
-        SlidingPuzzlePiece[] updatedArrayStart = GameObject.FindObjectsOfType<SlidingPuzzlePiece>();
+        SlidingPuzzlePiece[] pieces = GameObject.FindObjectsOfType<SlidingPuzzlePiece>();
         
-        foreach (SlidingPuzzlePiece tt in updatedArrayStart)
+        foreach (SlidingPuzzlePiece piece in pieces)
         {
-            Button b_Turn = tt.gameObject.GetComponent<Button>();
-            b_Turn.interactable = false;
+            Button button = piece.gameObject.GetComponent<Button>();
+            button.interactable = false;
 
         }
 
@@ -230,27 +230,27 @@ public override void DrawGrid()
     public override void CleanGO()
     {
         // Removes every component on this object except this script and its Transform.
-        Component[] array = gameObject.GetComponents(typeof(Component));
-        for (int i = 0; i < array.Length; i++)
+        Component[] components = gameObject.GetComponents(typeof(Component));
+        for (int i = 0; i < components.Length; i++)
         {
-            if (!(array[i] is SlidingPuzzle) && !(array[i] is Transform))
+            if (!(components[i] is SlidingPuzzle) && !(components[i] is Transform))
             {
-                UnityEngine.Object.Destroy(array[i]);
+                UnityEngine.Object.Destroy(components[i]);
             }
         }
     }
 	bool EvalSingleSolution (Dictionary<int, TileData> solution)
 	{
 
-        SlidingPuzzlePiece[] updatedArrayStart = GameObject.FindObjectsOfType<SlidingPuzzlePiece>();
+        SlidingPuzzlePiece[] pieces = GameObject.FindObjectsOfType<SlidingPuzzlePiece>();
 
-        for (int i = 0; i < updatedArrayStart.Length; i++)
+        for (int i = 0; i < pieces.Length; i++)
         {
            
-            string imageName = updatedArrayStart[i].gameObject.GetComponent<Image>().name;
+            string imageName = pieces[i].gameObject.GetComponent<Image>().name;
 
             // Each piece's position must be a key in the solution dictionary.
-            if(solution[updatedArrayStart[i].position ].textureName != imageName )
+            if(solution[pieces[i].position ].textureName != imageName )
             {
                 return false;
             }

@@ -32,10 +32,10 @@ public class TurningTiles:Puzzle
 
 		if (this.gridCreated) 
 		{
-			TurningTile[] updatedArrayStart = GameObject.FindObjectsOfType<TurningTile>();
-			for (int i = 0; i < updatedArrayStart.Length; i++) 
+			TurningTile[] tiles = GameObject.FindObjectsOfType<TurningTile>();
+			for (int i = 0; i < tiles.Length; i++) 
 			{
-				_actual[updatedArrayStart[i].tileData.position] = updatedArrayStart[i].tileData;
+				_actual[tiles[i].tileData.position] = tiles[i].tileData;
 			}
 		}
     }
@@ -68,18 +68,18 @@ public class TurningTiles:Puzzle
 
 
                 RectTransform rt = go.GetComponent<RectTransform>();
-                Image sr = go.GetComponent<Image>();
-                TurningTile target = go.GetComponent<TurningTile>();
-                target.target = this;
+                Image image = go.GetComponent<Image>();
+                TurningTile tile = go.GetComponent<TurningTile>();
+                tile.target = this;
 
                 // The tile shares the Starting layout's TileData object, so rotating the tile also
                 // changes that entry.
-                target.tileData = gameData.allTileData[GridType.Starting][count];
+                tile.tileData = gameData.allTileData[GridType.Starting][count];
 
                 // Turned by the negative angle, matching the clockwise -90 step in TurningTile.
-                rt.Rotate(0,0, -target.tileData.rotateAngle);
-                sr.sprite = Resources.Load<Sprite>("MinigameAssets/" + gameData.ID + "/" + target.tileData.textureName);
-                _actual[count] = target.tileData;
+                rt.Rotate(0,0, -tile.tileData.rotateAngle);
+                image.sprite = Resources.Load<Sprite>("MinigameAssets/" + gameData.ID + "/" + tile.tileData.textureName);
+                _actual[count] = tile.tileData;
                 go.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
                 count++;
 
