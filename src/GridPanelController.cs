@@ -73,8 +73,8 @@ public class GridPanelController : MonoBehaviour {
                 if (gridTile.tileData.textureName != string.Empty)
                 {
                     // Tile sprites load from Resources/MinigameAssets/<id>/<textureName>.
-                    UnityEngine.Sprite image = UnityEngine.Resources.Load<UnityEngine.Sprite>("MinigameAssets/" + id + "/" + data[count].textureName);
-                    gridTile.image.sprite = image;
+                    UnityEngine.Sprite sprite = UnityEngine.Resources.Load<UnityEngine.Sprite>("MinigameAssets/" + id + "/" + data[count].textureName);
+                    gridTile.image.sprite = sprite;
                     gridTile.image.enabled = true;
                 }
                 else

@@ -36,16 +36,16 @@ public class GridTile : MonoBehaviour, IDropHandler {
         GameObject current = eventData.pointerDrag;
         
         _tempCorrectTile = current.GetComponent<Piece>();
-        DecodePuzzleCodeTile HalloweenTile = null;
+        DecodePuzzleCodeTile codeTile = null;
 
         if (  _tempCorrectTile == null )
         {
-            HalloweenTile = current.GetComponent<DecodePuzzleCodeTile>();
+            codeTile = current.GetComponent<DecodePuzzleCodeTile>();
         }
 
         // A Piece is taken only if it is not yet in a valid position and this cell holds no locked
         // piece. A decode tile is always taken.
-        if ( ( _tempCorrectTile != null && _tempCorrectTile.validPosition == false && CorrectTile == null) || HalloweenTile != null  )
+        if ( ( _tempCorrectTile != null && _tempCorrectTile.validPosition == false && CorrectTile == null) || codeTile != null  )
         { 
             // The drag is parented here so that a zero anchored position means this cell's centre.
             // It then moves to the grandparent, and SetParent keeps its world position.

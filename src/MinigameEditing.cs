@@ -292,11 +292,11 @@ public class MinigameEditing : MonoBehaviour
         StreamReader reader = new StreamReader(Application.dataPath + "/Puzzles/Data/" + textfield.text + ".txt");
         // The whole JSON is expected on one line. ExportData writes it with WriteLine, so ReadLine
         // reads all of it back.
-        string value = reader.ReadLine();
+        string json = reader.ReadLine();
         reader.Close();
 
         //Deserialize the data back into a MinigameData object.
-        Dictionary<string, object> rawData = (Dictionary<string, object>)Json.Deserialize(value);
+        Dictionary<string, object> rawData = (Dictionary<string, object>)Json.Deserialize(json);
         // Tile dictionaries now come from the file instead of CreateDictionnaries, so only the
         // grids that survived trimming at export are present.
         _minigameData = new MinigameData(rawData);

@@ -163,18 +163,18 @@ public class RotatingJigsawPiece : MonoBehaviour {
 		ClearConnectedTiles();
 		
 		// Check if all of the tile is currently vacant (grid ver)
-		bool foundpiece = true;
+		bool allCellsFree = true;
 		foreach(Vector2 cellCoor in CellsCoor)
 		{
 			RotatingJigsawGridTile tile = _manager.GetTileByCoor((int)(sourceTile.Position.x + cellCoor.x), (int)(sourceTile.Position.y + cellCoor.y));
 			if(tile == null || tile.ConnectedPiece != null)
 			{
-				foundpiece = false;
+				allCellsFree = false;
 			}
 		}
 
 		// Connect the tile
-		if(foundpiece)
+		if(allCellsFree)
 		{
 			SourceGridTile = sourceTile;
 			
