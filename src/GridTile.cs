@@ -52,9 +52,7 @@ public class GridTile : MonoBehaviour, IDropHandler {
             current.transform.SetParent(this.transform);
             RectTransform trans = current.GetComponent<RectTransform>();
 
-            Vector2 DestinationVector = Vector2.zero;
-
-            trans.anchoredPosition = DestinationVector;
+            trans.anchoredPosition = Vector2.zero;
 
             current.transform.SetParent(this.transform.parent.parent);
 
