@@ -56,12 +56,12 @@ public class UIPhone : MonoBehaviour
     /// </summary>
     public void TogglePhone()
     {
-        int stateHash = _animator.GetCurrentAnimatorStateInfo(0).tagHash;
-        if (stateHash == kOpenedTag)
+        int tagHash = _animator.GetCurrentAnimatorStateInfo(0).tagHash;
+        if (tagHash == kOpenedTag)
         {
             ClosePhone();
         }
-        else if(stateHash == kClosedTag)
+        else if(tagHash == kClosedTag)
         {
             OpenPhone();
         }
