@@ -5,11 +5,11 @@ public class ShowSliderValue : MonoBehaviour {
     /// <summary>
     /// (UI Slider) on Value Change event listener
     /// </summary>
-    public void UpdateLabel(float value)
+    public void UpdateLabel(float sliderValue)
     {
         // A slider value of 0.756 shows "76%", and 1 shows "100%".
         var label = GetComponent<UnityEngine.UI.Text>();
         if (label != null)
-            label.text = Mathf.RoundToInt(value * 100) + "%";
+            label.text = Mathf.RoundToInt(sliderValue * 100) + "%";
     }
 }

@@ -83,19 +83,19 @@ public class UIOptionsPopup : UIPopup
         SingletonBehaviour<UIPopupManager>.Instance.OpenPopup("CreditsPopup");
     }
 
-    public void OnMuteMusicValueChanged(bool value)
+    public void OnMuteMusicValueChanged(bool isOn)
     {
-        SingletonBehaviour<AudioManager>.Instance.SetMusicState(value);
-        musicOn.SetActive(value);
-        musicOff.SetActive(!value);
+        SingletonBehaviour<AudioManager>.Instance.SetMusicState(isOn);
+        musicOn.SetActive(isOn);
+        musicOff.SetActive(!isOn);
 
     }
 
-    public void OnMuteVoiceValueChanged(bool value)
+    public void OnMuteVoiceValueChanged(bool isOn)
     {
-        SingletonBehaviour<AudioManager>.Instance.SetSoundState(value);
-        voiceOn.SetActive(value);
-        voiceOff.SetActive(!value);
+        SingletonBehaviour<AudioManager>.Instance.SetSoundState(isOn);
+        voiceOn.SetActive(isOn);
+        voiceOff.SetActive(!isOn);
     }
 
     public override void Close()

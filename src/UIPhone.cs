@@ -138,18 +138,18 @@ public class UIPhone : MonoBehaviour
         SingletonBehaviour<EpisodeManager>.Instance.UnloadEpisode(true);
     }
 
-    public void OnMuteMusicValueChanged(bool value)
+    public void OnMuteMusicValueChanged(bool isOn)
     {
-        SingletonBehaviour<AudioManager>.Instance.SetMusicState(value);
-        musicOn.SetActive(value);
-        musicOff.SetActive(!value);
+        SingletonBehaviour<AudioManager>.Instance.SetMusicState(isOn);
+        musicOn.SetActive(isOn);
+        musicOff.SetActive(!isOn);
 
     }
 
-    public void OnMuteVoiceValueChanged(bool value)
+    public void OnMuteVoiceValueChanged(bool isOn)
     {
-        SingletonBehaviour<AudioManager>.Instance.SetSoundState(value);
-        voiceOn.SetActive(value);
-        voiceOff.SetActive(!value);
+        SingletonBehaviour<AudioManager>.Instance.SetSoundState(isOn);
+        voiceOn.SetActive(isOn);
+        voiceOff.SetActive(!isOn);
     }
 }
