@@ -38,18 +38,18 @@ public class MultipleCamerasPreview : MonoBehaviour
 
 		float scale = 1f/factor;
 
-		int loopIndex = 0;
+		int cameraIndex = 0;
 		for (int y = factor; y > 0; --y)
 		{
 			for (int x = 0; x < factor; ++x)
 			{
-				if (loopIndex < cameras.Length)
+				if (cameraIndex < cameras.Length)
 				{
 					// E.g. 3 cameras: 0.5-wide rects at (0,0.5), (0.5,0.5), (0,0).
 					var newRect = new Rect(x * scale, (y - 1) * scale, scale, scale);
-					cameras[loopIndex].rect = newRect;
-					cameras[loopIndex].gameObject.SetActive (true);
-					++loopIndex;
+					cameras[cameraIndex].rect = newRect;
+					cameras[cameraIndex].gameObject.SetActive (true);
+					++cameraIndex;
 				}
 			}
 		}
