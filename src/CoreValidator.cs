@@ -12,19 +12,19 @@ public static class CoreValidator
 		// forceCheck re-clamps an unchanged value, e.g. 15 after max drops to 10.
 		if (forceCheck || curValue.CompareTo(newValue) != 0)
 		{
-			T val = newValue;
-			if (val.CompareTo(min) < 0)
+			T clamped = newValue;
+			if (clamped.CompareTo(min) < 0)
 			{
-				val = min;
+				clamped = min;
 			}
-			if (val.CompareTo(max) > 0)
+			if (clamped.CompareTo(max) > 0)
 			{
-				val = max;
+				clamped = max;
 			}
-			if (val.CompareTo(curValue) != 0)
+			if (clamped.CompareTo(curValue) != 0)
 			{
 				// Assigned before changedFunc runs, so the callback sees the new value.
-				curValue = val;
+				curValue = clamped;
 				if (changedFunc != null)
 				{
 					changedFunc();
@@ -39,14 +39,14 @@ public static class CoreValidator
 	{
 		if (forceCheck || curValue.CompareTo(newValue) != 0)
 		{
-			T val = newValue;
-			if (val.CompareTo(min) < 0)
+			T clamped = newValue;
+			if (clamped.CompareTo(min) < 0)
 			{
-				val = min;
+				clamped = min;
 			}
-			if (val.CompareTo(curValue) != 0)
+			if (clamped.CompareTo(curValue) != 0)
 			{
-				curValue = val;
+				curValue = clamped;
 				if (changedFunc != null)
 				{
 					changedFunc();
@@ -61,14 +61,14 @@ public static class CoreValidator
 	{
 		if (forceCheck || curValue.CompareTo(newValue) != 0)
 		{
-			T val = newValue;
-			if (val.CompareTo(max) > 0)
+			T clamped = newValue;
+			if (clamped.CompareTo(max) > 0)
 			{
-				val = max;
+				clamped = max;
 			}
-			if (val.CompareTo(curValue) != 0)
+			if (clamped.CompareTo(curValue) != 0)
 			{
-				curValue = val;
+				curValue = clamped;
 				if (changedFunc != null)
 				{
 					changedFunc();

@@ -8,24 +8,24 @@ namespace Lorrorio.Core
 		/// </summary>
 		public static bool IsSet<T>(T flags, T flag) where T : struct
 		{
-			int num = (int)(object)flags;
-			int num2 = (int)(object)flag;
+			int flagsValue = (int)(object)flags;
+			int flagValue = (int)(object)flag;
 			// True when any bit overlaps: flags 0b0010 with flag 0b0110 gives true.
-			return (num & num2) != 0;
+			return (flagsValue & flagValue) != 0;
 		}
 
 		public static void Set<T>(ref T flags, T flag) where T : struct
 		{
-			int num = (int)(object)flags;
-			int num2 = (int)(object)flag;
-			flags = (T)(object)(num | num2);
+			int flagsValue = (int)(object)flags;
+			int flagValue = (int)(object)flag;
+			flags = (T)(object)(flagsValue | flagValue);
 		}
 
 		public static void Unset<T>(ref T flags, T flag) where T : struct
 		{
-			int num = (int)(object)flags;
-			int num2 = (int)(object)flag;
-			flags = (T)(object)(num & ~num2);
+			int flagsValue = (int)(object)flags;
+			int flagValue = (int)(object)flag;
+			flags = (T)(object)(flagsValue & ~flagValue);
 		}
 
 		public static bool IsSet(int flags, int flag)
