@@ -36,15 +36,15 @@ public static class Debug
 	/// are removed. The same holds for every method marked Conditional below.
 	/// </summary>
 	[Conditional("LOGGING_INFO")]
-	public static void DrawRay(Vector3 startPos, Vector3 value)
+	public static void DrawRay(Vector3 startPos, Vector3 direction)
 	{
-		UnityEngine.Debug.DrawRay(startPos, value);
+		UnityEngine.Debug.DrawRay(startPos, direction);
 	}
 
 	[Conditional("LOGGING_INFO")]
-	public static void DrawRay(Vector3 startPos, Vector3 value, Color value2, float duration = 0f, bool depthTest = true)
+	public static void DrawRay(Vector3 startPos, Vector3 direction, Color color, float duration = 0f, bool depthTest = true)
 	{
-		UnityEngine.Debug.DrawRay(startPos, value, value2, duration, depthTest);
+		UnityEngine.Debug.DrawRay(startPos, direction, color, duration, depthTest);
 	}
 
 	[Conditional("LOGGING_INFO")]

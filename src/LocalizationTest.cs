@@ -10,7 +10,7 @@ public class LocalizationTest : MonoBehaviour {
         string path = Path.Combine(Application.streamingAssetsPath, "Localization.bytes");
         Localization.Load(path);
         Localization.SetLocale("en-US");
-        string str = Localization.GetString("TEST");
-        Debug.Log(str);
+        string text = Localization.GetString("TEST");
+        Debug.Log(text);
 	}
 }
