@@ -15,8 +15,7 @@ public abstract class SingletonManager<T> where T : new()
 		{
 			if (_instance == null)
 			{
-				T _tempInstance =  new T();
-				_instance = _tempInstance;
+				_instance = new T();
 			}
 
 			return _instance;
