@@ -122,7 +122,7 @@ namespace UnityEngine
 		public static Color cyan => new Color(0, 1, 1);
 		public static Color magenta => new Color(1, 0, 1);
 		public static Color clear => new Color(0, 0, 0, 0);
-		public static Color Lerp(Color a, Color b, float t) => (Vector4)Vector4.Lerp(a, b, t);
+		public static Color Lerp(Color a, Color b, float t) => Vector4.Lerp(a, b, t);
 		public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
 		public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
 		public static bool operator ==(Color a, Color b) => (Vector4)a == (Vector4)b;
