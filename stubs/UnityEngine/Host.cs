@@ -281,14 +281,14 @@ namespace UnityEngine
 		{
 			foreach (var level in Levels(t, name))
 			{
-				MethodInfo none = null;
+				MethodInfo parameterless = null;
 				foreach (var m in level)
 				{
 					var ps = m.GetParameters();
-					if (ps.Length == 0) none = m;
+					if (ps.Length == 0) parameterless = m;
 					else if (hasArg && (arg == null ? !ps[0].ParameterType.IsValueType : Fits(ps[0].ParameterType, arg))) return m;
 				}
-				if (none != null) return none;
+				if (parameterless != null) return parameterless;
 			}
 			return null;
 		}
