@@ -52,7 +52,7 @@ public static class Program
 	}
 }
 
-/// <summary>The example's commands (DESIGN.md), one a line; tests run them too.</summary>
+/// <summary>The example's commands (README.md), one a line; tests run them too.</summary>
 public static class Commands
 {
 	public static string CurrentLine = "";

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The episode's HUD and the PlayMaker actions (issue 20), played in the Episode scene.</summary>
+/// <summary>The episode's HUD and the PlayMaker actions, played in the Episode scene.</summary>
 [Collection("engine")]
 public class EpisodeTests
 {

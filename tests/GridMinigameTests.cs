@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The three grid minigames played from their data files (issue 14).</summary>
+/// <summary>The three grid minigames played from their data files.</summary>
 [Collection("engine")]
 public class GridMinigameTests
 {

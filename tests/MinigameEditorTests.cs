@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The minigame editor (issue 15), on a minigame folder of its own that the test removes with its export.</summary>
+/// <summary>The minigame editor, on a minigame folder of its own that the test removes with its export.</summary>
 [Collection("engine")]
 public class MinigameEditorTests : IDisposable
 {

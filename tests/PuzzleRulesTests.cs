@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static PuzzleTests;
 
-/// <summary>Rules the puzzle jobs rest on.</summary>
+/// <summary>Rules the puzzles rest on.</summary>
 [Collection("engine")]
 public class PuzzleRulesTests
 {

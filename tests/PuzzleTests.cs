@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test per puzzle job, played as a user through the example's commands.</summary>
+/// <summary>One test per puzzle, played as a user through the example's commands.</summary>
 [Collection("engine")]
 public class PuzzleTests
 {

@@ -3,7 +3,7 @@ using Lorrorio.Core;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The utility scripts (issue 21), run from the Utilities scene and by `call`.</summary>
+/// <summary>The utility scripts, run from the Utilities scene and by `call`.</summary>
 [Collection("engine")]
 public class UtilitiesTests
 {

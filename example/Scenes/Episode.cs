@@ -1,4 +1,4 @@
-// The episode scene (issue 20): the HUD (inventory, phone, quest banner, pause menu, bubbles), the Player's FSM,
+// The episode scene: the HUD (inventory, phone, quest banner, pause menu, bubbles), the Player's FSM,
 // a drop zone on the ground and the interaction marker pool. Conversations, cutscenes and FSM graphs are played
 // from the example with `call Messenger Broadcast ...` and `fsm`.
 using Lorrorio.EoH;

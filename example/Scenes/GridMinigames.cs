@@ -1,4 +1,4 @@
-// The grid minigames (issue 14): each Puzzle reads Assets/Puzzles/Data/<id>.txt and plays under a PuzzleRoot.
+// The grid minigames: each Puzzle reads Assets/Puzzles/Data/<id>.txt and plays under a PuzzleRoot.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The main menu (issues 17-19): Scene_Menu with its managers, episode list, profiles, banner and connection indicator; Scene_LoadScreen.
+// The main menu: Scene_Menu with its managers, episode list, profiles, banner and connection indicator; Scene_LoadScreen.
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;

@@ -1,4 +1,4 @@
-// The menu's popup prefabs (issues 18, 19), registered under Resources "Popups/<name>" for UIPopupManager.
+// The menu's popup prefabs, registered under Resources "Popups/<name>" for UIPopupManager.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The minigame editor (issue 15): MinigameEditing with its panels, wired as a designer would.
+// The minigame editor: MinigameEditing with its panels, wired as a designer would.
 using UnityEngine;
 using UnityEngine.UI;
 

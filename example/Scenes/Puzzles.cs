@@ -1,4 +1,4 @@
-// The puzzle scenes (issues 2, 5-13): each puzzle runs under a PuzzleRoot built by BuildPuzzleRoot.
+// The puzzle scenes: each puzzle runs under a PuzzleRoot built by BuildPuzzleRoot.
 using System;
 using System.Reflection;
 using UnityEngine;

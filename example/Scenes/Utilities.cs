@@ -1,4 +1,4 @@
-// The utility behaviours (issue 21) where a scene places them; the static ones are reached with `call`.
+// The utility behaviours where a scene places them; the static ones are reached with `call`.
 using UnityEngine;
 using UnityEngine.UI;
 
