@@ -11,15 +11,15 @@ public static partial class Scenes
 	public static void Episode()
 	{
 		new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
-		Camera camera = Pz.Camera();
+		Camera camera = SceneParts.Camera();
 		camera.name = "Main Camera";
 		camera.tag = "MainCamera";
-		Camera zoom = Pz.Obj("ZoomCamera", null, 900, 300, -10).AddComponent<Camera>();
+		Camera zoom = SceneParts.Obj("ZoomCamera", null, 900, 300, -10).AddComponent<Camera>();
 		zoom.orthographic = true;
 		zoom.depth = -1;
 		zoom.gameObject.AddComponent<ManagedCamera>();
 
-		GameObject player = Pz.Sprite("Player", null, "player", 300, 250);
+		GameObject player = SceneParts.Sprite("Player", null, "player", 300, 250);
 		player.tag = "Player";
 		PlayMakerFSM fsm = player.AddComponent<PlayMakerFSM>();
 		fsm.FsmName = "PlayerFSM";
@@ -29,65 +29,65 @@ public static partial class Scenes
 		EpisodeCollider("Ground", "Ground", 640, 150, 0, 1280, 300);
 		EpisodeCollider("Stump", "DropZone", 1000, 250, -1, 150, 150);
 
-		GameObject hud = Pz.UI("HUD", null, 640, 360);
+		GameObject hud = SceneParts.UI("HUD", null, 640, 360);
 		hud.AddComponent<Canvas>();
 		UIHud uiHud = hud.AddComponent<UIHud>();
 
-		GameObject inventoryGo = Pz.UI("Inventory", hud, 640, 60);
+		GameObject inventoryGo = SceneParts.UI("Inventory", hud, 640, 60);
 		EpisodePanelAnimator(inventoryGo);
 		UIInventory inventory = inventoryGo.AddComponent<UIInventory>();
-		Pz.Button("Button", inventoryGo, inventory, "OnInventoryButtonClicked");
-		inventory.itemList = (RectTransform)Pz.UI("List", inventoryGo, 640, 60).transform;
-		inventory.dragParent = (RectTransform)Pz.UI("DragLayer", hud, 640, 360).transform;
-		inventory.notificationText = Pz.UI("Badge", inventoryGo, 700, 100).AddComponent<Text>();
+		SceneParts.Button("Button", inventoryGo, inventory, "OnInventoryButtonClicked");
+		inventory.itemList = (RectTransform)SceneParts.UI("List", inventoryGo, 640, 60).transform;
+		inventory.dragParent = (RectTransform)SceneParts.UI("DragLayer", hud, 640, 360).transform;
+		inventory.notificationText = SceneParts.UI("Badge", inventoryGo, 700, 100).AddComponent<Text>();
 		inventory.inventoryItemPrefab = EpisodeItemPrefab();
 
-		GameObject phoneGo = Pz.UI("Phone", hud, 1200, 360);
+		GameObject phoneGo = SceneParts.UI("Phone", hud, 1200, 360);
 		EpisodePanelAnimator(phoneGo);
 		UIPhone phone = phoneGo.AddComponent<UIPhone>();
-		Pz.Button("PhoneButton", phoneGo, phone, "TogglePhone");
-		phone.backPanel = Pz.Button("BackPanel", phoneGo, phone, "ClosePhone").gameObject;
+		SceneParts.Button("PhoneButton", phoneGo, phone, "TogglePhone");
+		phone.backPanel = SceneParts.Button("BackPanel", phoneGo, phone, "ClosePhone").gameObject;
 		phone.backPanel.SetActive(false);
-		EoHQuestLogWindow questLog = Pz.UI("QuestLog", phoneGo, 1200, 360).AddComponent<EoHQuestLogWindow>();
-		questLog.panel = Pz.UI("Panel", questLog.gameObject, 1200, 360);
+		EoHQuestLogWindow questLog = SceneParts.UI("QuestLog", phoneGo, 1200, 360).AddComponent<EoHQuestLogWindow>();
+		questLog.panel = SceneParts.UI("Panel", questLog.gameObject, 1200, 360);
 		questLog.panel.SetActive(false);
-		Pz.Set(phone, "_questLog", questLog);
+		SceneParts.Set(phone, "_questLog", questLog);
 		phone.muteMusicToggle = EpisodeToggle("MusicToggle", phoneGo, phone, "OnMuteMusicValueChanged", out phone.musicOn, out phone.musicOff);
 		phone.muteVoiceToggle = EpisodeToggle("VoiceToggle", phoneGo, phone, "OnMuteVoiceValueChanged", out phone.voiceOn, out phone.voiceOff);
-		Pz.Button("HomeButton", phoneGo, phone, "OnHomeButtonClicked");
+		SceneParts.Button("HomeButton", phoneGo, phone, "OnHomeButtonClicked");
 
-		UIMainQuest banner = Pz.UI("QuestBanner", hud, 640, 650).AddComponent<UIMainQuest>();
-		Animator bannerPanel = Pz.UI("Panel", banner.gameObject, 640, 650).AddComponent<Animator>();
+		UIMainQuest banner = SceneParts.UI("QuestBanner", hud, 640, 650).AddComponent<UIMainQuest>();
+		Animator bannerPanel = SceneParts.UI("Panel", banner.gameObject, 640, 650).AddComponent<Animator>();
 		bannerPanel.AddState("Hidden");
 		bannerPanel.AddState("Shown");
 		bannerPanel.AddTransition("Hidden", "Show", "Shown");
 		bannerPanel.AddTransition("Shown", "Hide", "Hidden");
-		Pz.Set(banner, "_panel", bannerPanel);
-		Pz.Set(banner, "_text", Pz.Label("Title", bannerPanel.gameObject, null));
-		Pz.Set(phone, "_mainQuestUpdate", banner);
+		SceneParts.Set(banner, "_panel", bannerPanel);
+		SceneParts.Set(banner, "_text", SceneParts.Label("Title", bannerPanel.gameObject, null));
+		SceneParts.Set(phone, "_mainQuestUpdate", banner);
 
-		GameObject pauseGo = Pz.UI("PauseMenu", hud, 40, 680);
+		GameObject pauseGo = SceneParts.UI("PauseMenu", hud, 40, 680);
 		UIPauseMenu pause = pauseGo.AddComponent<UIPauseMenu>();
-		Pz.Button("PauseButton", pauseGo, pause, "ToggleMenu");
-		Pz.Set(pause, "_musicButton", Pz.UI("MusicButton", pauseGo, 40, 620));
-		Pz.Set(pause, "_soundButton", Pz.UI("SoundButton", pauseGo, 40, 560));
-		Pz.Set(pause, "_homeButton", Pz.Button("HomeButton", pauseGo, pause, "OnHomeButtonClicked").gameObject);
-		Pz.Set(pause, "_clickBehindField", Pz.Button("ClickBehind", pauseGo, pause, "Close").gameObject);
+		SceneParts.Button("PauseButton", pauseGo, pause, "ToggleMenu");
+		SceneParts.Set(pause, "_musicButton", SceneParts.UI("MusicButton", pauseGo, 40, 620));
+		SceneParts.Set(pause, "_soundButton", SceneParts.UI("SoundButton", pauseGo, 40, 560));
+		SceneParts.Set(pause, "_homeButton", SceneParts.Button("HomeButton", pauseGo, pause, "OnHomeButtonClicked").gameObject);
+		SceneParts.Set(pause, "_clickBehindField", SceneParts.Button("ClickBehind", pauseGo, pause, "Close").gameObject);
 
-		Pz.Set(uiHud, "components", new[] { inventoryGo.AddComponent<CanvasGroup>(), phoneGo.AddComponent<CanvasGroup>(), pauseGo.AddComponent<CanvasGroup>() });
-		Pz.Set(uiHud, "_inventory", inventory);
-		Pz.Set(uiHud, "_phone", phone);
+		SceneParts.Set(uiHud, "components", new[] { inventoryGo.AddComponent<CanvasGroup>(), phoneGo.AddComponent<CanvasGroup>(), pauseGo.AddComponent<CanvasGroup>() });
+		SceneParts.Set(uiHud, "_inventory", inventory);
+		SceneParts.Set(uiHud, "_phone", phone);
 
-		GameObject bubbles = Pz.UI("ResponseBubbles", hud, 640, 400);
+		GameObject bubbles = SceneParts.UI("ResponseBubbles", hud, 640, 400);
 		((RectTransform)bubbles.transform).sizeDelta = new Vector2(400, 100);
 		UIResponseBubbleGroup group = bubbles.AddComponent<UIResponseBubbleGroup>();
-		group.rightTip = Pz.UI("RightTip", bubbles);
-		group.leftTip = Pz.UI("LeftTip", bubbles);
-		Pz.UI("Dorothy", hud, 640, 20).AddComponent<UIDorothy>();
+		group.rightTip = SceneParts.UI("RightTip", bubbles);
+		group.leftTip = SceneParts.UI("LeftTip", bubbles);
+		SceneParts.UI("Dorothy", hud, 640, 20).AddComponent<UIDorothy>();
 
 		GameObject marker = Host.CreatePrefab("InteractionMarkerCanvas");
 		marker.AddComponent<Canvas>();
-		Pz.UI("Marker", marker).AddComponent<Image>();
+		SceneParts.UI("Marker", marker).AddComponent<Image>();
 		GameObject pool = Host.CreatePrefab("InteractionMarkerPool");
 		SpawnPool spawnPool = pool.AddComponent<SpawnPool>();
 		spawnPool.poolName = "InteractionMarkerPool";
@@ -97,7 +97,7 @@ public static partial class Scenes
 
 	static void EpisodeCollider(string name, string layer, float x, float y, float z, float width, float height)
 	{
-		GameObject go = Pz.Obj(name, null, x, y, z);
+		GameObject go = SceneParts.Obj(name, null, x, y, z);
 		go.layer = LayerMask.NameToLayer(layer);
 		go.AddComponent<BoxCollider>().size = new Vector3(width, height, 1);
 	}
@@ -120,11 +120,11 @@ public static partial class Scenes
 
 	static Toggle EpisodeToggle(string name, GameObject parent, Object target, string method, out GameObject on, out GameObject off)
 	{
-		GameObject go = Pz.UI(name, parent, parent.transform.position.x, parent.transform.position.y);
+		GameObject go = SceneParts.UI(name, parent, parent.transform.position.x, parent.transform.position.y);
 		Toggle toggle = go.AddComponent<Toggle>();
 		toggle.onValueChanged.AddPersistentListener(target, method);
-		on = Pz.UI("On", go);
-		off = Pz.UI("Off", go);
+		on = SceneParts.UI("On", go);
+		off = SceneParts.UI("Off", go);
 		return toggle;
 	}
 
@@ -134,10 +134,10 @@ public static partial class Scenes
 		GameObject item = Host.CreatePrefab("InventoryItem");
 		UIInventoryItem row = item.AddComponent<UIInventoryItem>();
 		item.AddComponent<Animation>().clip = new AnimationClip();
-		row.nameDisplay = Pz.Label("Name", item, null);
-		row.icon = Pz.UI("Icon", item).AddComponent<Image>();
-		row.quantityDisplay = Pz.UI("Quantity", item);
-		row.quantityText = Pz.UI("Count", row.quantityDisplay).AddComponent<Text>();
+		row.nameDisplay = SceneParts.Label("Name", item, null);
+		row.icon = SceneParts.UI("Icon", item).AddComponent<Image>();
+		row.quantityDisplay = SceneParts.UI("Quantity", item);
+		row.quantityText = SceneParts.UI("Count", row.quantityDisplay).AddComponent<Text>();
 		return item;
 	}
 }

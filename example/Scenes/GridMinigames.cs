@@ -7,7 +7,7 @@ public static partial class Scenes
 {
 	public static void TurningTiles()
 	{
-		Pz.Camera();
+		SceneParts.Camera();
 		TurningTiles game = BuildPuzzleRoot("TurningTiles_Gears").AddComponent<TurningTiles>();
 		GameObject tile = GridPrefab("TurningTile");
 		tile.AddComponent<Image>();
@@ -17,7 +17,7 @@ public static partial class Scenes
 
 	public static void SlidingPuzzle()
 	{
-		Pz.Camera();
+		SceneParts.Camera();
 		GameObject puzzle = BuildPuzzleRoot("SlidingPuzzle_Map");
 		SlidingPuzzle game = puzzle.AddComponent<SlidingPuzzle>();
 		game.pieceMovingManager = puzzle.AddComponent<PIeceMovingManager>();
@@ -28,7 +28,7 @@ public static partial class Scenes
 
 	public static void PuzzlePiecesWires()
 	{
-		Pz.Camera();
+		SceneParts.Camera();
 		PuzzlePieces game = BuildPuzzleRoot("PuzzlePieces_Wires").AddComponent<PuzzlePieces>();
 		PuzzlePieceTilePrefab();
 		game.gridRT = GridPanel("Grid", GridBoard(game, "PuzzlePieces_Wires", GridTilePrefab()), new Vector2(0, 1));
@@ -40,9 +40,9 @@ public static partial class Scenes
 	{
 		game.file = new TextAsset(File.ReadAllText("Assets/Puzzles/Data/" + id + ".txt"));
 		game.tilePrefab = tilePrefab;
-		GameObject board = Pz.UI("Board", game.gameObject, 640, 360);
+		GameObject board = SceneParts.UI("Board", game.gameObject, 640, 360);
 		game.canvas = board.AddComponent<Canvas>();
-		game.minigameBg = Pz.UI("Background", board, 640, 360).AddComponent<Image>();
+		game.minigameBg = SceneParts.UI("Background", board, 640, 360).AddComponent<Image>();
 		return board;
 	}
 
@@ -57,7 +57,7 @@ public static partial class Scenes
 	/// <summary>A 2x2 panel centred on the screen.</summary>
 	static RectTransform GridPanel(string name, GameObject parent, Vector2 pivot)
 	{
-		RectTransform panel = Pz.UI(name, parent, 640 - 100 * (1 - 2 * pivot.x), 360 + 100 * (2 * pivot.y - 1)).GetComponent<RectTransform>();
+		RectTransform panel = SceneParts.UI(name, parent, 640 - 100 * (1 - 2 * pivot.x), 360 + 100 * (2 * pivot.y - 1)).GetComponent<RectTransform>();
 		panel.pivot = pivot;
 		panel.sizeDelta = new Vector2(200, 200);
 		return panel;
@@ -78,9 +78,9 @@ public static partial class Scenes
 		tile.AddComponent<Image>();
 		GridTile gridTile = tile.AddComponent<GridTile>();
 		tile.AddComponent<Button>().onClick.AddPersistentListener(gridTile, "OnClick");
-		gridTile.image = Pz.UI("Image", tile, 50, -50).AddComponent<Image>();
+		gridTile.image = SceneParts.UI("Image", tile, 50, -50).AddComponent<Image>();
 		gridTile.image.rectTransform.sizeDelta = new Vector2(100, 100);
-		gridTile.select = Pz.UI("Select", tile, 50, -50);
+		gridTile.select = SceneParts.UI("Select", tile, 50, -50);
 		gridTile.select.AddComponent<Image>().color = Color.yellow;
 		gridTile.select.SetActive(false);
 		return tile;

@@ -13,14 +13,14 @@ public static partial class Scenes
 		MenuButton("LanguageButton", go, 640, 360, options, "NextLanguage", "UI_LANGUAGE");
 		MenuButton("CreditsButton", go, 640, 300, options, "OpenCredits", "UI_CREDITS");
 		MenuButton("ParentsButton", go, 640, 240, options, "OpenParentOptions", "UI_PARENTS");
-		Pz.Set(options, "_restorePurchasesButton", MenuButton("RestorePurchasesButton", go, 640, 180, options, "RestorePurchases", "UI_RESTORE_PURCHASES"));
+		SceneParts.Set(options, "_restorePurchasesButton", MenuButton("RestorePurchasesButton", go, 640, 180, options, "RestorePurchases", "UI_RESTORE_PURCHASES"));
 
 		go = Popup<UIOptionsPopup>("AudioPopup", "UI_AUDIO", out UIOptionsPopup audio);
 		AudioToggles(go, audio);
-		Pz.Set(audio, "_restorePurchasesButton", Pz.UI("RestorePurchasesButton", go));
+		SceneParts.Set(audio, "_restorePurchasesButton", SceneParts.UI("RestorePurchasesButton", go));
 
 		go = Popup<UILanguagePopup>("LanguagePopup", "UI_LANGUAGE", out UILanguagePopup language);
-		Pz.Set(language, "currentLanguageDisplay", Pz.Label("Language", go, ""));
+		SceneParts.Set(language, "currentLanguageDisplay", SceneParts.Label("Language", go, ""));
 		MenuButton("PreviousButton", go, 440, 360, language, "PreviousLanguage", "UI_PREVIOUS");
 		MenuButton("NextButton", go, 840, 360, language, "NextLanguage", "UI_NEXT");
 		MenuButton("ConfirmButton", go, 640, 240, language, "OnConfirmLanguageChange", "UI_CONFIRM");
@@ -35,9 +35,9 @@ public static partial class Scenes
 		GameObject removeButton = Host.CreatePrefab("RemoveButton");
 		removeButton.AddComponent<Image>();
 		removeButton.AddComponent<Button>();
-		Pz.Label("Label", removeButton, "");
-		Pz.Set(remove, "removeButtonTemplate", removeButton);
-		Pz.Set(remove, "buttonList", Pz.UI("List", go, 640, 360));
+		SceneParts.Label("Label", removeButton, "");
+		SceneParts.Set(remove, "removeButtonTemplate", removeButton);
+		SceneParts.Set(remove, "buttonList", SceneParts.UI("List", go, 640, 360));
 
 		Popup<UIPopup>("SupportANLegalPopup", "UI_SUPPORT_TEXT", out UIPopup support);
 		Popup<UIPopup>("MoreGamesPopup", "UI_MORE_GAMES_TEXT", out UIPopup moreGames);
@@ -58,18 +58,18 @@ public static partial class Scenes
 		MenuButton("ConfirmButton", go, 640, 240, buy, "ConfirmParentalCheckAnswer", "UI_CONFIRM");
 
 		go = Popup<UIParentalGatePopup>("ProceedToStorePopup", "UI_PARENTAL_GATE", out UIParentalGatePopup gate);
-		gate.QuestionNumberText = Pz.UI("Question", go, 640, 520).AddComponent<Text>();
+		gate.QuestionNumberText = SceneParts.UI("Question", go, 640, 520).AddComponent<Text>();
 		gate.NumberTexts = new List<Text>();
 		for (int i = 1; i <= 4; i++)
 		{
-			gate.NumberTexts.Add(Pz.UI("Digit" + i, go, 480 + 60 * i, 460).AddComponent<Text>());
+			gate.NumberTexts.Add(SceneParts.UI("Digit" + i, go, 480 + 60 * i, 460).AddComponent<Text>());
 		}
 		for (int i = 0; i < 10; i++)
 		{
-			Pz.Button(Pz.UI("Button" + i, go, 370 + 60 * i, 360), gate, "OnButton", i);
+			SceneParts.Button(SceneParts.UI("Button" + i, go, 370 + 60 * i, 360), gate, "OnButton", i);
 		}
 		// Closing the gate is failing it.
-		Pz.Button(Pz.UI("CloseButton", go, 1000, 600), gate, "Fail");
+		SceneParts.Button(SceneParts.UI("CloseButton", go, 1000, 600), gate, "Fail");
 
 		// Laid out in screen units above; a popup opens at the centre of the screen.
 		foreach (GameObject popup in _popupPrefabs)
@@ -89,10 +89,10 @@ public static partial class Scenes
 	{
 		GameObject go = Host.CreatePrefab(name);
 		popup = go.AddComponent<T>();
-		Pz.Label("Title", go, titleKey).transform.position = new Vector3(640, 600, 0);
+		SceneParts.Label("Title", go, titleKey).transform.position = new Vector3(640, 600, 0);
 		if (typeof(T) != typeof(UIParentalGatePopup))
 		{
-			Pz.Button(Pz.UI("CloseButton", go, 1000, 600), popup, "Close");
+			SceneParts.Button(SceneParts.UI("CloseButton", go, 1000, 600), popup, "Close");
 		}
 		Host.RegisterPrefab("Popups/" + name, go);
 		_popupPrefabs.Add(go);
@@ -109,13 +109,13 @@ public static partial class Scenes
 	/// <summary>The music and voice toggles with their on/off icons.</summary>
 	static void AudioToggles(GameObject go, UIOptionsPopup options)
 	{
-		options.muteMusicToggle = Pz.UI("MusicToggle", go, 540, 460).AddComponent<Toggle>();
+		options.muteMusicToggle = SceneParts.UI("MusicToggle", go, 540, 460).AddComponent<Toggle>();
 		options.muteMusicToggle.onValueChanged.AddPersistentListener(options, "OnMuteMusicValueChanged");
-		options.musicOn = Pz.UI("On", options.muteMusicToggle.gameObject, 540, 460);
-		options.musicOff = Pz.UI("Off", options.muteMusicToggle.gameObject, 540, 460);
-		options.muteVoiceToggle = Pz.UI("VoiceToggle", go, 740, 460).AddComponent<Toggle>();
+		options.musicOn = SceneParts.UI("On", options.muteMusicToggle.gameObject, 540, 460);
+		options.musicOff = SceneParts.UI("Off", options.muteMusicToggle.gameObject, 540, 460);
+		options.muteVoiceToggle = SceneParts.UI("VoiceToggle", go, 740, 460).AddComponent<Toggle>();
 		options.muteVoiceToggle.onValueChanged.AddPersistentListener(options, "OnMuteVoiceValueChanged");
-		options.voiceOn = Pz.UI("On", options.muteVoiceToggle.gameObject, 740, 460);
-		options.voiceOff = Pz.UI("Off", options.muteVoiceToggle.gameObject, 740, 460);
+		options.voiceOn = SceneParts.UI("On", options.muteVoiceToggle.gameObject, 740, 460);
+		options.voiceOff = SceneParts.UI("Off", options.muteVoiceToggle.gameObject, 740, 460);
 	}
 }

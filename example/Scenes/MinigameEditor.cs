@@ -6,14 +6,14 @@ public static partial class Scenes
 {
 	public static void MinigameEditor()
 	{
-		Pz.Camera();
-		GameObject root = Pz.UI("MinigameEditor", null, 640, 360);
+		SceneParts.Camera();
+		GameObject root = SceneParts.UI("MinigameEditor", null, 640, 360);
 		root.AddComponent<Canvas>();
 		MinigameEditing editing = root.AddComponent<MinigameEditing>();
 		PuzzlePieceTilePrefab();
 		GameObject tilePrefab = GridTilePrefab();
 
-		GameObject controlGo = Pz.UI("ControlPanel", root, 120, 400);
+		GameObject controlGo = SceneParts.UI("ControlPanel", root, 120, 400);
 		ControlPanelController control = editing.controlPanelController = controlGo.AddComponent<ControlPanelController>();
 		control.minigameName = EditorText("Name", controlGo, 650, "");
 		control.minigameID = EditorText("ID", controlGo, 620, "");
@@ -33,12 +33,12 @@ public static partial class Scenes
 		EditorButton("ShowSolution", controlGo, 250, editing, "ShowPuzzlePiecesSolutionState");
 		EditorButton("Export", controlGo, 220, editing, "ExportData");
 
-		GameObject gridGo = Pz.UI("GridPanel", root, 640, 400);
+		GameObject gridGo = SceneParts.UI("GridPanel", root, 640, 400);
 		GridPanelController grid = editing.gridPanelController = gridGo.AddComponent<GridPanelController>();
 		grid.tilePrefab = tilePrefab;
-		grid.background = Pz.UI("Background", gridGo, 640, 400);
+		grid.background = SceneParts.UI("Background", gridGo, 640, 400);
 		grid.background.AddComponent<Image>();
-		grid.gridContainer = Pz.UI("Grid", gridGo, 640, 400);
+		grid.gridContainer = SceneParts.UI("Grid", gridGo, 640, 400);
 		grid.gridContainer.AddComponent<GridLayoutGroup>();
 		ToggleGroup grids = gridGo.AddComponent<ToggleGroup>();
 		grid.starting = EditorToggle("Starting", gridGo, 140, true, grid, "OnSolutionChange", grids).gameObject;
@@ -46,34 +46,34 @@ public static partial class Scenes
 		{
 			grid.solutions.Add(EditorToggle("Solution" + i, gridGo, 140 - 30 * i, false, grid, "OnSolutionChange", grids).gameObject);
 		}
-		grid.scaleSlider = Pz.UI("ScaleSlider", gridGo, 640, 660).AddComponent<Scrollbar>();
+		grid.scaleSlider = SceneParts.UI("ScaleSlider", gridGo, 640, 660).AddComponent<Scrollbar>();
 		grid.scaleSlider.onValueChanged.AddPersistentListener(grid, "UpdateScaling");
 		EditorButton("ScaleGrid", gridGo, 630, grid, "ScaleGrid");
 		EditorButton("ScaleBackground", gridGo, 600, grid, "ScaleBg");
 		gridGo.SetActive(false);
 
-		GameObject assetGo = Pz.UI("AssetPanel", root, 1120, 560);
+		GameObject assetGo = SceneParts.UI("AssetPanel", root, 1120, 560);
 		AssetPanelController asset = editing.assetPanelController = assetGo.AddComponent<AssetPanelController>();
-		asset.image = Pz.UI("Image", assetGo, 1120, 620).AddComponent<Image>();
+		asset.image = SceneParts.UI("Image", assetGo, 1120, 620).AddComponent<Image>();
 		asset.imageName = EditorText("Name", assetGo, 560, "");
 		EditorButton("Previous", assetGo, 530, asset, "OnPreviousClick");
 		EditorButton("Next", assetGo, 500, asset, "OnNextClick");
 		EditorButton("Assign", assetGo, 470, asset, "OnAssignClick");
 		assetGo.SetActive(false);
 
-		GameObject tileGo = Pz.UI("TileInfoPanel", root, 1120, 260);
+		GameObject tileGo = SceneParts.UI("TileInfoPanel", root, 1120, 260);
 		TileInfoPanelController tile = editing.tileInfoPanelController = tileGo.AddComponent<TileInfoPanelController>();
 		tile.position = EditorText("Position", tileGo, 400, "");
 		tile.x = EditorText("X", tileGo, 370, "");
 		tile.y = EditorText("Y", tileGo, 340, "");
 		tile.imageName = EditorText("ImageName", tileGo, 310, "");
-		tile.tileImage = Pz.UI("TileImage", tileGo, 1120, 260).AddComponent<Image>();
+		tile.tileImage = SceneParts.UI("TileImage", tileGo, 1120, 260).AddComponent<Image>();
 		tile.rotateToggle = EditorToggle("CanRotate", tileGo, 200, true, tile, "OnCanRotateSelect");
 		tile.partOfSolutionToggle = EditorToggle("PartOfSolution", tileGo, 170, true, tile, "OnIsPartOfSolutionSelect");
 		EditorButton("Rotate", tileGo, 140, editing, "RotateEditorTile");
 		tileGo.SetActive(false);
 
-		GameObject puzzleGo = Pz.UI("PuzzleGrid", root, 640, 400);
+		GameObject puzzleGo = SceneParts.UI("PuzzleGrid", root, 640, 400);
 		PuzzleGridController puzzle = editing.puzzleGridController = puzzleGo.AddComponent<PuzzleGridController>();
 		puzzle.baseTile = tilePrefab;
 		puzzle.bg = GridPanel("Bg", puzzleGo, new Vector2(0, 1)).gameObject.AddComponent<Image>();
@@ -82,21 +82,21 @@ public static partial class Scenes
 		puzzle.gridContainer.AddComponent<GridLayoutGroup>().constraint = GridLayoutGroup.Constraint.FixedColumnCount;
 		puzzleGo.SetActive(false);
 
-		GameObject messageGo = Pz.UI("MessagePanel", root, 640, 40);
+		GameObject messageGo = SceneParts.UI("MessagePanel", root, 640, 40);
 		editing.messagePanelController = messageGo.AddComponent<MessagePanelController>();
 		editing.messagePanelController.textField = EditorText("Text", messageGo, 40, "").gameObject.AddComponent<LocalizedText>();
 	}
 
 	static Text EditorText(string name, GameObject parent, float y, string text)
 	{
-		Text label = Pz.UI(name, parent, parent.transform.position.x, y).AddComponent<Text>();
+		Text label = SceneParts.UI(name, parent, parent.transform.position.x, y).AddComponent<Text>();
 		label.text = text;
 		return label;
 	}
 
 	static Button EditorButton(string name, GameObject parent, float y, Object target, string method, object argument = null)
 	{
-		Button button = Pz.Button(Pz.UI(name, parent, parent.transform.position.x, y), target, method, argument);
+		Button button = SceneParts.Button(SceneParts.UI(name, parent, parent.transform.position.x, y), target, method, argument);
 		EditorText("Label", button.gameObject, y, name);
 		return button;
 	}
@@ -104,7 +104,7 @@ public static partial class Scenes
 	/// <summary>A toggle that reports itself to target.method when it changes, in group when one is given.</summary>
 	static Toggle EditorToggle(string name, GameObject parent, float y, bool on, Object target, string method, ToggleGroup group = null)
 	{
-		GameObject go = Pz.UI(name, parent, parent.transform.position.x, y);
+		GameObject go = SceneParts.UI(name, parent, parent.transform.position.x, y);
 		go.AddComponent<Image>();
 		Toggle toggle = go.AddComponent<Toggle>();
 		toggle.isOn = on;

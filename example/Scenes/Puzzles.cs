@@ -16,56 +16,56 @@ public static partial class Scenes
 	public static GameObject BuildPuzzleRoot(string puzzleId, int hints = 2, bool canBeReset = true)
 	{
 		string key = "PUZZLE_" + puzzleId + "_";
-		GameObject root = Pz.Obj("PuzzleRoot");
+		GameObject root = SceneParts.Obj("PuzzleRoot");
 		PuzzleRoot puzzleRoot = root.AddComponent<PuzzleRoot>();
-		GameObject canvas = Pz.UI("Canvas", root);
+		GameObject canvas = SceneParts.UI("Canvas", root);
 		canvas.AddComponent<Canvas>();
 
-		GameObject header = Pz.UI("Header", canvas, 640, 680);
-		Pz.Button("InstructionsButton", header, puzzleRoot, "ShowInstructionPopup").gameObject.AddComponent<UIPuzzleHeaderButton>();
-		_puzzleResetButton = Pz.Button("ResetButton", header, puzzleRoot, "AddPuzzleReset");
+		GameObject header = SceneParts.UI("Header", canvas, 640, 680);
+		SceneParts.Button("InstructionsButton", header, puzzleRoot, "ShowInstructionPopup").gameObject.AddComponent<UIPuzzleHeaderButton>();
+		_puzzleResetButton = SceneParts.Button("ResetButton", header, puzzleRoot, "AddPuzzleReset");
 		_puzzleResetButton.gameObject.AddComponent<UIPuzzleHeaderButton>().ButtonType = UIPuzzleHeaderButtonType.RESET;
-		Pz.Button("GiveUpButton", header, header.AddComponent<PuzzleUI>(), "Fail");
+		SceneParts.Button("GiveUpButton", header, header.AddComponent<PuzzleUI>(), "Fail");
 		TempClosePuzzle closer = header.AddComponent<TempClosePuzzle>();
 		closer.puzzleRoot = root;
-		Pz.Button("CloseButton", header, closer, "ClosePuzzle");
-		UIPuzzleHeaderButton hintHeader = Pz.UI("Hints", header).AddComponent<UIPuzzleHeaderButton>();
+		SceneParts.Button("CloseButton", header, closer, "ClosePuzzle");
+		UIPuzzleHeaderButton hintHeader = SceneParts.UI("Hints", header).AddComponent<UIPuzzleHeaderButton>();
 		hintHeader.ButtonType = UIPuzzleHeaderButtonType.HINT;
 		hintHeader.HintIcons = new GameObject[3];
 		hintHeader.HintButtons = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 		{
-			hintHeader.HintIcons[i] = Pz.UI("HintIcon" + (i + 1), hintHeader.gameObject);
-			hintHeader.HintButtons[i] = Pz.Button("HintButton" + (i + 1), hintHeader.gameObject, puzzleRoot, "ShowHintPopup").gameObject;
+			hintHeader.HintIcons[i] = SceneParts.UI("HintIcon" + (i + 1), hintHeader.gameObject);
+			hintHeader.HintButtons[i] = SceneParts.Button("HintButton" + (i + 1), hintHeader.gameObject, puzzleRoot, "ShowHintPopup").gameObject;
 		}
 
-		GameObject popup = Pz.UI("Popup", canvas, 640, 360);
+		GameObject popup = SceneParts.UI("Popup", canvas, 640, 360);
 		PuzzleUIPopup popupScript = popup.AddComponent<PuzzleUIPopup>();
-		Pz.Set(popupScript, "_instructionLabel", Pz.Label("Instruction", popup, ""));
+		SceneParts.Set(popupScript, "_instructionLabel", SceneParts.Label("Instruction", popup, ""));
 		LocalizedText[] hintLabels = new LocalizedText[hints];
 		string[] hintKeys = new string[hints];
 		for (int i = 0; i < hints; i++)
 		{
-			hintLabels[i] = Pz.Label("Hint" + (i + 1), popup, "");
+			hintLabels[i] = SceneParts.Label("Hint" + (i + 1), popup, "");
 			hintKeys[i] = key + "HINT_" + (i + 1);
 		}
-		Pz.Set(popupScript, "_hintLabels", hintLabels);
-		Pz.Button("CloseButton", popup, popupScript, "HidePopup");
+		SceneParts.Set(popupScript, "_hintLabels", hintLabels);
+		SceneParts.Button("CloseButton", popup, popupScript, "HidePopup");
 		popup.SetActive(false);
 
-		GameObject success = Pz.UI("SuccessPopup", canvas, 640, 360);
+		GameObject success = SceneParts.UI("SuccessPopup", canvas, 640, 360);
 		success.AddComponent<PuzzleSuccessPopup>();
-		Pz.Set(puzzleRoot, "WinMessageLabel", Pz.Label("Message", success, "PUZZLE_MSG_WIN"));
+		SceneParts.Set(puzzleRoot, "WinMessageLabel", SceneParts.Label("Message", success, "PUZZLE_MSG_WIN"));
 		success.SetActive(false);
 
-		Pz.Set(puzzleRoot, "_puzzleID", puzzleId);
-		Pz.Set(puzzleRoot, "_puzzleTitle", key + "TITLE");
-		Pz.Set(puzzleRoot, "_puzzleTitleLabel", Pz.Label("Title", header, ""));
-		Pz.Set(puzzleRoot, "_popup", popupScript);
-		Pz.Set(puzzleRoot, "_hintMessageIds", hintKeys);
-		Pz.Set(puzzleRoot, "_instructionMessage", key + "INSTRUCTION");
+		SceneParts.Set(puzzleRoot, "_puzzleID", puzzleId);
+		SceneParts.Set(puzzleRoot, "_puzzleTitle", key + "TITLE");
+		SceneParts.Set(puzzleRoot, "_puzzleTitleLabel", SceneParts.Label("Title", header, ""));
+		SceneParts.Set(puzzleRoot, "_popup", popupScript);
+		SceneParts.Set(puzzleRoot, "_hintMessageIds", hintKeys);
+		SceneParts.Set(puzzleRoot, "_instructionMessage", key + "INSTRUCTION");
 		puzzleRoot.CanBeReset = canBeReset;
-		return Pz.Obj("Puzzle", root);
+		return SceneParts.Obj("Puzzle", root);
 	}
 
 	/// <summary>Wires the RESET header button of the PuzzleRoot built last to target.method.</summary>
@@ -76,13 +76,13 @@ public static partial class Scenes
 
 	public static void PuzzleProtosMenu()
 	{
-		Pz.Camera();
-		GameObject canvas = Pz.UI("Canvas", null);
+		SceneParts.Camera();
+		GameObject canvas = SceneParts.UI("Canvas", null);
 		canvas.AddComponent<Canvas>();
-		GameObject back = Pz.UI("GoToMenuButton", null, 60, 680);
+		GameObject back = SceneParts.UI("GoToMenuButton", null, 60, 680);
 		back.AddComponent<Canvas>();
 		GoToMenu goToMenu = back.AddComponent<GoToMenu>();
-		Pz.Button(back, goToMenu, "OnGoToMenu");
+		SceneParts.Button(back, goToMenu, "OnGoToMenu");
 		PuzzleProtosMenu menu = canvas.AddComponent<PuzzleProtosMenu>();
 		menu.GoToMenuButton = back;
 		int row = 0;
@@ -90,24 +90,24 @@ public static partial class Scenes
 		{
 			if (method.Name.StartsWith("GoTo") || method.Name == "Quit")
 			{
-				GameObject button = Pz.Button(method.Name.StartsWith("GoTo") ? method.Name.Substring(4) : method.Name, canvas, menu, method.Name).gameObject;
+				GameObject button = SceneParts.Button(method.Name.StartsWith("GoTo") ? method.Name.Substring(4) : method.Name, canvas, menu, method.Name).gameObject;
 				button.transform.position = new Vector3(640, 690 - 34 * row++, 0);
-				Pz.Label("Label", button, button.name);
+				SceneParts.Label("Label", button, button.name);
 			}
 		}
 	}
 
 	public static void E1_P1_B23_Puzzle_Draw_ChopWood()
 	{
-		Camera camera = Pz.Camera();
+		Camera camera = SceneParts.Camera();
 		GameObject puzzle = BuildPuzzleRoot("E1_P1_B23");
-		DrawingPuzzleManager manager = Pz.Obj("DrawingPuzzle", puzzle).AddComponent<DrawingPuzzleManager>();
+		DrawingPuzzleManager manager = SceneParts.Obj("DrawingPuzzle", puzzle).AddComponent<DrawingPuzzleManager>();
 		WirePuzzleReset(manager, "Reset");
 		manager.DrawingCamera = camera;
-		manager.BackgroundImage = Pz.Sprite("Background", manager.gameObject, "wood_outline", 640, 360);
-		manager.FinishedImage = Pz.Sprite("Finished", manager.gameObject, "wood_chopped", 640, 360);
-		manager.PointContainer = Pz.Obj("Points", manager.gameObject);
-		manager.LinesContainer = Pz.Obj("Lines", manager.gameObject);
+		manager.BackgroundImage = SceneParts.Sprite("Background", manager.gameObject, "wood_outline", 640, 360);
+		manager.FinishedImage = SceneParts.Sprite("Finished", manager.gameObject, "wood_chopped", 640, 360);
+		manager.PointContainer = SceneParts.Obj("Points", manager.gameObject);
+		manager.LinesContainer = SceneParts.Obj("Lines", manager.gameObject);
 		manager.MarkerColorFree = Color.white;
 		manager.MarkerColorNextAvailable = Color.yellow;
 		manager.MarkerColorConnected = Color.green;
@@ -120,7 +120,7 @@ public static partial class Scenes
 		DrawingPuzzlePoint[] points = manager.Points = new DrawingPuzzlePoint[6];
 		for (int i = 0; i < 6; i++)
 		{
-			GameObject point = Pz.Sprite("P" + (i + 1), manager.PointContainer, "drawing_point", xs[i], ys[i]);
+			GameObject point = SceneParts.Sprite("P" + (i + 1), manager.PointContainer, "drawing_point", xs[i], ys[i]);
 			point.layer = LayerMask.NameToLayer("Puzzle");
 			point.AddComponent<CircleCollider2D>().radius = 20;
 			points[i] = point.AddComponent<DrawingPuzzlePoint>();
@@ -130,100 +130,100 @@ public static partial class Scenes
 			DrawingPuzzlePoint next = points[(i + 1) % 6];
 			points[i].CloseLinkPoints = i < 2 ? new[] { next } : new DrawingPuzzlePoint[0];
 			points[i].OpenLinkPoints = i < 2 ? new DrawingPuzzlePoint[0] : new[] { next };
-			GameObject indicator = Pz.Sprite("Indicator" + (i + 1), manager.gameObject, "link_off", 100 + 50 * i, 80);
+			GameObject indicator = SceneParts.Sprite("Indicator" + (i + 1), manager.gameObject, "link_off", 100 + 50 * i, 80);
 			DrawingPuzzlePointPairIndicator pair = indicator.AddComponent<DrawingPuzzlePointPairIndicator>();
 			pair.StartPoint = points[i];
 			pair.EndPoint = next;
 			pair.IndicatorRenderer = indicator.GetComponent<SpriteRenderer>();
-			pair.OnStateImage = Pz.Spr("link_on");
+			pair.OnStateImage = SceneParts.LoadSprite("link_on");
 			pair.OffStateImage = pair.IndicatorRenderer.sprite;
 		}
 	}
 
 	public static void E2_P1_B13_Puzzle_Jigsaw_TranslateHieroglyphics()
 	{
-		Pz.Camera();
-		GameObject canvas = Pz.UI("Decode", BuildPuzzleRoot("E2_P1_B13"));
+		SceneParts.Camera();
+		GameObject canvas = SceneParts.UI("Decode", BuildPuzzleRoot("E2_P1_B13"));
 		canvas.AddComponent<Canvas>();
 		DecodePuzzleManager manager = canvas.AddComponent<DecodePuzzleManager>();
 		WirePuzzleReset(manager, "Reset");
-		GameObject slots = Pz.UI("Slots", canvas);
+		GameObject slots = SceneParts.UI("Slots", canvas);
 		string[] codes = { "SUN", "EYE", "BIRD", "WATER" };
 		// Built right to left: the manager sorts them by Order.
 		for (int i = 3; i >= 0; i--)
 		{
-			DecodePuzzleCodeSlot slot = Pz.Tile("Slot" + (i + 1), slots, 340 + 200 * i, 450).AddComponent<DecodePuzzleCodeSlot>();
+			DecodePuzzleCodeSlot slot = SceneParts.Tile("Slot" + (i + 1), slots, 340 + 200 * i, 450).AddComponent<DecodePuzzleCodeSlot>();
 			slot.Order = i;
 			// An empty slot reads as its own code: only the locked one shows its symbol.
 			slot.Code = i == 1 ? codes[i] : "";
 			slot.Locked = i == 1;
 		}
-		GameObject tiles = Pz.UI("Tiles", canvas);
+		GameObject tiles = SceneParts.UI("Tiles", canvas);
 		string[] tileCodes = { "WATER", "SNAKE", "SUN", "LION", "BIRD" };
 		for (int i = 0; i < tileCodes.Length; i++)
 		{
-			Pz.CodeTile<DecodePuzzleCodeTile>(tileCodes[i], tiles, 240 + 200 * i, 200, tileCodes[i]);
+			SceneParts.CodeTile<DecodePuzzleCodeTile>(tileCodes[i], tiles, 240 + 200 * i, 200, tileCodes[i]);
 		}
-		Pz.Obj("Solution", canvas).AddComponent<DecodePuzzleSolution>().CodeSolution = codes;
+		SceneParts.Obj("Solution", canvas).AddComponent<DecodePuzzleSolution>().CodeSolution = codes;
 	}
 
 	public static void Puzzle_FerrisWheel()
 	{
-		Pz.Camera();
-		GameObject canvas = Pz.UI("FerrisWheel", BuildPuzzleRoot("FERRISWHEEL"));
+		SceneParts.Camera();
+		GameObject canvas = SceneParts.UI("FerrisWheel", BuildPuzzleRoot("FERRISWHEEL"));
 		canvas.AddComponent<Canvas>();
 		FerrisWheelPuzzleManager manager = canvas.AddComponent<FerrisWheelPuzzleManager>();
 		WirePuzzleReset(manager, "Reset");
 		// CCW in Slot1 (3 x 30) then CW in Slot2 (1 x 30) ends at 60 degrees.
 		manager.ValidRotationAngle = 60;
-		GameObject spinnerGo = Pz.UI("Spinner", canvas);
+		GameObject spinnerGo = SceneParts.UI("Spinner", canvas);
 		FerrisWheelPuzzleSpinner spinner = manager.WheelSpinner = spinnerGo.AddComponent<FerrisWheelPuzzleSpinner>();
-		GameObject wheel = Pz.UI("Wheel", spinnerGo, 640, 420);
+		GameObject wheel = SceneParts.UI("Wheel", spinnerGo, 640, 420);
 		wheel.AddComponent<Image>();
 		spinner.WheelTransform = wheel.transform;
 		Transform[] cabins = new Transform[3];
 		for (int i = 0; i < 3; i++)
 		{
 			float angle = i * 120 * Mathf.Deg2Rad;
-			cabins[i] = Pz.UI("Cabin" + (i + 1), wheel, 640 + 150 * Mathf.Cos(angle), 420 + 150 * Mathf.Sin(angle)).transform;
+			cabins[i] = SceneParts.UI("Cabin" + (i + 1), wheel, 640 + 150 * Mathf.Cos(angle), 420 + 150 * Mathf.Sin(angle)).transform;
 		}
-		Pz.Set(spinner, "_cabinTransforms", cabins);
-		GameObject slots = Pz.UI("Slots", spinnerGo);
+		SceneParts.Set(spinner, "_cabinTransforms", cabins);
+		GameObject slots = SceneParts.UI("Slots", spinnerGo);
 		FerrisWheelPuzzleSlot[] wheelSlots = new FerrisWheelPuzzleSlot[2];
 		for (int i = 0; i < 2; i++)
 		{
-			FerrisWheelPuzzleSlot slot = Pz.Tile("Slot" + (i + 1), slots, 540 + 200 * i, 150).AddComponent<FerrisWheelPuzzleSlot>();
+			FerrisWheelPuzzleSlot slot = SceneParts.Tile("Slot" + (i + 1), slots, 540 + 200 * i, 150).AddComponent<FerrisWheelPuzzleSlot>();
 			slot.Order = i;
 			slot.NbSteps = i == 0 ? 3 : 1;
 			slot.RotationPerSteps = 30;
 			slot.TimePerSteps = 0.5f;
 			wheelSlots[i] = slot;
 		}
-		Pz.Set(spinner, "_ferrisWheelSlots", wheelSlots);
-		GameObject tiles = Pz.UI("Tiles", canvas);
+		SceneParts.Set(spinner, "_ferrisWheelSlots", wheelSlots);
+		GameObject tiles = SceneParts.UI("Tiles", canvas);
 		string[] codes = { "CW", "CCW", "CW", "CCW" };
 		for (int i = 0; i < codes.Length; i++)
 		{
-			Pz.CodeTile<DecodePuzzleCodeTile>(codes[i] + (i / 2 + 1), tiles, 1000 + 100 * (i % 2), 250 - 100 * (i / 2), codes[i]);
+			SceneParts.CodeTile<DecodePuzzleCodeTile>(codes[i] + (i / 2 + 1), tiles, 1000 + 100 * (i % 2), 250 - 100 * (i / 2), codes[i]);
 		}
 	}
 
 	public static void E2_P3_B28_Puzzle_Jigsaw_NavigateRoom()
 	{
-		Pz.Camera();
-		GameObject canvas = Pz.UI("Room", BuildPuzzleRoot("E2_P3_B28"));
+		SceneParts.Camera();
+		GameObject canvas = SceneParts.UI("Room", BuildPuzzleRoot("E2_P3_B28"));
 		canvas.AddComponent<Canvas>();
 		LevelDecodePuzzleManager manager = canvas.AddComponent<LevelDecodePuzzleManager>();
 		WirePuzzleReset(manager, "Reset");
 		// Start -RIGHT- A -UP- B -RIGHT- C -JUMP- D (drop) -DOWN- E -RIGHT- End; A -RIGHT- Spike.
-		GameObject nodes = Pz.Obj("Nodes", canvas);
+		GameObject nodes = SceneParts.Obj("Nodes", canvas);
 		string[] names = { "Start", "A", "Spike", "B", "C", "D", "E", "End" };
 		float[] xs = { 200, 330, 460, 330, 460, 720, 720, 850 };
 		float[] ys = { 400, 400, 400, 530, 530, 530, 400, 400 };
 		LevelDecodePuzzlePathNode[] n = new LevelDecodePuzzlePathNode[names.Length];
 		for (int i = 0; i < names.Length; i++)
 		{
-			n[i] = Pz.Sprite(names[i], nodes, "path_node", xs[i], ys[i]).AddComponent<LevelDecodePuzzlePathNode>();
+			n[i] = SceneParts.Sprite(names[i], nodes, "path_node", xs[i], ys[i]).AddComponent<LevelDecodePuzzlePathNode>();
 		}
 		n[0].StartNode = true;
 		n[0].RightNode = n[1];
@@ -237,28 +237,28 @@ public static partial class Scenes
 		n[6].RightNode = n[7];
 		n[7].EndNode = true;
 		manager.StartNode = n[0];
-		manager.PlayerObject = Pz.Sprite("Player", canvas, "player", 200, 400);
-		GameObject slots = Pz.UI("Slots", canvas);
+		manager.PlayerObject = SceneParts.Sprite("Player", canvas, "player", 200, 400);
+		GameObject slots = SceneParts.UI("Slots", canvas);
 		for (int i = 0; i < 5; i++)
 		{
-			LevelDecodePuzzleSlot slot = Pz.Tile("Slot" + (i + 1), slots, 340 + 120 * i, 200).AddComponent<LevelDecodePuzzleSlot>();
+			LevelDecodePuzzleSlot slot = SceneParts.Tile("Slot" + (i + 1), slots, 340 + 120 * i, 200).AddComponent<LevelDecodePuzzleSlot>();
 			slot.Order = i;
 			slot.Code = "MOVE";
 			slot.LockOnValid = true;
 		}
-		GameObject tiles = Pz.UI("Tiles", canvas);
+		GameObject tiles = SceneParts.UI("Tiles", canvas);
 		string[] types = { "RIGHT", "RIGHT", "RIGHT", "UP", "DOWN", "JUMP" };
 		for (int i = 0; i < types.Length; i++)
 		{
 			string name = types[i] + (i < 3 ? (i + 1).ToString() : "");
-			LevelDecodePuzzleTile tile = Pz.CodeTile<LevelDecodePuzzleTile>(name, tiles, 300 + 120 * i, 80, "MOVE");
+			LevelDecodePuzzleTile tile = SceneParts.CodeTile<LevelDecodePuzzleTile>(name, tiles, 300 + 120 * i, 80, "MOVE");
 			tile.TileType = (LevelDecodePuzzleTileType)Enum.Parse(typeof(LevelDecodePuzzleTileType), types[i]);
 		}
 	}
 }
 
 /// <summary>Small builders for the puzzle scenes: objects placed in screen units (1 world unit = 1 pixel).</summary>
-static partial class Pz
+static partial class SceneParts
 {
 	public static Camera Camera()
 	{
@@ -331,7 +331,7 @@ static partial class Pz
 		return label;
 	}
 
-	public static Sprite Spr(string name)
+	public static Sprite LoadSprite(string name)
 	{
 		Sprite sprite = new Sprite();
 		sprite.name = name;
@@ -341,7 +341,7 @@ static partial class Pz
 	public static GameObject Sprite(string name, GameObject parent, string sprite, float x, float y)
 	{
 		GameObject go = Obj(name, parent, x, y);
-		go.AddComponent<SpriteRenderer>().sprite = Spr(sprite);
+		go.AddComponent<SpriteRenderer>().sprite = LoadSprite(sprite);
 		return go;
 	}
 

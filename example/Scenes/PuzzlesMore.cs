@@ -7,8 +7,8 @@ public static partial class Scenes
 {
 	public static void E1_P1_B40_Puzzle_Link_RepairChain()
 	{
-		Pz.Camera();
-		GameObject canvas = Pz.UI("Chain", BuildPuzzleRoot("E1_P1_B40"));
+		SceneParts.Camera();
+		GameObject canvas = SceneParts.UI("Chain", BuildPuzzleRoot("E1_P1_B40"));
 		canvas.AddComponent<Canvas>();
 		LinkPuzzleManager manager = canvas.AddComponent<LinkPuzzleManager>();
 		WirePuzzleReset(manager, "Reset");
@@ -23,22 +23,22 @@ public static partial class Scenes
 		{
 			bool locked = k == 0 || k == 1 || k == 3;
 			Vector3 centre = (corners[k] + corners[(k + 1) % 6]) / 2;
-			GameObject go = Pz.UI("Link" + k, canvas, centre.x, centre.y);
+			GameObject go = SceneParts.UI("Link" + k, canvas, centre.x, centre.y);
 			LinkPuzzleLink link = go.AddComponent<LinkPuzzleLink>();
 			go.AddComponent<Image>().color = k % 2 == 0 ? Color.gray : new Color(0.6f, 0.4f, 0.2f);
 			link.Type = k % 2 == 0 ? LinkType.BigLink : LinkType.SmallLink;
 			link.LockedPosition = locked;
 			link.LinkedColor = Color.green;
-			link.LeftCollider = Pz.LinkEnd("Left", go, corners[k]);
-			link.RightCollider = Pz.LinkEnd("Right", go, corners[(k + 1) % 6]);
+			link.LeftCollider = SceneParts.LinkEnd("Left", go, corners[k]);
+			link.RightCollider = SceneParts.LinkEnd("Right", go, corners[(k + 1) % 6]);
 			if (!locked)
 			{
 				go.transform.position = new Vector3(150, 600 - 110 * (k - 1), 0);
 			}
 			EventTrigger trigger = go.AddComponent<EventTrigger>();
-			Pz.Trigger(trigger, EventTriggerType.BeginDrag, link, "BeginDrag");
-			Pz.Trigger(trigger, EventTriggerType.Drag, link, "OnDrag");
-			Pz.Trigger(trigger, EventTriggerType.EndDrag, link, "EndDrag");
+			SceneParts.Trigger(trigger, EventTriggerType.BeginDrag, link, "BeginDrag");
+			SceneParts.Trigger(trigger, EventTriggerType.Drag, link, "OnDrag");
+			SceneParts.Trigger(trigger, EventTriggerType.EndDrag, link, "EndDrag");
 			manager.Links[k] = link;
 		}
 		manager.StartingLink = manager.Links[0];
@@ -46,27 +46,27 @@ public static partial class Scenes
 
 	public static void E1_P2_B2_Puzzle_Pachinko_ChargeCapsule()
 	{
-		Camera camera = Pz.Camera();
-		GameObject go = Pz.Obj("Pachinko", BuildPuzzleRoot("E1_P2_B2"));
+		Camera camera = SceneParts.Camera();
+		GameObject go = SceneParts.Obj("Pachinko", BuildPuzzleRoot("E1_P2_B2"));
 		PachinkoManager manager = go.AddComponent<PachinkoManager>();
 		manager.PachinkoCamera = camera;
-		Pz.Set(manager, "_scoreThreshold", 6);
-		Pz.Set(manager, "_nbrOfBalls", 3);
-		Pz.Set(manager, "_ballSpawningPoint", Pz.Obj("SpawnPoint", go, 640, 120).transform);
-		Pz.Set(manager, "_lowerBallBound", Pz.Obj("LowerBound", go, 440, 120).transform);
-		Pz.Set(manager, "_higherBallBound", Pz.Obj("HigherBound", go, 840, 120).transform);
-		manager._goals = new Goal[] { Pz.Trigger<Goal>("Goal1", go, 500, 650, 2), Pz.Trigger<Goal>("Goal2", go, 780, 650, 3) };
-		manager._bonuses = new Bonus[] { Pz.Trigger<Bonus>("Bonus1", go, 560, 400, 1), Pz.Trigger<Bonus>("Bonus2", go, 720, 400, 1) };
-		GameObject canvas = Pz.UI("UI", go);
+		SceneParts.Set(manager, "_scoreThreshold", 6);
+		SceneParts.Set(manager, "_nbrOfBalls", 3);
+		SceneParts.Set(manager, "_ballSpawningPoint", SceneParts.Obj("SpawnPoint", go, 640, 120).transform);
+		SceneParts.Set(manager, "_lowerBallBound", SceneParts.Obj("LowerBound", go, 440, 120).transform);
+		SceneParts.Set(manager, "_higherBallBound", SceneParts.Obj("HigherBound", go, 840, 120).transform);
+		manager._goals = new Goal[] { SceneParts.Trigger<Goal>("Goal1", go, 500, 650, 2), SceneParts.Trigger<Goal>("Goal2", go, 780, 650, 3) };
+		manager._bonuses = new Bonus[] { SceneParts.Trigger<Bonus>("Bonus1", go, 560, 400, 1), SceneParts.Trigger<Bonus>("Bonus2", go, 720, 400, 1) };
+		GameObject canvas = SceneParts.UI("UI", go);
 		canvas.AddComponent<Canvas>();
-		Pz.Set(manager, "_scoreText", Pz.Label("ScoreText", canvas, "PUZZLE_FORMAT_COUNT"));
-		Animator door = Pz.Obj("GoalDoor", go, 640, 600).AddComponent<Animator>();
+		SceneParts.Set(manager, "_scoreText", SceneParts.Label("ScoreText", canvas, "PUZZLE_FORMAT_COUNT"));
+		Animator door = SceneParts.Obj("GoalDoor", go, 640, 600).AddComponent<Animator>();
 		door.AddState("Closed");
 		door.AddState("Opened");
 		door.AddTransition("Closed", "Open", "Opened");
 		door.AddTransition("Opened", "Close", "Closed");
-		Pz.Set(manager, "_goalDoor", door);
-		Animator endBall = Pz.Obj("EndBall", go, 640, 60).AddComponent<Animator>();
+		SceneParts.Set(manager, "_goalDoor", door);
+		Animator endBall = SceneParts.Obj("EndBall", go, 640, 60).AddComponent<Animator>();
 		endBall.AddState("PachinkoBallIdle");
 		endBall.AddState("PachinkoBallReset");
 		endBall.AddTransition("PachinkoBallIdle", "Start", "PachinkoBallReset");
@@ -74,22 +74,22 @@ public static partial class Scenes
 		AnimatorExitTime exit = endBall.gameObject.AddComponent<AnimatorExitTime>();
 		exit.State = "PachinkoBallReset";
 		exit.Trigger = "Done";
-		Pz.Set(manager, "_endBallAnimator", endBall);
+		SceneParts.Set(manager, "_endBallAnimator", endBall);
 		GameObject ball = Host.CreatePrefab("PachinkoBall");
 		ball.AddComponent<SpriteRenderer>();
 		ball.AddComponent<CircleCollider2D>().radius = 20;
 		ball.AddComponent<Rigidbody2D>().isKinematic = true;
 		ball.AddComponent<Ball>().StuckDistance = 5;
-		Pz.Set(manager, "_pachinkoBallPrefab", ball);
+		SceneParts.Set(manager, "_pachinkoBallPrefab", ball);
 	}
 
 	public static void E1_P3_B11_Puzzle_Recipe_MakeBiscuits()
 	{
-		Camera camera = Pz.Camera();
-		GameObject go = Pz.Obj("Recipe", BuildPuzzleRoot("E1_P3_B11"));
+		Camera camera = SceneParts.Camera();
+		GameObject go = SceneParts.Obj("Recipe", BuildPuzzleRoot("E1_P3_B11"));
 		RecipePuzzleManager manager = go.AddComponent<RecipePuzzleManager>();
 		WirePuzzleReset(manager, "Reset");
-		Pz.Set(manager, "_puzzleCamera", camera);
+		SceneParts.Set(manager, "_puzzleCamera", camera);
 		string[] names = { "Flour", "Sugar", "Butter" };
 		int[] levels = { 4, 3, 4 };
 		int[] required = { 3, 1, 2 };
@@ -97,49 +97,49 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++)
 		{
 			float x = 300 + 340 * i;
-			GameObject ingredient = Pz.Sprite(names[i], go, names[i].ToLower(), x, 520);
-			Pz.Puzzle(ingredient).AddComponent<BoxCollider2D>().size = new Vector2(120, 80);
+			GameObject ingredient = SceneParts.Sprite(names[i], go, names[i].ToLower(), x, 520);
+			SceneParts.Puzzle(ingredient).AddComponent<BoxCollider2D>().size = new Vector2(120, 80);
 			ingredient.AddComponent<SpriteRedererUITinter>();
-			Pz.Tinter(ingredient);
+			SceneParts.Tinter(ingredient);
 			ingredients[i] = ingredient.AddComponent<RecipePuzzleIngredient>();
 			ingredients[i].AmountRequired = required[i];
 			GameObject[] buttons = new GameObject[levels[i]];
 			for (int b = 0; b < levels[i]; b++)
 			{
-				buttons[b] = Pz.Sprite("Level" + (b + 1), ingredient, "level_button", x, 200 + 60 * b);
-				Pz.Puzzle(buttons[b]).AddComponent<CircleCollider2D>().radius = 20;
+				buttons[b] = SceneParts.Sprite("Level" + (b + 1), ingredient, "level_button", x, 200 + 60 * b);
+				SceneParts.Puzzle(buttons[b]).AddComponent<CircleCollider2D>().radius = 20;
 				buttons[b].AddComponent<SpriteRedererUITinter>();
 			}
-			Pz.Set(ingredients[i], "_buttons", buttons);
-			GameObject add = Pz.Sprite("Add", ingredient, "add_button", x + 100, 520);
-			Pz.Puzzle(add).AddComponent<CircleCollider2D>().radius = 20;
-			Pz.Set(ingredients[i], "_addIngredientButton", add);
+			SceneParts.Set(ingredients[i], "_buttons", buttons);
+			GameObject add = SceneParts.Sprite("Add", ingredient, "add_button", x + 100, 520);
+			SceneParts.Puzzle(add).AddComponent<CircleCollider2D>().radius = 20;
+			SceneParts.Set(ingredients[i], "_addIngredientButton", add);
 		}
-		Pz.Set(manager, "_ingredients", ingredients);
-		GameObject bowl = Pz.Sprite("Bowl", go, "bowl_0", 640, 650);
-		Pz.Set(manager, "_bowlSpriteRenderer", bowl.GetComponent<SpriteRenderer>());
-		Pz.Set(manager, "_bowlStates", new[] { Pz.Spr("bowl_0"), Pz.Spr("bowl_1"), Pz.Spr("bowl_2"), Pz.Spr("bowl_3") });
-		GameObject text = Pz.Obj("RecipeText", go, 1100, 650);
+		SceneParts.Set(manager, "_ingredients", ingredients);
+		GameObject bowl = SceneParts.Sprite("Bowl", go, "bowl_0", 640, 650);
+		SceneParts.Set(manager, "_bowlSpriteRenderer", bowl.GetComponent<SpriteRenderer>());
+		SceneParts.Set(manager, "_bowlStates", new[] { SceneParts.LoadSprite("bowl_0"), SceneParts.LoadSprite("bowl_1"), SceneParts.LoadSprite("bowl_2"), SceneParts.LoadSprite("bowl_3") });
+		GameObject text = SceneParts.Obj("RecipeText", go, 1100, 650);
 		text.AddComponent<TextMesh>();
 		LocalizedTextMesh recipe = text.AddComponent<LocalizedTextMesh>();
 		recipe.key = "PUZZLE_E1_P3_B11_RECIPE";
-		Pz.Set(manager, "_recipeText", recipe);
-		GameObject mix = Pz.Sprite("MixButton", go, "mix_button", 640, 80);
-		Pz.Puzzle(mix).AddComponent<CircleCollider2D>().radius = 30;
-		Pz.Set(manager, "_mixButton", mix);
+		SceneParts.Set(manager, "_recipeText", recipe);
+		GameObject mix = SceneParts.Sprite("MixButton", go, "mix_button", 640, 80);
+		SceneParts.Puzzle(mix).AddComponent<CircleCollider2D>().radius = 30;
+		SceneParts.Set(manager, "_mixButton", mix);
 	}
 
 	public static void E1_P1_B32_Puzzle_Jigsaw_BuildGlider()
 	{
-		Camera camera = Pz.Camera();
-		GameObject go = Pz.Obj("Jigsaw", BuildPuzzleRoot("E1_P1_B32"));
+		Camera camera = SceneParts.Camera();
+		GameObject go = SceneParts.Obj("Jigsaw", BuildPuzzleRoot("E1_P1_B32"));
 		RotatingJigsawManager manager = go.AddComponent<RotatingJigsawManager>();
 		WirePuzzleReset(manager, "Reset");
-		Pz.Set(manager, "_puzzleCamera", camera);
+		SceneParts.Set(manager, "_puzzleCamera", camera);
 		// A 3x3 glider frame without the cells (1,0) and (1,2); cell (c, r) at (540 + 100c, 260 + 100r); exit (2,1).
 		manager.Width = 3;
 		manager.Height = 3;
-		GameObject grid = Pz.Obj("Grid", go);
+		GameObject grid = SceneParts.Obj("Grid", go);
 		System.Collections.Generic.List<RotatingJigsawGridTile> tiles = new System.Collections.Generic.List<RotatingJigsawGridTile>();
 		for (int c = 0; c < 3; c++)
 		{
@@ -149,7 +149,7 @@ public static partial class Scenes
 				{
 					continue;
 				}
-				GameObject cell = Pz.Sprite("Tile" + c + r, grid, "grid_cell", 540 + 100 * c, 260 + 100 * r);
+				GameObject cell = SceneParts.Sprite("Tile" + c + r, grid, "grid_cell", 540 + 100 * c, 260 + 100 * r);
 				cell.layer = LayerMask.NameToLayer("PuzzleBG");
 				cell.AddComponent<BoxCollider2D>().size = new Vector2(100, 100);
 				RotatingJigsawGridTile tile = cell.AddComponent<RotatingJigsawGridTile>();
@@ -161,31 +161,31 @@ public static partial class Scenes
 		manager.tiles = tiles.ToArray();
 		manager.Pieces = new[]
 		{
-			Pz.Piece("Piece1", go, 150, 600, false, new Vector2(0, 0)),
-			Pz.Piece("Piece2", go, 150, 420, true, new Vector2(0, 0), new Vector2(1, 0)),
-			Pz.Piece("Piece3", go, 250, 160, false, new Vector2(-1, 0), new Vector2(0, 0), new Vector2(1, 0)),
+			SceneParts.Piece("Piece1", go, 150, 600, false, new Vector2(0, 0)),
+			SceneParts.Piece("Piece2", go, 150, 420, true, new Vector2(0, 0), new Vector2(1, 0)),
+			SceneParts.Piece("Piece3", go, 250, 160, false, new Vector2(-1, 0), new Vector2(0, 0), new Vector2(1, 0)),
 		};
-		GameObject canvas = Pz.UI("UI", go);
+		GameObject canvas = SceneParts.UI("UI", go);
 		canvas.AddComponent<Canvas>();
-		Pz.Button("RotateButton", canvas, manager, "RotateSelectedPiece").transform.position = new Vector3(1100, 100, 0);
+		SceneParts.Button("RotateButton", canvas, manager, "RotateSelectedPiece").transform.position = new Vector3(1100, 100, 0);
 	}
 
 	public static void Puzzle_Slice()
 	{
-		Camera camera = Pz.Camera();
-		GameObject go = Pz.Obj("Slice", BuildPuzzleRoot("SLICE"));
+		Camera camera = SceneParts.Camera();
+		GameObject go = SceneParts.Obj("Slice", BuildPuzzleRoot("SLICE"));
 		SliceCirclePuzzleManager manager = go.AddComponent<SliceCirclePuzzleManager>();
 		WirePuzzleReset(manager, "Reset");
 		manager.MarkerColorOn = Color.green;
 		manager.MarkerColorOff = Color.white;
-		Pz.Set(manager, "nbrOfPiecesGoal", 4);
-		Pz.Set(manager, "targetNbrOfSlices", 2);
-		Pz.Set(manager, "minSurfaceCut", 1000f);
-		Pz.Set(manager, "sliceCamera", camera);
-		Pz.Set(manager, "bkg", Pz.Sprite("Background", go, "slice_background", 640, 360).transform);
-		Pz.Tinter(Pz.Sprite("Board", go, "slice_board", 640, 360));
+		SceneParts.Set(manager, "nbrOfPiecesGoal", 4);
+		SceneParts.Set(manager, "targetNbrOfSlices", 2);
+		SceneParts.Set(manager, "minSurfaceCut", 1000f);
+		SceneParts.Set(manager, "sliceCamera", camera);
+		SceneParts.Set(manager, "bkg", SceneParts.Sprite("Background", go, "slice_background", 640, 360).transform);
+		SceneParts.Tinter(SceneParts.Sprite("Board", go, "slice_board", 640, 360));
 		// The log: a 16-sided polygon of radius 150, a template copied under LogRoot.
-		GameObject log = Pz.Sprite("Log", go, "log", 640, 360);
+		GameObject log = SceneParts.Sprite("Log", go, "log", 640, 360);
 		Vector2[] polygon = new Vector2[16];
 		for (int i = 0; i < 16; i++)
 		{
@@ -193,32 +193,32 @@ public static partial class Scenes
 		}
 		log.AddComponent<PolygonCollider2D>().points = polygon;
 		log.SetActive(false);
-		Pz.Set(manager, "log", log.transform);
-		Pz.Set(manager, "logRoot", Pz.Obj("LogRoot", go).transform);
-		Pz.Set(manager, "linesContainer", Pz.Obj("Lines", go).transform);
+		SceneParts.Set(manager, "log", log.transform);
+		SceneParts.Set(manager, "logRoot", SceneParts.Obj("LogRoot", go).transform);
+		SceneParts.Set(manager, "linesContainer", SceneParts.Obj("Lines", go).transform);
 		GameObject number = Host.CreatePrefab("SliceNumber");
 		number.AddComponent<TextMesh>();
-		Pz.Set(manager, "SliceNumberPrefab", number);
+		SceneParts.Set(manager, "SliceNumberPrefab", number);
 		GameObject line = Host.CreatePrefab("SliceLine");
 		line.AddComponent<LineRenderer>();
-		Pz.Set(manager, "SlicePrefab", line);
-		GameObject canvas = Pz.UI("UI", go);
+		SceneParts.Set(manager, "SlicePrefab", line);
+		GameObject canvas = SceneParts.UI("UI", go);
 		canvas.AddComponent<Canvas>();
-		Pz.Set(manager, "nbSliceText", Pz.Label("SlicesText", canvas, "PUZZLE_FORMAT_COUNT"));
-		Pz.Set(manager, "nbPiecesText", Pz.Label("PiecesText", canvas, "PUZZLE_FORMAT_COUNT"));
+		SceneParts.Set(manager, "nbSliceText", SceneParts.Label("SlicesText", canvas, "PUZZLE_FORMAT_COUNT"));
+		SceneParts.Set(manager, "nbPiecesText", SceneParts.Label("PiecesText", canvas, "PUZZLE_FORMAT_COUNT"));
 		GameObject[] logMarkers = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 		{
-			logMarkers[i] = Pz.Sprite("LogMarker" + (i + 1), go, "log_marker", 1000 + 50 * i, 650);
+			logMarkers[i] = SceneParts.Sprite("LogMarker" + (i + 1), go, "log_marker", 1000 + 50 * i, 650);
 		}
-		Pz.Set(manager, "LogMarkers", logMarkers);
+		SceneParts.Set(manager, "LogMarkers", logMarkers);
 		// Eight markers at radius 170, M0 at 0 degrees, counter-clockwise; the diagonals M1-M5 and M3-M7 cannot be cut.
-		GameObject markers = Pz.Obj("Markers", go);
+		GameObject markers = SceneParts.Obj("Markers", go);
 		SliceMarker[] m = new SliceMarker[8];
 		for (int i = 0; i < 8; i++)
 		{
-			GameObject marker = Pz.Sprite("M" + i, markers, "slice_marker", 640 + 170 * Mathf.Cos(i * 45 * Mathf.Deg2Rad), 360 + 170 * Mathf.Sin(i * 45 * Mathf.Deg2Rad));
-			Pz.Puzzle(marker).AddComponent<CircleCollider2D>().radius = 15;
+			GameObject marker = SceneParts.Sprite("M" + i, markers, "slice_marker", 640 + 170 * Mathf.Cos(i * 45 * Mathf.Deg2Rad), 360 + 170 * Mathf.Sin(i * 45 * Mathf.Deg2Rad));
+			SceneParts.Puzzle(marker).AddComponent<CircleCollider2D>().radius = 15;
 			m[i] = marker.AddComponent<SliceMarker>();
 		}
 		m[1].UnconnectableMarkers = new[] { m[5] };
@@ -247,7 +247,7 @@ public class AnimatorExitTime : MonoBehaviour
 	}
 }
 
-static partial class Pz
+static partial class SceneParts
 {
 	public static GameObject Puzzle(GameObject go)
 	{

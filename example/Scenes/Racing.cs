@@ -10,25 +10,25 @@ public static partial class Scenes
 	/// </summary>
 	public static void RG_Main()
 	{
-		CurveVortex vortex = Pz.Obj("Main Camera", null, 0, 6, -12).AddComponent<CurveVortex>();
+		CurveVortex vortex = SceneParts.Obj("Main Camera", null, 0, 6, -12).AddComponent<CurveVortex>();
 		vortex.gameObject.AddComponent<Camera>();
 		vortex.enableCurve = true;
 		vortex.offset = new Vector4(0, -10, 0, 0);
 		vortex.distance = 60;
 
-		GameObject game = Pz.Obj("RacingGame");
+		GameObject game = SceneParts.Obj("RacingGame");
 		RacingGameModel model = game.AddComponent<RacingGameModel>();
 		model.GameDurationInSeconds = 8;
 		model.IntroSegmentIds = new[] { "intro_1" };
 		model.TutorialSegmentIds = new[] { "tutorial_1", "tutorial_2" };
 		model.OutroSegmentIds = new[] { "outro_1", "outro_2" };
 		game.AddComponent<TrackEventTranslator>();
-		Pz.Obj("World").AddComponent<World>();
-		Pz.Obj("TrackElementsWaitingRoom").AddComponent<TrackElementsWaitingRoom>();
-		Pz.Obj("TrackSegment").AddComponent<SpawnPool>().poolName = "TrackSegment";
-		Pz.Obj("Obstacle").AddComponent<SpawnPool>().poolName = "Obstacle";
+		SceneParts.Obj("World").AddComponent<World>();
+		SceneParts.Obj("TrackElementsWaitingRoom").AddComponent<TrackElementsWaitingRoom>();
+		SceneParts.Obj("TrackSegment").AddComponent<SpawnPool>().poolName = "TrackSegment";
+		SceneParts.Obj("Obstacle").AddComponent<SpawnPool>().poolName = "Obstacle";
 
-		GameObject builder = Pz.Obj("TrackBuilder");
+		GameObject builder = SceneParts.Obj("TrackBuilder");
 		builder.AddComponent<TrackSegmentSelector>();
 		TrackBuilder trackBuilder = builder.AddComponent<TrackBuilder>();
 		TrackPrefabLookup lookup = builder.GetComponent<TrackPrefabLookup>();
@@ -42,7 +42,7 @@ public static partial class Scenes
 
 		GameObject particles = Host.CreatePrefab("ObstacleParticles");
 		ObstacleParticleSystem particleSystem = particles.AddComponent<ObstacleParticleSystem>();
-		Pz.Set(particleSystem, "_particleSystem", particles.AddComponent<ParticleSystem>());
+		SceneParts.Set(particleSystem, "_particleSystem", particles.AddComponent<ParticleSystem>());
 		lookup.SingleType1Prefab = RacingObstacle<AnimatorTrackElement>("SingleObstacle", particleSystem);
 		lookup.ShortType1Prefab = RacingObstacle<AnimatorTrackElement>("ShortObstacle", particleSystem);
 		lookup.LongType1Prefab = RacingObstacle<AnimatorTrackElement>("LongObstacle", particleSystem);
@@ -56,7 +56,7 @@ public static partial class Scenes
 		GameObject spill = Host.CreatePrefab("OilSpill");
 		OilSpillObstacle oilSpill = spill.AddComponent<OilSpillObstacle>();
 		spill.AddComponent<Obstacle>();
-		oilSpill.Mesh = Pz.Obj("Mesh", spill).AddComponent<MeshRenderer>();
+		oilSpill.Mesh = SceneParts.Obj("Mesh", spill).AddComponent<MeshRenderer>();
 		oilSpill.CollisionBoxLeft = RacingObstacleCollider("CollisionBoxLeft", spill, -3, oilSpill.Mesh.gameObject, particleSystem);
 		oilSpill.CollisionBoxCenter = RacingObstacleCollider("CollisionBoxCenter", spill, 0, oilSpill.Mesh.gameObject, particleSystem);
 		oilSpill.CollisionBoxRight = RacingObstacleCollider("CollisionBoxRight", spill, 3, oilSpill.Mesh.gameObject, particleSystem);
@@ -66,61 +66,61 @@ public static partial class Scenes
 
 		GameObject pickups = Host.CreatePrefab("Pickups");
 		pickups.AddComponent<AnimatorTrackElement>();
-		GameObject holder = Pz.Obj("Holder", pickups);
-		Pz.Set(pickups.AddComponent<PickupSeries>(), "_pickupsHolder", holder.transform);
+		GameObject holder = SceneParts.Obj("Holder", pickups);
+		SceneParts.Set(pickups.AddComponent<PickupSeries>(), "_pickupsHolder", holder.transform);
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject coin = Pz.Obj("Coin" + (i + 1), holder, 0, 0.5f, 2 * i);
-			Pz.Set(coin.AddComponent<Pickup>(), "_collider", coin.AddComponent<BoxCollider>());
+			GameObject coin = SceneParts.Obj("Coin" + (i + 1), holder, 0, 0.5f, 2 * i);
+			SceneParts.Set(coin.AddComponent<Pickup>(), "_collider", coin.AddComponent<BoxCollider>());
 		}
 		lookup.PickupsPrefab = pickups.transform;
 		lookup.PowerupPrefabs = new Transform[0];
 
 		// The player's car, with the colliders that obstacles react to, and a car ahead of it.
-		GameObject playerRoot = Pz.Obj("PlayerRoot");
-		GameObject playerCar = Pz.Obj("Car", playerRoot);
+		GameObject playerRoot = SceneParts.Obj("PlayerRoot");
+		GameObject playerCar = SceneParts.Obj("Car", playerRoot);
 		Car car = playerCar.AddComponent<Car>();
 		playerCar.AddComponent<BoxCollider>();
 		foreach (string side in new[] { "ColliderLeft", "ColliderRight" })
 		{
-			GameObject carCollider = Pz.Obj(side, playerCar, side == "ColliderLeft" ? -0.5f : 0.5f, 0, 1);
+			GameObject carCollider = SceneParts.Obj(side, playerCar, side == "ColliderLeft" ? -0.5f : 0.5f, 0, 1);
 			carCollider.AddComponent<BoxCollider>();
 			carCollider.AddComponent<ObstacleElementCollider>().Car = car;
 		}
-		GameObject npc = Pz.Obj("NPCCar", null, 3, 0, 20);
+		GameObject npc = SceneParts.Obj("NPCCar", null, 3, 0, 20);
 		NPCCar npcCar = npc.AddComponent<NPCCar>();
 		npcCar.CarRef = npc.AddComponent<Car>();
 		npc.AddComponent<BoxCollider>();
 
 		RacingGameEngine engine = game.AddComponent<RacingGameEngine>();
-		Pz.Set(engine, "_playerCar", car);
-		Pz.Set(engine, "NPCCars", new[] { npcCar });
-		Pz.Set(engine, "_playerRoot", playerRoot.transform);
-		Pz.Set(engine, "_trackBuilder", trackBuilder);
+		SceneParts.Set(engine, "_playerCar", car);
+		SceneParts.Set(engine, "NPCCars", new[] { npcCar });
+		SceneParts.Set(engine, "_playerRoot", playerRoot.transform);
+		SceneParts.Set(engine, "_trackBuilder", trackBuilder);
 
-		GameObject canvas = Pz.UI("Canvas", null, 640, 360);
+		GameObject canvas = SceneParts.UI("Canvas", null, 640, 360);
 		canvas.AddComponent<Canvas>();
-		GameObject hud = Pz.UI("HUD", canvas, 640, 360);
+		GameObject hud = SceneParts.UI("HUD", canvas, 640, 360);
 		HUD hudScore = hud.AddComponent<HUD>();
-		hudScore.ScoreValue = Pz.UI("Score", hud, 1180, 680).AddComponent<Text>();
-		Pz.Button("LeaveButton", hud, hudScore, "OnLeaveGame");
-		UIMinigameMeter meter = Pz.UI("Meter", hud, 640, 680).AddComponent<UIMinigameMeter>();
+		hudScore.ScoreValue = SceneParts.UI("Score", hud, 1180, 680).AddComponent<Text>();
+		SceneParts.Button("LeaveButton", hud, hudScore, "OnLeaveGame");
+		UIMinigameMeter meter = SceneParts.UI("Meter", hud, 640, 680).AddComponent<UIMinigameMeter>();
 		meter.slots = new Image[5];
 		for (int i = 0; i < meter.slots.Length; i++)
 		{
-			meter.slots[i] = Pz.UI("Slot" + (i + 1), meter.gameObject, 600 + 20 * i, 680).AddComponent<Image>();
+			meter.slots[i] = SceneParts.UI("Slot" + (i + 1), meter.gameObject, 600 + 20 * i, 680).AddComponent<Image>();
 		}
 		meter.emptyColor = Color.gray;
 		meter.filledColor = Color.yellow;
 
 		// The end-game screen listens from the start; its parts show after the game ends.
-		GameObject endGame = Pz.UI("EndGame", canvas, 640, 360);
+		GameObject endGame = SceneParts.UI("EndGame", canvas, 640, 360);
 		EndGameUI endGameUI = endGame.AddComponent<EndGameUI>();
-		Pz.UI("Overlay", endGame, 640, 360).AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
-		Pz.Set(endGameUI, "_score", Pz.UI("Score", endGame, 640, 400).AddComponent<Text>());
-		Pz.Set(endGameUI, "_gameHud", hud);
-		Pz.Set(endGameUI, "_appisodeButton", Pz.Button("AppisodeButton", endGame, endGameUI, "Quit"));
-		Pz.Set(endGameUI, "_homeButton", Pz.Button("HomeButton", endGame, endGameUI, "Quit"));
+		SceneParts.UI("Overlay", endGame, 640, 360).AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
+		SceneParts.Set(endGameUI, "_score", SceneParts.UI("Score", endGame, 640, 400).AddComponent<Text>());
+		SceneParts.Set(endGameUI, "_gameHud", hud);
+		SceneParts.Set(endGameUI, "_appisodeButton", SceneParts.Button("AppisodeButton", endGame, endGameUI, "Quit"));
+		SceneParts.Set(endGameUI, "_homeButton", SceneParts.Button("HomeButton", endGame, endGameUI, "Quit"));
 		foreach (Transform part in endGame.transform)
 		{
 			part.gameObject.SetActive(false);
@@ -135,7 +135,7 @@ public static partial class Scenes
 		GameObject segment = Host.CreatePrefab(name);
 		segment.AddComponent<TrackSegment>().SegmentAngle = angle;
 		segment.GetComponent<QuadraticBezierCurve>().Points = new[] { Vector3.zero, p1, p2 };
-		Pz.Obj("Road", segment).AddComponent<MeshRenderer>();
+		SceneParts.Obj("Road", segment).AddComponent<MeshRenderer>();
 		return segment.transform;
 	}
 
@@ -147,7 +147,7 @@ public static partial class Scenes
 		GameObject obstacle = Host.CreatePrefab(name);
 		obstacle.AddComponent<T>();
 		obstacle.AddComponent<Obstacle>();
-		GameObject baseObstacle = Pz.Obj("Base", obstacle);
+		GameObject baseObstacle = SceneParts.Obj("Base", obstacle);
 		baseObstacle.AddComponent<MeshRenderer>();
 		RacingObstacleCollider("Collider", obstacle, 0, baseObstacle, particles);
 		return obstacle.transform;
@@ -155,12 +155,12 @@ public static partial class Scenes
 
 	static GameObject RacingObstacleCollider(string name, GameObject obstacle, float x, GameObject baseObstacle, ObstacleParticleSystem particles)
 	{
-		GameObject collider = Pz.Obj(name, obstacle, x);
+		GameObject collider = SceneParts.Obj(name, obstacle, x);
 		collider.AddComponent<BoxCollider>();
 		collider.AddComponent<ObstacleCollider>();
 		ParticleCollision collision = collider.GetComponent<ParticleCollision>();
-		Pz.Set(collision, "_baseObstacle", baseObstacle);
-		Pz.Set(collision, "_obstacleParticleSystemPrefab", particles);
+		SceneParts.Set(collision, "_baseObstacle", baseObstacle);
+		SceneParts.Set(collision, "_obstacleParticleSystemPrefab", particles);
 		return collider;
 	}
 }

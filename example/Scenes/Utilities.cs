@@ -6,36 +6,36 @@ public static partial class Scenes
 {
 	public static void Utilities()
 	{
-		Pz.Camera();
-		Pz.Obj("LocalizationTest").AddComponent<LocalizationTest>();
-		Pz.Set(Pz.Obj("Splash").AddComponent<VideoSplashScreen>(), "_splashScreenPath", "Splash.mp4");
-		Pz.UI("SliderLabel", null, 640, 100).AddComponent<ShowSliderValue>();
+		SceneParts.Camera();
+		SceneParts.Obj("LocalizationTest").AddComponent<LocalizationTest>();
+		SceneParts.Set(SceneParts.Obj("Splash").AddComponent<VideoSplashScreen>(), "_splashScreenPath", "Splash.mp4");
+		SceneParts.UI("SliderLabel", null, 640, 100).AddComponent<ShowSliderValue>();
 
-		GameObject cameras = Pz.Obj("Cameras");
-		MultipleCamerasPreview preview = Pz.Obj("CamerasPreview").AddComponent<MultipleCamerasPreview>();
+		GameObject cameras = SceneParts.Obj("Cameras");
+		MultipleCamerasPreview preview = SceneParts.Obj("CamerasPreview").AddComponent<MultipleCamerasPreview>();
 		Camera[] previewed = new Camera[3];
 		for (int i = 0; i < 4; i++)
 		{
-			Camera camera = Pz.Obj("Camera" + (i + 1), cameras).AddComponent<Camera>();
+			Camera camera = SceneParts.Obj("Camera" + (i + 1), cameras).AddComponent<Camera>();
 			camera.depth = -1;
 			if (i < 3)
 			{
 				previewed[i] = camera;
 			}
 		}
-		Pz.Set(preview, "allCamerasRoot", cameras);
-		Pz.Set(preview, "cameras", previewed);
+		SceneParts.Set(preview, "allCamerasRoot", cameras);
+		SceneParts.Set(preview, "cameras", previewed);
 
 		GameObject particles = Host.CreatePrefab("ObstacleParticles");
-		Pz.Set(particles.AddComponent<ObstacleParticleSystem>(), "_particleSystem", particles.AddComponent<ParticleSystem>());
-		GameObject obstacle = Pz.Obj("Obstacle", null, 640, 360);
-		GameObject baseObstacle = Pz.Obj("Base", obstacle, 640, 360);
-		ObstacleCollisionTester tester = Pz.Obj("Collider", obstacle, 640, 360).AddComponent<ObstacleCollisionTester>();
-		Pz.Set(tester.GetComponent<ParticleCollision>(), "_baseObstacle", baseObstacle);
-		Pz.Set(tester.GetComponent<ParticleCollision>(), "_obstacleParticleSystemPrefab", particles.GetComponent<ObstacleParticleSystem>());
+		SceneParts.Set(particles.AddComponent<ObstacleParticleSystem>(), "_particleSystem", particles.AddComponent<ParticleSystem>());
+		GameObject obstacle = SceneParts.Obj("Obstacle", null, 640, 360);
+		GameObject baseObstacle = SceneParts.Obj("Base", obstacle, 640, 360);
+		ObstacleCollisionTester tester = SceneParts.Obj("Collider", obstacle, 640, 360).AddComponent<ObstacleCollisionTester>();
+		SceneParts.Set(tester.GetComponent<ParticleCollision>(), "_baseObstacle", baseObstacle);
+		SceneParts.Set(tester.GetComponent<ParticleCollision>(), "_obstacleParticleSystemPrefab", particles.GetComponent<ObstacleParticleSystem>());
 
-		Pz.Obj("Indestructible").AddComponent<IndestructibleObject>();
-		GameObject goToMenu = Pz.UI("GoToMenu", null, 1200, 680);
-		Pz.Button(goToMenu, goToMenu.AddComponent<GoToMenu>(), "OnGoToMenu");
+		SceneParts.Obj("Indestructible").AddComponent<IndestructibleObject>();
+		GameObject goToMenu = SceneParts.UI("GoToMenu", null, 1200, 680);
+		SceneParts.Button(goToMenu, goToMenu.AddComponent<GoToMenu>(), "OnGoToMenu");
 	}
 }
