@@ -1,4 +1,4 @@
-// More puzzle scenes (issues 9-13), each under a PuzzleRoot (Puzzles.cs).
+// The link chain, pachinko, recipe, glider jigsaw and slice puzzle scenes, each under a PuzzleRoot (Puzzles.cs), with their scene parts.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
