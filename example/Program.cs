@@ -372,9 +372,9 @@ public static class Commands
 			{
 				continue;
 			}
-			object target2 = method.IsStatic ? null : instance ?? InstanceOf(type);
-			object result = method.Invoke(target2, values);
-			if (result is IEnumerator routine && target2 is MonoBehaviour behaviour)
+			object receiver = method.IsStatic ? null : instance ?? InstanceOf(type);
+			object result = method.Invoke(receiver, values);
+			if (result is IEnumerator routine && receiver is MonoBehaviour behaviour)
 			{
 				behaviour.StartCoroutine(routine);
 			}
@@ -411,7 +411,7 @@ public static class Commands
 	{
 		int number;
 		float real;
-		bool flag;
+		bool boolean;
 		if (int.TryParse(text, out number))
 		{
 			return number;
@@ -420,9 +420,9 @@ public static class Commands
 		{
 			return real;
 		}
-		if (bool.TryParse(text, out flag))
+		if (bool.TryParse(text, out boolean))
 		{
-			return flag;
+			return boolean;
 		}
 		int dot = text.LastIndexOf('.');
 		System.Type enumType = dot > 0 ? FindType(text.Substring(0, dot)) : null;

@@ -101,9 +101,9 @@ public static partial class Scenes
 		GameObject canvas = SceneParts.UI("Canvas", null, 640, 360);
 		canvas.AddComponent<Canvas>();
 		GameObject hud = SceneParts.UI("HUD", canvas, 640, 360);
-		HUD hudScore = hud.AddComponent<HUD>();
-		hudScore.ScoreValue = SceneParts.UI("Score", hud, 1180, 680).AddComponent<Text>();
-		SceneParts.Button("LeaveButton", hud, hudScore, "OnLeaveGame");
+		HUD hudScript = hud.AddComponent<HUD>();
+		hudScript.ScoreValue = SceneParts.UI("Score", hud, 1180, 680).AddComponent<Text>();
+		SceneParts.Button("LeaveButton", hud, hudScript, "OnLeaveGame");
 		UIMinigameMeter meter = SceneParts.UI("Meter", hud, 640, 680).AddComponent<UIMinigameMeter>();
 		meter.slots = new Image[5];
 		for (int i = 0; i < meter.slots.Length; i++)
