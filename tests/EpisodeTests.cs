@@ -13,7 +13,7 @@ public class EpisodeTests
 		TestEnv.Load("Episode");
 	}
 
-	static string Tag(string path, int layer = 0)
+	static string State(string path, int layer = 0)
 	{
 		return Commands.Get(path).GetComponent<Animator>().GetCurrentStateName(layer);
 	}
@@ -38,22 +38,22 @@ public class EpisodeTests
 		Assert.False(TestEnv.Logged("OnItemDrop"));
 
 		Commands.Run("key Escape");
-		Assert.Equal("Opened", Tag("HUD/Phone"));
+		Assert.Equal("Opened", State("HUD/Phone"));
 		Commands.Run("click HUD/Inventory/Button");
-		Assert.Equal("Opened", Tag("HUD/Inventory"));
-		Assert.Equal("Closed", Tag("HUD/Phone"));
+		Assert.Equal("Opened", State("HUD/Inventory"));
+		Assert.Equal("Closed", State("HUD/Phone"));
 		Commands.Run("key Escape");
-		Assert.Equal("Closed", Tag("HUD/Inventory"));
+		Assert.Equal("Closed", State("HUD/Inventory"));
 		Commands.Run("key Escape", "click HUD/Inventory/Button", "call Messenger Broadcast OnConversationStart", "frames 3");
 		Assert.Equal(0, Alpha("HUD/Phone"));
-		Assert.Equal("Closed", Tag("HUD/Phone"));
-		Assert.Equal("Closed", Tag("HUD/Inventory"));
+		Assert.Equal("Closed", State("HUD/Phone"));
+		Assert.Equal("Closed", State("HUD/Inventory"));
 		Commands.Run("call Messenger Broadcast OnConversationEnd");
 		Assert.Equal(1, Alpha("HUD/Phone"));
 
 		Commands.Run("call Messenger Broadcast OnMainQuestUpdated QUEST_E1_CHOP_WOOD QuestState.Active", "frames 2");
 		Assert.Contains("Chop wood for the fire", Commands.Show("HUD/QuestBanner"));
-		Assert.Equal("Shown", Tag("HUD/QuestBanner/Panel"));
+		Assert.Equal("Shown", State("HUD/QuestBanner/Panel"));
 
 		Commands.Run("fsm Player ShowInteractionMarker");
 		Vector3 marker = Commands.Get("InteractionMarkerPool(Clone)/InteractionMarkerCanvas(Clone)/Marker").transform.position;
@@ -80,7 +80,7 @@ public class EpisodeTests
 		Assert.Equal(0, Alpha("HUD/Inventory"));
 		Assert.False(Commands.Get("HUD/PauseMenu").GetComponent<CanvasGroup>().interactable);
 		Commands.Run("key Escape");
-		Assert.Equal("Closed", Tag("HUD/Phone"));
+		Assert.Equal("Closed", State("HUD/Phone"));
 		Messenger.Broadcast(show);
 		Assert.Equal(1, Alpha("HUD/Inventory"));
 		Assert.True(Commands.Get("HUD/PauseMenu").GetComponent<CanvasGroup>().interactable);

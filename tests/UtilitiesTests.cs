@@ -18,8 +18,8 @@ public class UtilitiesTests
 	[Fact]
 	public void UtilitiesDoWhatTheySay()
 	{
-		var callback = new List<string>();
-		Debug.logCallback = (message, stack, type) => callback.Add(type + " " + message);
+		var logged = new List<string>();
+		Debug.logCallback = (message, stack, type) => logged.Add(type + " " + message);
 		TestEnv.Load("Utilities");
 		Assert.True(TestEnv.Logged("Log: This is a test"));
 		Commands.Run("call Lorrorio.Social.RateMyApp ShowUI", "call Lorrorio.Social.Twitter Tweet \"a b&c\" http://x y en",
@@ -54,8 +54,8 @@ public class UtilitiesTests
 		// Calls compiled here would be dropped (the LOGGING_* symbols are the game's): call them as the game does.
 		typeof(Debug).GetMethod("LogWarning").Invoke(null, new object[] { "careful", null });
 		typeof(Debug).GetMethod("LogDebug").Invoke(null, new object[] { "zq-trace", null });
-		Assert.Contains("Warning careful", callback);
-		Assert.Contains("Log zq-trace", callback);
+		Assert.Contains("Warning careful", logged);
+		Assert.Contains("Log zq-trace", logged);
 		Assert.DoesNotContain(TestEnv.Logs, line => line.Contains("zq-trace"));
 
 		Commands.Run("click GoToMenu", "frames 1");
