@@ -257,7 +257,7 @@ public static partial class Scenes
 	}
 }
 
-/// <summary>Small builders for the puzzle scenes: objects placed in screen units (1 world unit = 1 pixel).</summary>
+/// <summary>Small builders for the scenes: objects placed in screen units (1 world unit = 1 pixel).</summary>
 static partial class SceneParts
 {
 	public static Camera Camera()
