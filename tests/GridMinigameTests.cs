@@ -29,7 +29,7 @@ public class GridMinigameTests
 	public void TurningTilesToASolutionWinsAndFreezes()
 	{
 		TestEnv.Load("TurningTiles");
-		TurningTile[] tiles = PuzzleTests.G("PuzzleRoot/Puzzle/Board/Tiles").GetComponentsInChildren<TurningTile>();
+		TurningTile[] tiles = PuzzleTests.Find("PuzzleRoot/Puzzle/Board/Tiles").GetComponentsInChildren<TurningTile>();
 		Assert.Equal(new[] { "gear0", "gear1", "gear2", "gear3" }, tiles.Select(t => t.GetComponent<Image>().sprite.name));
 		Assert.Equal(new[] { 270f, 0f, 180f, 90f }, tiles.Select(Angle));
 
@@ -48,8 +48,8 @@ public class GridMinigameTests
 	public void SlidingPuzzleSlidesIntoTheGapAndWins()
 	{
 		TestEnv.Load("SlidingPuzzle");
-		GameObject map1 = PuzzleTests.G("PuzzleRoot/Puzzle/Board/Pieces/map1");
-		GameObject map2 = PuzzleTests.G("PuzzleRoot/Puzzle/Board/Pieces/map2");
+		GameObject map1 = PuzzleTests.Find("PuzzleRoot/Puzzle/Board/Pieces/map1");
+		GameObject map2 = PuzzleTests.Find("PuzzleRoot/Puzzle/Board/Pieces/map2");
 		Assert.Equal(new Vector3(640, 360, 0), map2.transform.position);
 
 		Commands.Click(map1);
@@ -69,16 +69,16 @@ public class GridMinigameTests
 	public void PuzzlePiecesLockInTheirPlacesAndWin()
 	{
 		TestEnv.Load("PuzzlePiecesWires");
-		GridTile[] tiles = PuzzleTests.G("PuzzleRoot/Puzzle/Board/Grid/Tiles").GetComponentsInChildren<GridTile>();
+		GridTile[] tiles = PuzzleTests.Find("PuzzleRoot/Puzzle/Board/Grid/Tiles").GetComponentsInChildren<GridTile>();
 		string grid = "PuzzleRoot/Puzzle/Board/Grid/";
 
-		PuzzleTests.Drag(PuzzleTests.G(grid + "wire0"), tiles[1].gameObject);
-		Assert.False(PuzzleTests.G(grid + "wire0").GetComponent<PuzzlePieceTileDrag>().LockedPosition);
+		PuzzleTests.Drag(PuzzleTests.Find(grid + "wire0"), tiles[1].gameObject);
+		Assert.False(PuzzleTests.Find(grid + "wire0").GetComponent<PuzzlePieceTileDrag>().LockedPosition);
 		for (int i = 0; i < 4; i++)
 		{
-			PuzzleTests.Drag(PuzzleTests.G(grid + "wire" + i), tiles[i].gameObject);
-			Assert.True(PuzzleTests.G(grid + "wire" + i).GetComponent<PuzzlePieceTileDrag>().LockedPosition);
-			Assert.Equal(tiles[i].transform.position, PuzzleTests.G(grid + "wire" + i).transform.position);
+			PuzzleTests.Drag(PuzzleTests.Find(grid + "wire" + i), tiles[i].gameObject);
+			Assert.True(PuzzleTests.Find(grid + "wire" + i).GetComponent<PuzzlePieceTileDrag>().LockedPosition);
+			Assert.Equal(tiles[i].transform.position, PuzzleTests.Find(grid + "wire" + i).transform.position);
 		}
 		Host.Wait(1);
 		Assert.True(PuzzleTests.Shown("PuzzleRoot/Canvas/SuccessPopup"));
@@ -88,7 +88,7 @@ public class GridMinigameTests
 	public void OnlyPartOfSolutionTilesCountAndAnySolutionWins()
 	{
 		TestEnv.Load("TurningTiles");
-		TurningTiles game = PuzzleTests.G("PuzzleRoot/Puzzle").GetComponent<TurningTiles>();
+		TurningTiles game = PuzzleTests.Find("PuzzleRoot/Puzzle").GetComponent<TurningTiles>();
 		TileData[] tiles = game.GetComponentsInChildren<TurningTile>().Select(t => t.tileData).ToArray();
 		int[][] states = { new[] { 0, 0, 0, 90 }, new[] { 0, 0, 90, 0 }, new[] { 270, 0, 90, 90 }, new[] { 270, 0, 90, 0 } };
 		bool[] wins = states.Select(angles =>
@@ -106,12 +106,12 @@ public class GridMinigameTests
 	public void SlidingPuzzleMatchesWhenEveryPieceIsOnItsSprite()
 	{
 		TestEnv.Load("SlidingPuzzle");
-		SlidingPuzzle game = PuzzleTests.G("PuzzleRoot/Puzzle").GetComponent<SlidingPuzzle>();
-		SlidingPuzzlePiece map2 = PuzzleTests.G("PuzzleRoot/Puzzle/Board/Pieces/map2").GetComponent<SlidingPuzzlePiece>();
+		SlidingPuzzle game = PuzzleTests.Find("PuzzleRoot/Puzzle").GetComponent<SlidingPuzzle>();
+		SlidingPuzzlePiece map2 = PuzzleTests.Find("PuzzleRoot/Puzzle/Board/Pieces/map2").GetComponent<SlidingPuzzlePiece>();
 		Assert.False(game.VerifyMatching());
 		map2.position = 2;
 		Assert.True(game.VerifyMatching());
-		PuzzleTests.G("PuzzleRoot/Puzzle/Board/Pieces/map0").GetComponent<SlidingPuzzlePiece>().position = 3;
+		PuzzleTests.Find("PuzzleRoot/Puzzle/Board/Pieces/map0").GetComponent<SlidingPuzzlePiece>().position = 3;
 		Assert.False(game.VerifyMatching());
 	}
 

@@ -51,7 +51,7 @@ public class MinigameEditorTests : IDisposable
 
 	static GridTile[] Tiles(string grid)
 	{
-		return PuzzleTests.G(Ed + grid).GetComponentsInChildren<GridTile>();
+		return PuzzleTests.Find(Ed + grid).GetComponentsInChildren<GridTile>();
 	}
 
 	static Dictionary<string, object> ExportedJson()
@@ -70,7 +70,7 @@ public class MinigameEditorTests : IDisposable
 		StartEdit("TurningTiles", Id, 2, 2);
 		GridTile[] tiles = Tiles("GridPanel/Grid");
 		Assert.Equal(4, tiles.Length);
-		Assert.Equal("bg", PuzzleTests.G(Ed + "AssetPanel/Name").GetComponent<Text>().text);
+		Assert.Equal("bg", PuzzleTests.Find(Ed + "AssetPanel/Name").GetComponent<Text>().text);
 		Commands.Click(tiles[0].gameObject);
 		Run("AssetPanel/Next", "AssetPanel/Assign", "TileInfoPanel/Rotate", "TileInfoPanel/Rotate");
 		Commands.Click(tiles[3].gameObject);
@@ -105,12 +105,12 @@ public class MinigameEditorTests : IDisposable
 		string pieces = Ed + "PuzzleGrid/Pieces/";
 		for (int i = 0; i < 4; i++)
 		{
-			PuzzleTests.Drag(PuzzleTests.G(pieces + "gear" + i), 800 + 100 * i, 300);
+			PuzzleTests.Drag(PuzzleTests.Find(pieces + "gear" + i), 800 + 100 * i, 300);
 		}
 		Run("ControlPanel/SaveStart");
 		for (int i = 0; i < 4; i++)
 		{
-			PuzzleTests.Drag(PuzzleTests.G(pieces + "gear" + i), tiles[3 - i].gameObject);
+			PuzzleTests.Drag(PuzzleTests.Find(pieces + "gear" + i), tiles[3 - i].gameObject);
 		}
 		Run("ControlPanel/SaveSolution", "ControlPanel/Export");
 		json = ExportedJson();
@@ -123,10 +123,10 @@ public class MinigameEditorTests : IDisposable
 		TestEnv.Load("MinigameEditor", 1);
 		Commands.Run("type " + Ed + "ControlPanel/ID " + Id);
 		Run("ControlPanel/Load");
-		Assert.Equal(Tiles("PuzzleGrid/Pieces/Grid")[2].transform.position, PuzzleTests.G(pieces + "gear1").transform.position);
-		Assert.True(PuzzleTests.G(Ed + "ControlPanel/PuzzlePieces").GetComponent<Toggle>().isOn);
+		Assert.Equal(Tiles("PuzzleGrid/Pieces/Grid")[2].transform.position, PuzzleTests.Find(pieces + "gear1").transform.position);
+		Assert.True(PuzzleTests.Find(Ed + "ControlPanel/PuzzlePieces").GetComponent<Toggle>().isOn);
 		Run("ControlPanel/ShowStart");
-		Assert.Equal(new Vector3(900, 300, 0), PuzzleTests.G(pieces + "gear1").transform.position);
+		Assert.Equal(new Vector3(900, 300, 0), PuzzleTests.Find(pieces + "gear1").transform.position);
 	}
 
 	[Fact]
@@ -136,8 +136,8 @@ public class MinigameEditorTests : IDisposable
 		{
 			StartEdit("TurningTiles", id, id == Id ? 0 : 2, 1);
 			Assert.False(PuzzleTests.Shown(Ed + "GridPanel"));
-			Assert.True(PuzzleTests.G(Ed + "ControlPanel/Start").GetComponent<Button>().interactable);
-			return PuzzleTests.G(Ed + "MessagePanel/Text").GetComponent<Text>().text;
+			Assert.True(PuzzleTests.Find(Ed + "ControlPanel/Start").GetComponent<Button>().interactable);
+			return PuzzleTests.Find(Ed + "MessagePanel/Text").GetComponent<Text>().text;
 		}).ToArray();
 		Assert.Equal(new[] { "The id can't be empty", "There is no folder call NoSuchFolder in the asset folder", "Rows must be higher than 1" }, messages);
 	}

@@ -11,7 +11,7 @@ public class PuzzleTests
 		TestEnv.Start();
 	}
 
-	internal static GameObject G(string path)
+	internal static GameObject Find(string path)
 	{
 		return Commands.Get(path.TrimEnd('/'));
 	}
@@ -56,7 +56,7 @@ public class PuzzleTests
 	public void MenuLoadsAPuzzleAndTheBackButtonReturns()
 	{
 		TestEnv.Load("PuzzleProtosMenu");
-		Assert.False(G("GoToMenuButton").activeSelf);
+		Assert.False(Find("GoToMenuButton").activeSelf);
 		Commands.Run("click Canvas/E1_P1_B23_Puzzle_Draw_ChopWood", "frames 1");
 		Assert.NotNull(Host.Find("PuzzleRoot"));
 		Assert.True(Shown("GoToMenuButton"));
@@ -75,14 +75,14 @@ public class PuzzleTests
 		Assert.False(Shown("PuzzleRoot/Canvas/Popup"));
 		Commands.Run("key Escape");
 		Assert.True(Shown("PuzzleRoot/Canvas/Popup"));
-		DrawingPuzzleManager manager = G("PuzzleRoot/Puzzle/DrawingPuzzle").GetComponent<DrawingPuzzleManager>();
+		DrawingPuzzleManager manager = Find("PuzzleRoot/Puzzle/DrawingPuzzle").GetComponent<DrawingPuzzleManager>();
 		// P3, then P1 (no link to P3): ignored.
 		Commands.Run("mouse 840 260 down", "mouse 440 260 hold");
 		Assert.Equal(4, manager.RemainingLines.Count);
-		Assert.Equal(Color.yellow, G("PuzzleRoot/Puzzle/DrawingPuzzle/Points/P4").GetComponent<SpriteRenderer>().color);
+		Assert.Equal(Color.yellow, Find("PuzzleRoot/Puzzle/DrawingPuzzle/Points/P4").GetComponent<SpriteRenderer>().color);
 		Commands.Run("mouse 840 460 hold", "mouse 640 520 hold");
 		Assert.Equal(2, manager.RemainingLines.Count);
-		Assert.Equal("link_on", G("PuzzleRoot/Puzzle/DrawingPuzzle/Indicator3").GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal("link_on", Find("PuzzleRoot/Puzzle/DrawingPuzzle/Indicator3").GetComponent<SpriteRenderer>().sprite.name);
 		Commands.Run("mouse 440 460 hold", "mouse 440 260 hold", "mouse 440 260 up");
 		Assert.True(Shown("PuzzleRoot/Puzzle/DrawingPuzzle/Finished"));
 		AssertSucceeds();
@@ -93,20 +93,20 @@ public class PuzzleTests
 	{
 		TestEnv.Load("E2_P1_B13_Puzzle_Jigsaw_TranslateHieroglyphics");
 		const string D = "PuzzleRoot/Puzzle/Decode/";
-		GameObject sun = G(D + "Tiles/SUN"), bird = G(D + "Tiles/BIRD"), water = G(D + "Tiles/WATER"), lion = G(D + "Tiles/LION");
-		DecodePuzzleCodeSlot slot1 = G(D + "Slots/Slot1").GetComponent<DecodePuzzleCodeSlot>();
-		Drag(G(D + "Tiles/SNAKE"), G(D + "Slots/Slot2"));
-		Assert.Null(G(D + "Slots/Slot2").GetComponent<DecodePuzzleCodeSlot>().LinkedTile);
+		GameObject sun = Find(D + "Tiles/SUN"), bird = Find(D + "Tiles/BIRD"), water = Find(D + "Tiles/WATER"), lion = Find(D + "Tiles/LION");
+		DecodePuzzleCodeSlot slot1 = Find(D + "Slots/Slot1").GetComponent<DecodePuzzleCodeSlot>();
+		Drag(Find(D + "Tiles/SNAKE"), Find(D + "Slots/Slot2"));
+		Assert.Null(Find(D + "Slots/Slot2").GetComponent<DecodePuzzleCodeSlot>().LinkedTile);
 		Drag(lion, slot1.gameObject);
 		AssertAt(340, 450, lion);
-		Drag(bird, G(D + "Slots/Slot3"));
-		Drag(water, G(D + "Slots/Slot4"));
+		Drag(bird, Find(D + "Slots/Slot3"));
+		Drag(water, Find(D + "Slots/Slot4"));
 		Commands.Run("wait 0.6");
 		Assert.False(Shown("PuzzleRoot/Canvas/SuccessPopup"));
 		Commands.Run("click PuzzleRoot/Canvas/Header/ResetButton");
 		AssertAt(840, 200, lion);
 		Assert.Null(slot1.LinkedTile);
-		Drag(water, G(D + "Slots/Slot4"));
+		Drag(water, Find(D + "Slots/Slot4"));
 		Drag(lion, slot1.gameObject);
 		Drag(sun, slot1.gameObject);
 		Drag(lion, 640, 600);
@@ -115,7 +115,7 @@ public class PuzzleTests
 		Drag(sun, 640, 600);
 		Assert.Null(slot1.LinkedTile);
 		Drag(sun, slot1.gameObject);
-		Drag(bird, G(D + "Slots/Slot3"));
+		Drag(bird, Find(D + "Slots/Slot3"));
 		AssertSucceeds();
 	}
 
@@ -124,18 +124,18 @@ public class PuzzleTests
 	{
 		TestEnv.Load("Puzzle_FerrisWheel");
 		const string F = "PuzzleRoot/Puzzle/FerrisWheel/";
-		GameObject slot1 = G(F + "Spinner/Slots/Slot1"), slot2 = G(F + "Spinner/Slots/Slot2"), cw1 = G(F + "Tiles/CW1");
-		Transform wheel = G(F + "Spinner/Wheel").transform;
+		GameObject slot1 = Find(F + "Spinner/Slots/Slot1"), slot2 = Find(F + "Spinner/Slots/Slot2"), cw1 = Find(F + "Tiles/CW1");
+		Transform wheel = Find(F + "Spinner/Wheel").transform;
 		Drag(cw1, slot1);
-		Drag(G(F + "Tiles/CW2"), slot2);
+		Drag(Find(F + "Tiles/CW2"), slot2);
 		Commands.Run("wait 0.5");
 		Assert.InRange(wheel.eulerAngles.z, 325, 331);
-		Assert.Equal(0, G(F + "Spinner/Wheel/Cabin1").transform.eulerAngles.z, 1);
+		Assert.Equal(0, Find(F + "Spinner/Wheel/Cabin1").transform.eulerAngles.z, 1);
 		Commands.Run("wait 2");
 		Assert.Equal(0, wheel.eulerAngles.z, 1);
 		Assert.Null(slot1.GetComponent<FerrisWheelPuzzleSlot>().LinkedTile);
 		AssertAt(1000, 250, cw1);
-		GameObject ccw1 = G(F + "Tiles/CCW1");
+		GameObject ccw1 = Find(F + "Tiles/CCW1");
 		Drag(ccw1, slot1);
 		Drag(ccw1, slot1);
 		Drag(cw1, slot2);
@@ -149,8 +149,8 @@ public class PuzzleTests
 	{
 		TestEnv.Load("E2_P3_B28_Puzzle_Jigsaw_NavigateRoom");
 		const string P = "PuzzleRoot/Puzzle/Room/";
-		GameObject player = G(P + "Player"), right1 = G(P + "Tiles/RIGHT1"), right2 = G(P + "Tiles/RIGHT2"), up = G(P + "Tiles/UP");
-		GameObject slot1 = G(P + "Slots/Slot1"), slot3 = G(P + "Slots/Slot3");
+		GameObject player = Find(P + "Player"), right1 = Find(P + "Tiles/RIGHT1"), right2 = Find(P + "Tiles/RIGHT2"), up = Find(P + "Tiles/UP");
+		GameObject slot1 = Find(P + "Slots/Slot1"), slot3 = Find(P + "Slots/Slot3");
 		Drag(right1, slot1);
 		Commands.Run("wait 1");
 		AssertAt(330, 400, player);
@@ -168,12 +168,12 @@ public class PuzzleTests
 		AssertAt(330, 530, player);
 		Drag(right2, slot1);
 		Commands.Run("wait 1");
-		Drag(G(P + "Tiles/JUMP"), slot1);
+		Drag(Find(P + "Tiles/JUMP"), slot1);
 		Commands.Run("wait 0.3");
 		Assert.True(player.transform.position.y > 540);
 		Commands.Run("wait 2");
 		AssertAt(720, 400, player);
-		Drag(G(P + "Tiles/RIGHT3"), slot1);
+		Drag(Find(P + "Tiles/RIGHT3"), slot1);
 		Commands.Run("wait 1");
 		AssertAt(850, 400, player);
 		AssertSucceeds();
@@ -190,15 +190,15 @@ public class PuzzleTests
 	{
 		TestEnv.Load("E1_P1_B40_Puzzle_Link_RepairChain");
 		const string L = "PuzzleRoot/Puzzle/Chain/";
-		Drag(G(L + "Link0"), 300, 300);
-		AssertAt(Gap(0).x, Gap(0).y, G(L + "Link0"));
-		Drag(G(L + "Link2"), Gap(2).x, Gap(2).y);
-		Drag(G(L + "Link4"), Gap(4).x, Gap(4).y);
+		Drag(Find(L + "Link0"), 300, 300);
+		AssertAt(Gap(0).x, Gap(0).y, Find(L + "Link0"));
+		Drag(Find(L + "Link2"), Gap(2).x, Gap(2).y);
+		Drag(Find(L + "Link4"), Gap(4).x, Gap(4).y);
 		Assert.Contains("Link2 (520, 449.28) color=(0, 1, 0, 1)", Commands.Show("PuzzleRoot/Puzzle/Chain"));
-		Assert.Same(G(L + "Link2").GetComponent<LinkPuzzleLink>(), G(L + "Link1").GetComponent<LinkPuzzleLink>().RightLink);
+		Assert.Same(Find(L + "Link2").GetComponent<LinkPuzzleLink>(), Find(L + "Link1").GetComponent<LinkPuzzleLink>().RightLink);
 		Commands.Run("wait 0.6");
 		Assert.False(Shown("PuzzleRoot/Canvas/SuccessPopup"));
-		Drag(G(L + "Link5"), Gap(5).x, Gap(5).y);
+		Drag(Find(L + "Link5"), Gap(5).x, Gap(5).y);
 		AssertSucceeds();
 	}
 
@@ -209,11 +209,11 @@ public class PuzzleTests
 		const string K = "PuzzleRoot/Puzzle/Pachinko/";
 		Commands.Run("mouse 640 120 down", "mouse 900 120 hold", "mouse 900 120 up");
 		Assert.False(TestEnv.Logged("Exception"));
-		AssertAt(640, 120, G(K + "PachinkoBall(Clone)"));
+		AssertAt(640, 120, Find(K + "PachinkoBall(Clone)"));
 		Commands.Run("click PuzzleRoot/Canvas/Popup/CloseButton", "mouse 640 120 down", "mouse 900 120 hold");
-		AssertAt(640, 120, G(K + "PachinkoBall(Clone)"));
+		AssertAt(640, 120, Find(K + "PachinkoBall(Clone)"));
 		Commands.Run("mouse 700 120 hold", "mouse 700 120 up");
-		AssertAt(700, 120, G(K + "PachinkoBall(Clone)"));
+		AssertAt(700, 120, Find(K + "PachinkoBall(Clone)"));
 		Commands.Run("touch " + K + "Bonus1 OnTriggerEnter2D " + K + "PachinkoBall(Clone)");
 		Assert.Contains("text=\"1/6\"", Commands.Show(K + "UI"));
 		Assert.False(Shown(K + "Bonus1"));
@@ -232,8 +232,8 @@ public class PuzzleTests
 	{
 		TestEnv.Load("E1_P3_B11_Puzzle_Recipe_MakeBiscuits");
 		const string C = "PuzzleRoot/Puzzle/Recipe/";
-		RecipePuzzleIngredient flour = G(C + "Flour").GetComponent<RecipePuzzleIngredient>();
-		RecipePuzzleIngredient butter = G(C + "Butter").GetComponent<RecipePuzzleIngredient>();
+		RecipePuzzleIngredient flour = Find(C + "Flour").GetComponent<RecipePuzzleIngredient>();
+		RecipePuzzleIngredient butter = Find(C + "Butter").GetComponent<RecipePuzzleIngredient>();
 		Click(300, 320);
 		Assert.Equal(0, flour.CurrentLevel);
 		Commands.Run("click PuzzleRoot/Canvas/Popup/CloseButton");
@@ -245,10 +245,10 @@ public class PuzzleTests
 		string show = Commands.Show(C + "Flour");
 		Assert.Contains("Level3 (300, 320) sprite=level_button\n", show.Replace("\r", ""));
 		Assert.Contains("Level4 (300, 380) sprite=level_button color=(0.78, 0.78, 0.78, 0.5)", show);
-		Assert.Equal("bowl_2", G(C + "Bowl").GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal("bowl_2", Find(C + "Bowl").GetComponent<SpriteRenderer>().sprite.name);
 		Click(640, 80);
 		Commands.Run("wait 0.5");
-		Assert.Equal(Color.red, G(C + "Butter").GetComponent<SpriteRenderer>().color);
+		Assert.Equal(Color.red, Find(C + "Butter").GetComponent<SpriteRenderer>().color);
 		Assert.False(Shown("PuzzleRoot/Canvas/SuccessPopup"));
 		Click(980, 320);
 		Assert.Equal(2, butter.CurrentLevel);
@@ -261,7 +261,7 @@ public class PuzzleTests
 	{
 		TestEnv.Load("E1_P1_B32_Puzzle_Jigsaw_BuildGlider");
 		const string J = "PuzzleRoot/Puzzle/Jigsaw/";
-		GameObject piece1 = G(J + "Piece1"), piece3 = G(J + "Piece3");
+		GameObject piece1 = Find(J + "Piece1"), piece3 = Find(J + "Piece3");
 		Commands.Run("mouse 150 600 down", "mouse 700 500 hold", "mouse 740 460 hold", "mouse 740 460 up");
 		AssertAt(740, 460, piece1);
 		Commands.Run("mouse 540 260 down", "mouse 640 360 hold", "mouse 640 360 up");
@@ -278,7 +278,7 @@ public class PuzzleTests
 		Assert.False(piece1.GetComponent<RotatingJigsawPiece>().Valid());
 		Commands.Run("mouse 540 460 down", "mouse 740 460 hold", "mouse 740 460 up");
 		Commands.Run("mouse 150 420 down", "mouse 640 360 hold", "mouse 640 360 up");
-		AssertAt(640, 360, G(J + "Piece2"));
+		AssertAt(640, 360, Find(J + "Piece2"));
 		AssertSucceeds();
 	}
 
@@ -289,15 +289,15 @@ public class PuzzleTests
 		const string S = "PuzzleRoot/Puzzle/Slice/";
 		Commands.Run("click PuzzleRoot/Canvas/Popup/CloseButton");
 		Commands.Run("mouse 760.21 480.21 down", "mouse 519.79 239.79 hold", "mouse 519.79 239.79 up", "frames 2");
-		Assert.Equal(1, G(S + "LogRoot").transform.childCount);
-		Assert.Equal(0, G(S + "Lines").transform.childCount);
+		Assert.Equal(1, Find(S + "LogRoot").transform.childCount);
+		Assert.Equal(0, Find(S + "Lines").transform.childCount);
 		Commands.Run("mouse 810 360 down", "mouse 470 360 hold", "mouse 470 360 up", "frames 2");
 		Assert.Contains("text=\"1/2\"", Commands.Show(S + "UI"));
 		Commands.Run("mouse 640 530 down", "mouse 640 190 hold", "mouse 640 190 up", "frames 2");
 		string show = Commands.Show(S + "UI");
 		Assert.Contains("SlicesText (0, 0) text=\"2/2\"", show);
 		Assert.Contains("PiecesText (0, 0) text=\"4/4\"", show);
-		Assert.Equal(new[] { "1", "2", "3", "4" }, G(S + "LogRoot").GetComponentsInChildren<TextMesh>().Select(t => t.text).OrderBy(t => t));
+		Assert.Equal(new[] { "1", "2", "3", "4" }, Find(S + "LogRoot").GetComponentsInChildren<TextMesh>().Select(t => t.text).OrderBy(t => t));
 		AssertSucceeds();
 	}
 }

@@ -118,7 +118,7 @@ public static partial class Scenes
 		SceneParts.Set(manager, "_ingredients", ingredients);
 		GameObject bowl = SceneParts.Sprite("Bowl", go, "bowl_0", 640, 650);
 		SceneParts.Set(manager, "_bowlSpriteRenderer", bowl.GetComponent<SpriteRenderer>());
-		SceneParts.Set(manager, "_bowlStates", new[] { SceneParts.LoadSprite("bowl_0"), SceneParts.LoadSprite("bowl_1"), SceneParts.LoadSprite("bowl_2"), SceneParts.LoadSprite("bowl_3") });
+		SceneParts.Set(manager, "_bowlStates", new[] { SceneParts.BlankSprite("bowl_0"), SceneParts.BlankSprite("bowl_1"), SceneParts.BlankSprite("bowl_2"), SceneParts.BlankSprite("bowl_3") });
 		GameObject text = SceneParts.Obj("RecipeText", go, 1100, 650);
 		text.AddComponent<TextMesh>();
 		LocalizedTextMesh recipe = text.AddComponent<LocalizedTextMesh>();

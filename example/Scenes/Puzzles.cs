@@ -135,7 +135,7 @@ public static partial class Scenes
 			pair.StartPoint = points[i];
 			pair.EndPoint = next;
 			pair.IndicatorRenderer = indicator.GetComponent<SpriteRenderer>();
-			pair.OnStateImage = SceneParts.LoadSprite("link_on");
+			pair.OnStateImage = SceneParts.BlankSprite("link_on");
 			pair.OffStateImage = pair.IndicatorRenderer.sprite;
 		}
 	}
@@ -331,7 +331,7 @@ static partial class SceneParts
 		return label;
 	}
 
-	public static Sprite LoadSprite(string name)
+	public static Sprite BlankSprite(string name)
 	{
 		Sprite sprite = new Sprite();
 		sprite.name = name;
@@ -341,7 +341,7 @@ static partial class SceneParts
 	public static GameObject Sprite(string name, GameObject parent, string sprite, float x, float y)
 	{
 		GameObject go = Obj(name, parent, x, y);
-		go.AddComponent<SpriteRenderer>().sprite = LoadSprite(sprite);
+		go.AddComponent<SpriteRenderer>().sprite = BlankSprite(sprite);
 		return go;
 	}
 
